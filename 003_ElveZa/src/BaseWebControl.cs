@@ -1,0 +1,8 @@
+using System.Web.Services;
+
+namespace ElveZa
+{
+    public class BaseWebControl : WebService
+    {
+    }
+}
