@@ -89,9 +89,8 @@ namespace ElveZa
                 }
                 else
                 {
-                    // With no instruments, the last character of the line is left out of the
-                    // machine name.
-                    LocEndPos = consoleArgs.Length - 1;
+                    // With no instruments, the machine name runs to the end of the line.
+                    LocEndPos = consoleArgs.Length;
                 }
                 _SystemName = consoleArgs.Substring(LocPos, firstStop - LocPos);
                 _MachineName = consoleArgs.Substring(endLocPos, LocEndPos - endLocPos);
