@@ -11,7 +11,6 @@ using System;
 using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
-using ElveZa.WinCEAgileDiagnostics;
 using System.Resources;
 
 namespace ElveZa

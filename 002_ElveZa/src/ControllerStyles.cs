@@ -271,6 +271,30 @@ namespace ElveZa
 			InitializeColors();
 			c.BackColor = Colors[(int)ControllerFontDef.Facade, (int)s ];
 		}
+		/// <summary>
+		/// Sets the control's BackColor from the style; CustomColor keeps the colour given directly.
+		/// </summary>
+		public static void ChangeBackStyle(System.Windows.Forms.Control c, BackgroundStyleType s)
+		{
+			if ( s != BackgroundStyleType.CustomColor )
+			{
+				ChangeBackground(c, s);
+			}
+		}
+		/// <summary>
+		/// Sets the control's Font and ForeColor from the font entry of the style; FontNotSet and
+		/// CustomFont have no entry and leave the control's own font.
+		/// </summary>
+		public static void ChangeFont(System.Windows.Forms.Control c, FontStyleType s)
+		{
+			if ( s == FontStyleType.FontNotSet || s == FontStyleType.CustomFont )
+			{
+				return;
+			}
+			ControllerFontDef f = Fonts[(int)s];
+			c.Font = new Font(f.fontFamily, f.fontSize, f.fontStyle);
+			c.ForeColor = f.color;
+		}
 		public static Color GetColor(BackgroundStyleType c)
 		{
 			Color cl = Color.GreenYellow;

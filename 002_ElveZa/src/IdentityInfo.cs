@@ -346,6 +346,17 @@ namespace ElveZa
     }
 
     /// <summary>
+    /// Gets the resource name of the console assembly of the instrument.
+    /// </summary>
+    public string ConsoleAssy
+    {
+      get
+      {
+        return GetIdentityString("ConsoleAssy");
+      }
+    }
+
+    /// <summary>
     /// The Instrument Type, i.e. "UVVis", "PDA", "FLR", "BSM", "QDa", "FTN", etc
     /// </summary>
     public string InstrumentType

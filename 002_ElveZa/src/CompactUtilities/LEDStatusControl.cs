@@ -3,7 +3,6 @@
  * integer Selection, picks a GIF name for that state and loads it from the assembly's embedded
  * resources into the picture box. The constructor shows the image for the starting state.
  */
-using ElveZa.ControlComponents;
 using System;
 using System.Globalization;
 using System.IO;

@@ -12,7 +12,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using ElveZa.ControlComponents;
 
 namespace ElveZa.CompactUtilities
 {

@@ -461,10 +461,10 @@ namespace ElveZa.CompactUtilities
             // cl_Message
             // 
             this.cl_Message.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.cl_Message.BackStyle = FontAndPaintingTools.BackgroundStyleType.PanelColor;
+            this.cl_Message.BackStyle = BackgroundStyleType.PanelColor;
             this.cl_Message.BorderStyle = System.Windows.Forms.BorderStyle.None;
             this.cl_Message.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.cl_Message.FontStyle = FontAndPaintingTools.FontStyleType.StatusMessage;
+            this.cl_Message.FontStyle = FontStyleType.StatusMessage;
             this.cl_Message.Location = new System.Drawing.Point(3, 31);
             this.cl_Message.Multiline = true;
             this.cl_Message.Name = "cl_Message";

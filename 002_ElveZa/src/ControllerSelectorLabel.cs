@@ -1,0 +1,211 @@
+/*
+ * A label that shows one of its Items and lets the keypad pick another. Selection is the index of
+ * the shown item, counted from 0, and Value is the same index as text. SetControlValue starts
+ * editing: a number from 1 to the item count picks that item, any other code steps to the next
+ * item. AcceptControlValueChange makes the picked item the selection and raises ValueChanged with
+ * its index; leaving editing without it shows the selection again. Status writes to Selection and
+ * Text reach the label only while UpdateText is on, whereas Value always does. The status flags
+ * come from ControllerReadbackLabel.
+ */
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+
+namespace ElveZa
+{
+	public class ControllerSelectorLabel : ControllerReadbackLabel, IWritableControl
+	{
+		#region Events
+		/// <summary>
+		/// Carries the index of the accepted item.
+		/// </summary>
+		public class ValueEventArgs : EventArgs
+		{
+			private int _Value;
+
+			public ValueEventArgs(int value)
+			{
+				_Value = value;
+			}
+
+			public int Value
+			{
+				get { return _Value; }
+				set { _Value = value; }
+			}
+		}
+
+		public delegate void ValueChangedEventHandler(object sender, ValueEventArgs e);
+
+		public event ValueChangedEventHandler ValueChanged;
+
+		protected void OnValueChanged(int newValue)
+		{
+			if (ValueChanged != null)
+			{
+				ValueChanged(this, new ValueEventArgs(newValue));
+			}
+		}
+		#endregion
+
+		private List<string> _Items = new List<string>();
+		private int _Selection = 0;
+		/// <summary>
+		/// The item shown while editing, made the selection by AcceptControlValueChange.
+		/// </summary>
+		private int _PendingSelection = 0;
+		private bool _Editing = false;
+		private bool _Focused = false;
+		private Point _ControlTabIndex = new Point(-1, -1);
+
+		public ControllerSelectorLabel() : base()
+		{
+		}
+
+		public ControllerSelectorLabel(IContainer container) : base(container)
+		{
+		}
+
+		public List<string> Items
+		{
+			get { return _Items; }
+		}
+
+		public int Selection
+		{
+			get { return _Selection; }
+			set
+			{
+				if ( UpdateText )
+				{
+					ShowSelection(value);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Shows the given text; when it is one of the items, that item becomes the selection.
+		/// </summary>
+		public override string Text
+		{
+			get { return base.Text; }
+			set
+			{
+				if ( UpdateText )
+				{
+					int index = _Items.IndexOf(value);
+					if ( index >= 0 )
+					{
+						_Selection = index;
+					}
+					base.Text = value;
+				}
+			}
+		}
+
+		private void ShowSelection(int selection)
+		{
+			_Selection = selection;
+			ShowItem(selection);
+		}
+
+		private void ShowItem(int index)
+		{
+			if ( index >= 0 && index < _Items.Count )
+			{
+				base.Text = _Items[index];
+			}
+		}
+
+		#region IWritableControl Members
+
+		public bool Editing
+		{
+			get { return _Editing; }
+			set
+			{
+				_Editing = value;
+				_PendingSelection = _Selection;
+				ShowItem(_Selection);
+			}
+		}
+
+		/// <summary>
+		/// Focusing shows white text on navy; clearing it applies the styles again.
+		/// </summary>
+		public new bool Focused
+		{
+			get { return _Focused; }
+			set
+			{
+				_Focused = value;
+				if ( !value )
+				{
+					UpdateStyles();
+					BackStyle = BackStyle;
+					return;
+				}
+				ForeColor = Color.White;
+				BackColor = Color.Navy;
+			}
+		}
+
+		public Point ControlTabIndex
+		{
+			get { return _ControlTabIndex; }
+			set { _ControlTabIndex = value; }
+		}
+
+		public string Value
+		{
+			get { return _Selection.ToString(); }
+			set
+			{
+				int selection;
+				if ( Int32.TryParse(value, out selection) )
+				{
+					ShowSelection(selection);
+				}
+			}
+		}
+
+		public void SetControlValue(int value)
+		{
+			if ( _Items.Count == 0 )
+			{
+				return;
+			}
+			if ( !_Editing )
+			{
+				Editing = true;
+			}
+			else
+			{
+				_PendingSelection = (_PendingSelection + 1) % _Items.Count;
+			}
+			if ( value >= 1 && value <= _Items.Count )
+			{
+				_PendingSelection = value - 1;
+			}
+			ShowItem(_PendingSelection);
+		}
+
+		public void AcceptControlValueChange()
+		{
+			if ( !_Editing )
+			{
+				return;
+			}
+			int picked = _PendingSelection;
+			_Editing = false;
+			if ( picked != _Selection )
+			{
+				ShowSelection(picked);
+				OnValueChanged(picked);
+			}
+		}
+
+		#endregion
+	}
+}
