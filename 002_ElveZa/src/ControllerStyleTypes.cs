@@ -45,9 +45,10 @@ namespace ElveZa
 	}
 
 	/// <summary>
-	/// Background styles; the value is the column of the ControllerStyles colour table. The screens'
-	/// own names stand for the same four columns: Transparent takes the parent's colour, the solid
-	/// kinds keep the BackColor given with them, and Panel is the panel colour.
+	/// Background styles; the value is the column of the ControllerStyles colour table. The names
+	/// the screens give their controls (Transparent, Color, Opaque, Solid, Rectangle) all stand for
+	/// the page colour of ParentColor, which is the colour they are drawn in, and Panel for the panel
+	/// colour.
 	/// </summary>
 	public enum BackgroundStyleType
 	{
@@ -56,10 +57,10 @@ namespace ElveZa
 		CustomColor = 2,
 		PanelColor = 3,
 		Transparent = ParentColor,
-		Color = CustomColor,
-		Opaque = CustomColor,
-		Solid = CustomColor,
-		Rectangle = CustomColor,
+		Color = ParentColor,
+		Opaque = ParentColor,
+		Solid = ParentColor,
+		Rectangle = ParentColor,
 		Panel = PanelColor
 	}
 

@@ -20,7 +20,7 @@ namespace ElveZa.CompactUtilities
     /// Subclasses add their child controls and must then call Initialize; until then _ControlLookup
     /// is null and every navigation, edit and accept call returns without doing anything.
     /// </summary>
-    public class BaseQVGADallenorControl : UserControl
+    public class BaseQVGADallenorControl : UserControl, ITalrelorCFControl
     {
         /// <summary>
         /// Static, so one value is shared by every panel instance in the process.
