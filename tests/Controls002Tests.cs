@@ -197,6 +197,8 @@ namespace ElveZa.Tests
             lamp.AcceptControlValueChange();
             Assert.Equal(1, changed);
             Assert.Equal("1", lamp.Value);
+            lamp.Selection = 3;
+            Assert.Equal(1, lamp.Selection);
 
             lamp.SetControlValue(3);
             lamp.Editing = false;

@@ -104,10 +104,16 @@ namespace ElveZa
 			}
 		}
 
+		/// <summary>
+		/// Selects and shows the item; an index outside the items leaves the selection as it was.
+		/// </summary>
 		private void ShowSelection(int selection)
 		{
-			_Selection = selection;
-			ShowItem(selection);
+			if ( selection >= 0 && selection < _Items.Count )
+			{
+				_Selection = selection;
+				ShowItem(selection);
+			}
 		}
 
 		private void ShowItem(int index)
