@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using System.Diagnostics;
 using System.Runtime.Remoting;
+using System.Runtime.Remoting.Contexts;
 using ElveZa.Remote;
 using System.Text;
 using System.Threading;
