@@ -147,35 +147,35 @@ namespace ElveZa
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BSMSysStartupPrime));
-            this.cl_Title = new ElveZa.CompactUtilities.ControllerLabel(this.components);
-            this.ccb_PrimeA2 = new ElveZa.CompactUtilities.ControllerCheckBox(this.components);
-            this.ccb_PrimeB1 = new ElveZa.CompactUtilities.ControllerCheckBox(this.components);
-            this.ccb_PrimeB2 = new ElveZa.CompactUtilities.ControllerCheckBox(this.components);
-            this.ccb_PrimeA1 = new ElveZa.CompactUtilities.ControllerCheckBox(this.components);
-            this.cl_DurationPrime = new ElveZa.CompactUtilities.ControllerLabel(this.components);
-            this.cwl_Duration = new ElveZa.CompactUtilities.ControllerWritableLabel();
-            this.cl_DurationUnits = new ElveZa.CompactUtilities.ControllerLabel(this.components);
-            this.ccb_SealWash = new ElveZa.CompactUtilities.ControllerCheckBox(this.components);
+            this.cl_Title = new ElveZa.ControllerLabel(this.components);
+            this.ccb_PrimeA2 = new ElveZa.ControllerCheckBox(this.components);
+            this.ccb_PrimeB1 = new ElveZa.ControllerCheckBox(this.components);
+            this.ccb_PrimeB2 = new ElveZa.ControllerCheckBox(this.components);
+            this.ccb_PrimeA1 = new ElveZa.ControllerCheckBox(this.components);
+            this.cl_DurationPrime = new ElveZa.ControllerLabel(this.components);
+            this.cwl_Duration = new ElveZa.ControllerWritableLabel();
+            this.cl_DurationUnits = new ElveZa.ControllerLabel(this.components);
+            this.ccb_SealWash = new ElveZa.ControllerCheckBox(this.components);
             this.SuspendLayout();
             // 
             // cl_Title
             // 
             this.cl_Title.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.cl_Title.BackStyle = ElveZa.CompactUtilities.BackgroundStyleType.Opaque;
+            this.cl_Title.BackStyle = ElveZa.BackgroundStyleType.Opaque;
             resources.ApplyResources(this.cl_Title, "cl_Title");
-            this.cl_Title.FontStyle = ElveZa.CompactUtilities.FontStyleType.Header;
+            this.cl_Title.FontStyle = ElveZa.FontStyleType.Header;
             this.cl_Title.Name = "cl_Title";
             // 
             // ccb_PrimeA2
             // 
             this.ccb_PrimeA2.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.ccb_PrimeA2.BackStyle = ElveZa.CompactUtilities.BackgroundStyleType.Opaque;
+            this.ccb_PrimeA2.BackStyle = ElveZa.BackgroundStyleType.Opaque;
             this.ccb_PrimeA2.Checked = true;
             this.ccb_PrimeA2.CheckState = System.Windows.Forms.CheckState.Checked;
             this.ccb_PrimeA2.ControlTabIndex = new System.Drawing.Point(0, 1);
             this.ccb_PrimeA2.Editing = false;
             resources.ApplyResources(this.ccb_PrimeA2, "ccb_PrimeA2");
-            this.ccb_PrimeA2.FontStyle = ElveZa.CompactUtilities.FontStyleType.ReadingSolvent;
+            this.ccb_PrimeA2.FontStyle = ElveZa.FontStyleType.ReadingSolvent;
             this.ccb_PrimeA2.Name = "ccb_PrimeA2";
             this.ccb_PrimeA2.TabStop = false;
             this.ccb_PrimeA2.Value = "true";
@@ -184,13 +184,13 @@ namespace ElveZa
             // ccb_PrimeB1
             // 
             this.ccb_PrimeB1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.ccb_PrimeB1.BackStyle = ElveZa.CompactUtilities.BackgroundStyleType.Opaque;
+            this.ccb_PrimeB1.BackStyle = ElveZa.BackgroundStyleType.Opaque;
             this.ccb_PrimeB1.Checked = true;
             this.ccb_PrimeB1.CheckState = System.Windows.Forms.CheckState.Checked;
             this.ccb_PrimeB1.ControlTabIndex = new System.Drawing.Point(1, 0);
             this.ccb_PrimeB1.Editing = false;
             resources.ApplyResources(this.ccb_PrimeB1, "ccb_PrimeB1");
-            this.ccb_PrimeB1.FontStyle = ElveZa.CompactUtilities.FontStyleType.ReadingSolvent;
+            this.ccb_PrimeB1.FontStyle = ElveZa.FontStyleType.ReadingSolvent;
             this.ccb_PrimeB1.Name = "ccb_PrimeB1";
             this.ccb_PrimeB1.TabStop = false;
             this.ccb_PrimeB1.Value = "true";
@@ -199,13 +199,13 @@ namespace ElveZa
             // ccb_PrimeB2
             // 
             this.ccb_PrimeB2.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.ccb_PrimeB2.BackStyle = ElveZa.CompactUtilities.BackgroundStyleType.Opaque;
+            this.ccb_PrimeB2.BackStyle = ElveZa.BackgroundStyleType.Opaque;
             this.ccb_PrimeB2.Checked = true;
             this.ccb_PrimeB2.CheckState = System.Windows.Forms.CheckState.Checked;
             this.ccb_PrimeB2.ControlTabIndex = new System.Drawing.Point(1, 1);
             this.ccb_PrimeB2.Editing = false;
             resources.ApplyResources(this.ccb_PrimeB2, "ccb_PrimeB2");
-            this.ccb_PrimeB2.FontStyle = ElveZa.CompactUtilities.FontStyleType.ReadingSolvent;
+            this.ccb_PrimeB2.FontStyle = ElveZa.FontStyleType.ReadingSolvent;
             this.ccb_PrimeB2.Name = "ccb_PrimeB2";
             this.ccb_PrimeB2.TabStop = false;
             this.ccb_PrimeB2.Value = "true";
@@ -214,13 +214,13 @@ namespace ElveZa
             // ccb_PrimeA1
             // 
             this.ccb_PrimeA1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.ccb_PrimeA1.BackStyle = ElveZa.CompactUtilities.BackgroundStyleType.Opaque;
+            this.ccb_PrimeA1.BackStyle = ElveZa.BackgroundStyleType.Opaque;
             this.ccb_PrimeA1.Checked = true;
             this.ccb_PrimeA1.CheckState = System.Windows.Forms.CheckState.Checked;
             this.ccb_PrimeA1.ControlTabIndex = new System.Drawing.Point(0, 0);
             this.ccb_PrimeA1.Editing = false;
             resources.ApplyResources(this.ccb_PrimeA1, "ccb_PrimeA1");
-            this.ccb_PrimeA1.FontStyle = ElveZa.CompactUtilities.FontStyleType.ReadingSolvent;
+            this.ccb_PrimeA1.FontStyle = ElveZa.FontStyleType.ReadingSolvent;
             this.ccb_PrimeA1.Name = "ccb_PrimeA1";
             this.ccb_PrimeA1.TabStop = false;
             this.ccb_PrimeA1.Value = "true";
@@ -229,18 +229,18 @@ namespace ElveZa
             // cl_DurationPrime
             // 
             this.cl_DurationPrime.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.cl_DurationPrime.BackStyle = ElveZa.CompactUtilities.BackgroundStyleType.Opaque;
+            this.cl_DurationPrime.BackStyle = ElveZa.BackgroundStyleType.Opaque;
             resources.ApplyResources(this.cl_DurationPrime, "cl_DurationPrime");
-            this.cl_DurationPrime.FontStyle = ElveZa.CompactUtilities.FontStyleType.ReadingSolvent;
+            this.cl_DurationPrime.FontStyle = ElveZa.FontStyleType.ReadingSolvent;
             this.cl_DurationPrime.Name = "cl_DurationPrime";
             // 
             // cwl_Duration
             // 
             this.cwl_Duration.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.cwl_Duration.BackStyle = ElveZa.CompactUtilities.BackgroundStyleType.Opaque;
+            this.cwl_Duration.BackStyle = ElveZa.BackgroundStyleType.Opaque;
             this.cwl_Duration.ControlTabIndex = new System.Drawing.Point(1, 2);
             resources.ApplyResources(this.cwl_Duration, "cwl_Duration");
-            this.cwl_Duration.FontStyle = ElveZa.CompactUtilities.FontStyleType.ReadingPressure;
+            this.cwl_Duration.FontStyle = ElveZa.FontStyleType.ReadingPressure;
             this.cwl_Duration.Maximum = 60;
             this.cwl_Duration.Minimum = 0.1;
             this.cwl_Duration.Name = "cwl_Duration";
@@ -250,26 +250,26 @@ namespace ElveZa
             this.cwl_Duration.TextAlign = System.Drawing.ContentAlignment.TopRight;
             this.cwl_Duration.UpdateText = true;
             this.cwl_Duration.ZeroIsOff = false;
-            this.cwl_Duration.ValueChanged += new ElveZa.CompactUtilities.ControllerWritableLabel.ValueChangedEventHandler(this.cwl_Duration_ValueChanged);
+            this.cwl_Duration.ValueChanged += new ElveZa.ControllerWritableLabel.ValueChangedEventHandler(this.cwl_Duration_ValueChanged);
             // 
             // cl_DurationUnits
             // 
             this.cl_DurationUnits.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.cl_DurationUnits.BackStyle = ElveZa.CompactUtilities.BackgroundStyleType.Opaque;
+            this.cl_DurationUnits.BackStyle = ElveZa.BackgroundStyleType.Opaque;
             resources.ApplyResources(this.cl_DurationUnits, "cl_DurationUnits");
-            this.cl_DurationUnits.FontStyle = ElveZa.CompactUtilities.FontStyleType.ReadingSolvent;
+            this.cl_DurationUnits.FontStyle = ElveZa.FontStyleType.ReadingSolvent;
             this.cl_DurationUnits.Name = "cl_DurationUnits";
             // 
             // ccb_SealWash
             // 
             this.ccb_SealWash.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.ccb_SealWash.BackStyle = ElveZa.CompactUtilities.BackgroundStyleType.Opaque;
+            this.ccb_SealWash.BackStyle = ElveZa.BackgroundStyleType.Opaque;
             this.ccb_SealWash.Checked = true;
             this.ccb_SealWash.CheckState = System.Windows.Forms.CheckState.Checked;
             this.ccb_SealWash.ControlTabIndex = new System.Drawing.Point(0, 2);
             this.ccb_SealWash.Editing = false;
             resources.ApplyResources(this.ccb_SealWash, "ccb_SealWash");
-            this.ccb_SealWash.FontStyle = ElveZa.CompactUtilities.FontStyleType.ReadingSolvent;
+            this.ccb_SealWash.FontStyle = ElveZa.FontStyleType.ReadingSolvent;
             this.ccb_SealWash.ForeColor = System.Drawing.Color.Navy;
             this.ccb_SealWash.Name = "ccb_SealWash";
             this.ccb_SealWash.Value = "true";

@@ -186,15 +186,15 @@ namespace ElveZa
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SMSysStartupEqu));
-            this.cl_Title = new ElveZa.CompactUtilities.ControllerLabel(this.components);
-            this.cwl_SampleTempSetPoint = new ElveZa.CompactUtilities.ControllerWritableLabel();
-            this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78 = new ElveZa.CompactUtilities.ControllerReadbackLabel(this.components);
-            this.cwl_ColumnTempSetPoint = new ElveZa.CompactUtilities.ControllerWritableLabel();
-            this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0 = new ElveZa.CompactUtilities.ControllerReadbackLabel(this.components);
-            this.cl_ColumnTempUnits = new ElveZa.CompactUtilities.ControllerLabel(this.components);
-            this.cl_SampleTempUnits = new ElveZa.CompactUtilities.ControllerLabel(this.components);
-            this.cl_SampeTempName = new ElveZa.CompactUtilities.ControllerLabel(this.components);
-            this.cl_ColumnTempName = new ElveZa.CompactUtilities.ControllerLabel(this.components);
+            this.cl_Title = new ElveZa.ControllerLabel(this.components);
+            this.cwl_SampleTempSetPoint = new ElveZa.ControllerWritableLabel();
+            this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78 = new ElveZa.ControllerReadbackLabel(this.components);
+            this.cwl_ColumnTempSetPoint = new ElveZa.ControllerWritableLabel();
+            this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0 = new ElveZa.ControllerReadbackLabel(this.components);
+            this.cl_ColumnTempUnits = new ElveZa.ControllerLabel(this.components);
+            this.cl_SampleTempUnits = new ElveZa.ControllerLabel(this.components);
+            this.cl_SampeTempName = new ElveZa.ControllerLabel(this.components);
+            this.cl_ColumnTempName = new ElveZa.ControllerLabel(this.components);
             this.cwl_SampleTempSetPoint.SuspendLayout();
             this.cwl_ColumnTempSetPoint.SuspendLayout();
             this.SuspendLayout();
@@ -202,19 +202,19 @@ namespace ElveZa
             // cl_Title
             // 
             this.cl_Title.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.cl_Title.BackStyle = ElveZa.CompactUtilities.BackgroundStyleType.Opaque;
+            this.cl_Title.BackStyle = ElveZa.BackgroundStyleType.Opaque;
             resources.ApplyResources(this.cl_Title, "cl_Title");
-            this.cl_Title.FontStyle = ElveZa.CompactUtilities.FontStyleType.Header;
+            this.cl_Title.FontStyle = ElveZa.FontStyleType.Header;
             this.cl_Title.Name = "cl_Title";
             // 
             // cwl_SampleTempSetPoint
             // 
             this.cwl_SampleTempSetPoint.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.cwl_SampleTempSetPoint.BackStyle = ElveZa.CompactUtilities.BackgroundStyleType.Opaque;
+            this.cwl_SampleTempSetPoint.BackStyle = ElveZa.BackgroundStyleType.Opaque;
             this.cwl_SampleTempSetPoint.Controls.Add(this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78);
             this.cwl_SampleTempSetPoint.ControlTabIndex = new System.Drawing.Point(0, 1);
             resources.ApplyResources(this.cwl_SampleTempSetPoint, "cwl_SampleTempSetPoint");
-            this.cwl_SampleTempSetPoint.FontStyle = ElveZa.CompactUtilities.FontStyleType.ReadingPressure;
+            this.cwl_SampleTempSetPoint.FontStyle = ElveZa.FontStyleType.ReadingPressure;
             this.cwl_SampleTempSetPoint.Maximum = 40;
             this.cwl_SampleTempSetPoint.Minimum = 4;
             this.cwl_SampleTempSetPoint.Name = "cwl_SampleTempSetPoint";
@@ -224,14 +224,14 @@ namespace ElveZa
             this.cwl_SampleTempSetPoint.TextAlign = System.Drawing.ContentAlignment.TopLeft;
             this.cwl_SampleTempSetPoint.UpdateText = true;
             this.cwl_SampleTempSetPoint.ZeroIsOff = true;
-            this.cwl_SampleTempSetPoint.ValueChanged += new ElveZa.CompactUtilities.ControllerWritableLabel.ValueChangedEventHandler(this.cwl_SampleTempSetPoint_ValueChanged);
+            this.cwl_SampleTempSetPoint.ValueChanged += new ElveZa.ControllerWritableLabel.ValueChangedEventHandler(this.cwl_SampleTempSetPoint_ValueChanged);
             // 
             // object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78
             // 
             resources.ApplyResources(this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78, "object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78");
             this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78.BackStyle = ElveZa.CompactUtilities.BackgroundStyleType.Opaque;
-            this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78.FontStyle = ElveZa.CompactUtilities.FontStyleType.ReadingPressure;
+            this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78.BackStyle = ElveZa.BackgroundStyleType.Opaque;
+            this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78.FontStyle = ElveZa.FontStyleType.ReadingPressure;
             this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78.ForeColor = System.Drawing.Color.Blue;
             this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78.Name = "object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78";
             this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78.UpdateText = true;
@@ -239,11 +239,11 @@ namespace ElveZa
             // cwl_ColumnTempSetPoint
             // 
             this.cwl_ColumnTempSetPoint.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.cwl_ColumnTempSetPoint.BackStyle = ElveZa.CompactUtilities.BackgroundStyleType.Opaque;
+            this.cwl_ColumnTempSetPoint.BackStyle = ElveZa.BackgroundStyleType.Opaque;
             this.cwl_ColumnTempSetPoint.Controls.Add(this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0);
             this.cwl_ColumnTempSetPoint.ControlTabIndex = new System.Drawing.Point(0, 0);
             resources.ApplyResources(this.cwl_ColumnTempSetPoint, "cwl_ColumnTempSetPoint");
-            this.cwl_ColumnTempSetPoint.FontStyle = ElveZa.CompactUtilities.FontStyleType.ReadingPressure;
+            this.cwl_ColumnTempSetPoint.FontStyle = ElveZa.FontStyleType.ReadingPressure;
             this.cwl_ColumnTempSetPoint.Maximum = 90;
             this.cwl_ColumnTempSetPoint.Minimum = 10;
             this.cwl_ColumnTempSetPoint.Name = "cwl_ColumnTempSetPoint";
@@ -253,14 +253,14 @@ namespace ElveZa
             this.cwl_ColumnTempSetPoint.TextAlign = System.Drawing.ContentAlignment.TopLeft;
             this.cwl_ColumnTempSetPoint.UpdateText = true;
             this.cwl_ColumnTempSetPoint.ZeroIsOff = true;
-            this.cwl_ColumnTempSetPoint.ValueChanged += new ElveZa.CompactUtilities.ControllerWritableLabel.ValueChangedEventHandler(this.cwl_ColumnTempSetPoint_ValueChanged);
+            this.cwl_ColumnTempSetPoint.ValueChanged += new ElveZa.ControllerWritableLabel.ValueChangedEventHandler(this.cwl_ColumnTempSetPoint_ValueChanged);
             // 
             // object_180b9ae8_f887_4960_9c42_5c88269f4ca0
             // 
             resources.ApplyResources(this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0, "object_180b9ae8_f887_4960_9c42_5c88269f4ca0");
             this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0.BackStyle = ElveZa.CompactUtilities.BackgroundStyleType.Opaque;
-            this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0.FontStyle = ElveZa.CompactUtilities.FontStyleType.ReadingPressure;
+            this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0.BackStyle = ElveZa.BackgroundStyleType.Opaque;
+            this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0.FontStyle = ElveZa.FontStyleType.ReadingPressure;
             this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0.ForeColor = System.Drawing.Color.Blue;
             this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0.Name = "object_180b9ae8_f887_4960_9c42_5c88269f4ca0";
             this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0.UpdateText = true;
@@ -268,33 +268,33 @@ namespace ElveZa
             // cl_ColumnTempUnits
             // 
             this.cl_ColumnTempUnits.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.cl_ColumnTempUnits.BackStyle = ElveZa.CompactUtilities.BackgroundStyleType.Opaque;
+            this.cl_ColumnTempUnits.BackStyle = ElveZa.BackgroundStyleType.Opaque;
             resources.ApplyResources(this.cl_ColumnTempUnits, "cl_ColumnTempUnits");
-            this.cl_ColumnTempUnits.FontStyle = ElveZa.CompactUtilities.FontStyleType.SmallFontBold;
+            this.cl_ColumnTempUnits.FontStyle = ElveZa.FontStyleType.SmallFontBold;
             this.cl_ColumnTempUnits.Name = "cl_ColumnTempUnits";
             // 
             // cl_SampleTempUnits
             // 
             this.cl_SampleTempUnits.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.cl_SampleTempUnits.BackStyle = ElveZa.CompactUtilities.BackgroundStyleType.Opaque;
+            this.cl_SampleTempUnits.BackStyle = ElveZa.BackgroundStyleType.Opaque;
             resources.ApplyResources(this.cl_SampleTempUnits, "cl_SampleTempUnits");
-            this.cl_SampleTempUnits.FontStyle = ElveZa.CompactUtilities.FontStyleType.SmallFontBold;
+            this.cl_SampleTempUnits.FontStyle = ElveZa.FontStyleType.SmallFontBold;
             this.cl_SampleTempUnits.Name = "cl_SampleTempUnits";
             // 
             // cl_SampeTempName
             // 
             this.cl_SampeTempName.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.cl_SampeTempName.BackStyle = ElveZa.CompactUtilities.BackgroundStyleType.Opaque;
+            this.cl_SampeTempName.BackStyle = ElveZa.BackgroundStyleType.Opaque;
             resources.ApplyResources(this.cl_SampeTempName, "cl_SampeTempName");
-            this.cl_SampeTempName.FontStyle = ElveZa.CompactUtilities.FontStyleType.SmallFontBold;
+            this.cl_SampeTempName.FontStyle = ElveZa.FontStyleType.SmallFontBold;
             this.cl_SampeTempName.Name = "cl_SampeTempName";
             // 
             // cl_ColumnTempName
             // 
             this.cl_ColumnTempName.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.cl_ColumnTempName.BackStyle = ElveZa.CompactUtilities.BackgroundStyleType.Opaque;
+            this.cl_ColumnTempName.BackStyle = ElveZa.BackgroundStyleType.Opaque;
             resources.ApplyResources(this.cl_ColumnTempName, "cl_ColumnTempName");
-            this.cl_ColumnTempName.FontStyle = ElveZa.CompactUtilities.FontStyleType.SmallFontBold;
+            this.cl_ColumnTempName.FontStyle = ElveZa.FontStyleType.SmallFontBold;
             this.cl_ColumnTempName.Name = "cl_ColumnTempName";
             // 
             // SMSysStartupEqu

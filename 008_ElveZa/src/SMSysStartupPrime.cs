@@ -151,15 +151,15 @@ namespace ElveZa
             // cl_Title
             // 
             this.cl_Title.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.cl_Title.BackStyle = ControllerLabel.BackgroundStyleType.Rectangle;
+            this.cl_Title.BackStyle = BackgroundStyleType.Rectangle;
             resources.ApplyResources(this.cl_Title, "cl_Title");
-            this.cl_Title.FontStyle = ControllerLabel.FontStyleType.Bold;
+            this.cl_Title.FontStyle = FontStyleType.Bold;
             this.cl_Title.Name = "cl_Title";
             // 
             // ccb_StrongWash
             // 
             this.ccb_StrongWash.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.ccb_StrongWash.BackStyle = ControllerLabel.BackgroundStyleType.Rectangle;
+            this.ccb_StrongWash.BackStyle = BackgroundStyleType.Rectangle;
             this.ccb_StrongWash.Checked = true;
             this.ccb_StrongWash.CheckState = System.Windows.Forms.CheckState.Checked;
 
@@ -168,7 +168,7 @@ namespace ElveZa
             ccb_StrongWash.Editing = false;
 
             resources.ApplyResources(this.ccb_StrongWash, "ccb_StrongWash");
-            this.ccb_StrongWash.FontStyle = ControllerLabel.FontStyleType.Underline;
+            this.ccb_StrongWash.FontStyle = FontStyleType.Underline;
 
             this.ccb_StrongWash.Name = "ccb_StrongWash";
             this.ccb_StrongWash.TabStop = false;
@@ -180,7 +180,7 @@ namespace ElveZa
             // ccb_WeakWash
             // 
             this.ccb_WeakWash.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.ccb_WeakWash.BackStyle = ControllerLabel.BackgroundStyleType.Rectangle;
+            this.ccb_WeakWash.BackStyle = BackgroundStyleType.Rectangle;
             this.ccb_WeakWash.Checked = true;
             this.ccb_WeakWash.CheckState = System.Windows.Forms.CheckState.Checked;
 
@@ -189,7 +189,7 @@ namespace ElveZa
             ccb_WeakWash.Editing = false;
 
             resources.ApplyResources(this.ccb_WeakWash, "ccb_WeakWash");
-            this.ccb_WeakWash.FontStyle = ControllerLabel.FontStyleType.Underline;
+            this.ccb_WeakWash.FontStyle = FontStyleType.Underline;
             this.ccb_WeakWash.Name = "ccb_WeakWash";
             this.ccb_WeakWash.TabStop = false;
             this.ccb_WeakWash.Value = "true";
@@ -200,7 +200,7 @@ namespace ElveZa
             // ccb_SampleSyringe
             // 
             this.ccb_SampleSyringe.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.ccb_SampleSyringe.BackStyle = ControllerLabel.BackgroundStyleType.Rectangle;
+            this.ccb_SampleSyringe.BackStyle = BackgroundStyleType.Rectangle;
             this.ccb_SampleSyringe.Checked = true;
             this.ccb_SampleSyringe.CheckState = System.Windows.Forms.CheckState.Checked;
 
@@ -209,7 +209,7 @@ namespace ElveZa
             ccb_SampleSyringe.Editing = false;
 
             resources.ApplyResources(this.ccb_SampleSyringe, "ccb_SampleSyringe");
-            this.ccb_SampleSyringe.FontStyle = ControllerLabel.FontStyleType.Underline;
+            this.ccb_SampleSyringe.FontStyle = FontStyleType.Underline;
             this.ccb_SampleSyringe.Name = "ccb_SampleSyringe";
             this.ccb_SampleSyringe.TabStop = false;
             this.ccb_SampleSyringe.Value = "true";
@@ -220,14 +220,14 @@ namespace ElveZa
             // cwl_Cycles
             // 
             this.cwl_Cycles.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.cwl_Cycles.BackStyle = ControllerLabel.BackgroundStyleType.Rectangle;
+            this.cwl_Cycles.BackStyle = BackgroundStyleType.Rectangle;
             this.cwl_Cycles.Controls.Add(this.DefaultLabel);
 
             // Position Data
             cwl_Cycles.ControlTabIndex = new System.Drawing.Point(0, 1);
             resources.ApplyResources(this.cwl_Cycles, "cwl_Cycles");
 
-            this.cwl_Cycles.FontStyle = ControllerLabel.FontStyleType.Italic;
+            this.cwl_Cycles.FontStyle = FontStyleType.Italic;
 
             // Limits Data
             cwl_Cycles.Maximum = 50D;
@@ -247,8 +247,8 @@ namespace ElveZa
             // 
             resources.ApplyResources(this.DefaultLabel, "DefaultLabel");
             this.DefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.DefaultLabel.BackStyle = ControllerLabel.BackgroundStyleType.Rectangle;
-            this.DefaultLabel.FontStyle = ControllerLabel.FontStyleType.Italic;
+            this.DefaultLabel.BackStyle = BackgroundStyleType.Rectangle;
+            this.DefaultLabel.FontStyle = FontStyleType.Italic;
             this.DefaultLabel.ForeColor = System.Drawing.Color.Blue;
             this.DefaultLabel.Name = "DefaultLabel";
             this.DefaultLabel.UpdateText = false;
@@ -256,9 +256,9 @@ namespace ElveZa
             // cl_Cycles
             // 
             this.cl_Cycles.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.cl_Cycles.BackStyle = ControllerLabel.BackgroundStyleType.Rectangle;
+            this.cl_Cycles.BackStyle = BackgroundStyleType.Rectangle;
             resources.ApplyResources(this.cl_Cycles, "cl_Cycles");
-            this.cl_Cycles.FontStyle = ControllerLabel.FontStyleType.Underline;
+            this.cl_Cycles.FontStyle = FontStyleType.Underline;
             this.cl_Cycles.Name = "cl_Cycles";
             // 
             // SMSysStartupPrime

@@ -13,7 +13,7 @@ using System.Windows.Forms;
 using System.Xml;
 using System.IO;
 
-using SystemInterface;
+using static ElveZa.SystemInterface;
 using ElveZa.CompactUtilities;
 
 

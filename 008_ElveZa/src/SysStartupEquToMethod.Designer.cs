@@ -78,7 +78,7 @@ namespace ElveZa
             this.cwl_CompB.Maximum = 2147483647D;
             this.cwl_CompB.Minimum = -2147483648F;
             this.cwl_CompB.Name = "cwl_CompB";
-            this.cwl_CompB.Precision = ((uint)(1u));
+            this.cwl_CompB.Precision = 1;
             this.cwl_CompB.RangeExceptionValue = double.NaN;
             this.cwl_CompB.TabStop = false;
             this.cwl_CompB.TextAlign = System.Drawing.ContentAlignment.TopLeft;
@@ -107,7 +107,7 @@ namespace ElveZa
             this.cwl_CompA.Maximum = 2147483647D;
             this.cwl_CompA.Minimum = -2147483648F;
             this.cwl_CompA.Name = "cwl_CompA";
-            this.cwl_CompA.Precision = ((uint)(1u));
+            this.cwl_CompA.Precision = 1;
             this.cwl_CompA.RangeExceptionValue = double.NaN;
             this.cwl_CompA.TabStop = false;
             this.cwl_CompA.TextAlign = System.Drawing.ContentAlignment.TopLeft;
@@ -162,7 +162,7 @@ namespace ElveZa
             this.cwl_FlowStatus.Maximum = 2147483647D;
             this.cwl_FlowStatus.Minimum = -2147483648F;
             this.cwl_FlowStatus.Name = "cwl_FlowStatus";
-            this.cwl_FlowStatus.Precision = ((uint)(3u));
+            this.cwl_FlowStatus.Precision = 3;
             this.cwl_FlowStatus.RangeExceptionValue = double.NaN;
             this.cwl_FlowStatus.TabStop = false;
             this.cwl_FlowStatus.TextAlign = System.Drawing.ContentAlignment.TopLeft;
@@ -214,7 +214,7 @@ namespace ElveZa
             this.cwl_SampleTempSetPoint.Maximum = 100F;
             this.cwl_SampleTempSetPoint.Minimum = 4F;
             this.cwl_SampleTempSetPoint.Name = "cwl_SampleTempSetPoint";
-            this.cwl_SampleTempSetPoint.Precision = ((uint)(1u));
+            this.cwl_SampleTempSetPoint.Precision = 1;
             this.cwl_SampleTempSetPoint.RangeExceptionValue = 0F;
             this.cwl_SampleTempSetPoint.TabStop = false;
             this.cwl_SampleTempSetPoint.TextAlign = System.Drawing.ContentAlignment.TopLeft;
@@ -242,7 +242,7 @@ namespace ElveZa
             this.cwl_ColumnTempSetPoint.Maximum = 100F;
             this.cwl_ColumnTempSetPoint.Minimum = 4F;
             this.cwl_ColumnTempSetPoint.Name = "cwl_ColumnTempSetPoint";
-            this.cwl_ColumnTempSetPoint.Precision = ((uint)(1u));
+            this.cwl_ColumnTempSetPoint.Precision = 1;
             this.cwl_ColumnTempSetPoint.RangeExceptionValue = 0F;
             this.cwl_ColumnTempSetPoint.TabStop = false;
             this.cwl_ColumnTempSetPoint.TextAlign = System.Drawing.ContentAlignment.TopLeft;

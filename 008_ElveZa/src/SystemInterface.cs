@@ -7,8 +7,6 @@ using System.Reflection;
 
 using ElveZa.CompactUtilities;
 using ElveZa.CompactUtilities2;
-using ElveZa.CompactUtilities.Graphics;
-using ElveZa.MassLynx.RemoteSystems;
 using ElveZa.SystemWebReference;
 
 namespace ElveZa
