@@ -123,9 +123,9 @@ namespace ElveZa
         {
             bool lampState;
 
-            // The lamps are switched on only when the selector value is 2; any other value
-            // switches them off.
-            lampState = e.Value == 2;
+            // The selector's second item (value 1) switches the lamps on; the first switches
+            // them off.
+            lampState = e.Value == 1;
 
             SystemInterface.InstrumentControl.SetLamps(SystemName, lampState);
         }
@@ -335,16 +335,16 @@ namespace ElveZa
 			{
 				//This is just a placeholder approximate size until we get the official fluidics information
 				this.columnmanagerComponent.Name = "columnmanagerControl";
-				this.columnmanagerComponent.Size = new System.Drawing.Size(this.autosamplerComponent.Size.Width, 25);
+				this.columnmanagerComponent.Size = new System.Drawing.Size(this.smSystemControl1.Size.Width, 25);
 				this.columnmanagerComponent.Location = this.smSystemControl1.Location;
 				this.columnmanagerComponent.ControlTabIndex = this.smSystemControl1.ControlTabIndex;
 
 				// The column manager takes the autosampler's tab row, so the autosampler and the
 				// lamp selector each move down one row.
-				this.autosamplerComponent.ControlTabIndex = new Point(this.autosamplerComponent.ControlTabIndex.X, this.autosamplerComponent.ControlTabIndex.Y + 1);
 				this.csl_LampState.ControlTabIndex = new Point(this.csl_LampState.ControlTabIndex.X, this.csl_LampState.ControlTabIndex.Y + 1);
 				if (this.autosamplerComponent != null)
 				{
+					this.autosamplerComponent.ControlTabIndex = new Point(this.autosamplerComponent.ControlTabIndex.X, this.autosamplerComponent.ControlTabIndex.Y + 1);
 					// ForceHideCM is set on the autosampler panel because the separate column
 					// manager panel is shown above it.
 					this.autosamplerComponent.ForceHideCM = true;
@@ -471,12 +471,27 @@ namespace ElveZa
 		/// <param name="xn">Status XML</param>
 		public override void instrumentSpecificUpdate(ref System.Xml.XmlNode xn)
 		{
-			// The XML argument is not read here; detector data comes from a separate controller
-			// call, and a null or empty reply leaves the detector controls unchanged.
+			// Detector data comes from a separate controller call, and a null or empty reply
+			// leaves the detector controls unchanged.
 			string detectorInfo = SystemInterface.InstrumentControl.GetDetectorsInfo(SystemName);
 			if (!string.IsNullOrEmpty(detectorInfo))
 			{
 				updateDetectors(detectorInfo);
+			}
+
+			// The page status goes back through xn to UpdateControls; the lamp selector follows
+			// the detector data above, so its empty entry in the status is dropped.
+			string status = SystemInterface.InstrumentControl.GetControlStatusXml(SystemName);
+			if (!string.IsNullOrEmpty(status))
+			{
+				XmlDocument statusXml = new XmlDocument();
+				statusXml.LoadXml(status);
+				XmlNode lampNode = statusXml.DocumentElement["Page"]["ControlsState"]["csl_LampState"];
+				if (lampNode != null)
+				{
+					lampNode.ParentNode.RemoveChild(lampNode);
+				}
+				xn = statusXml;
 			}
 		}
 
@@ -524,7 +539,8 @@ namespace ElveZa
 					// logged and the selector keeps its previous state.
 					csl_LampState.Exclusive = isExclusive;
 					csl_LampState.Offline = isOffline;
-					csl_LampState.Selection = lampState;
+					// State 0 is off; lighting, warming up and on (1-3) show the On item.
+					csl_LampState.Selection = (lampState == 0) ? 0 : 1;
 					if (!string.IsNullOrEmpty(lampStateName))
 					{
 						csl_LampState.Text = lampStateName;

@@ -23,6 +23,7 @@ namespace ElveZa
 		private BaseMenuItem mi_SystemStartup;
 		private BaseMenuItem mi_AboutBox;
 		private BaseMenuItem mi_StopFlow;
+		private BaseMenuItem mi_SystemPrep;
 
 		private SysStartupWizardForm sysStartupWizard = null;
 
@@ -76,6 +77,17 @@ namespace ElveZa
 			mi_SystemStartup.Text = Resources.GetString("MenuItem_StartUpSystem");
 			mi_SystemStartup.Select += new BaseMenuItem.SelectEventHandler(mi_SystemStartup_Select);
 			MainMenuItem.MenuItems.Add(mi_SystemStartup);
+
+			// System prep page
+			mi_SystemPrep = new BaseMenuItem();
+			mi_SystemPrep.Text = Resources.GetString("MenuItem_SystemPrep");
+			mi_SystemPrep.IsBaseMenu = true;
+			mi_SystemPrep.Select += new BaseMenuItem.SelectEventHandler(mi_SystemPrep_Select);
+			mi_SystemPrep.MenuDisplay = new AcknowledgeMenuPanel();
+			mi_SystemPrep.MainControl = new SystemPrep();
+			mi_SystemPrep.Editing = true;
+			mi_SystemPrep.SetupMenuDisplay();
+			MainMenuItem.MenuItems.Add(mi_SystemPrep);
 
 			// About menu item
 			mi_AboutBox = new BaseMenuItem();
@@ -211,6 +223,14 @@ namespace ElveZa
 			// Selection is set to -1 so no item on the edit menu starts out selected.
 			mi_Edit.Selection = -1;
 			((BaseQVGADallenorControl)PageControlInstance).Focused = true;
+		}
+
+		private void mi_SystemPrep_Select(Object sender, EventArgs e)
+		{
+			OnControlChange(mi_SystemPrep.MainControl);
+			mi_SystemPrep.MainControl.Editing = true;
+			mi_SystemPrep.Selection = -1;
+			mi_SystemPrep.MainControl.Focused = true;
 		}
 
 		private void mi_Exit_Click(Object sender, EventArgs e)
