@@ -93,7 +93,8 @@ namespace ElveZa
 				// key and GetSubKeyNames would then throw.
 				foreach (string subkey in regkey_acqlcc.GetSubKeyNames())
 				{
-					if (subkey == "Configurations")
+					// Key names compare without case (Mono gives them in lower case).
+					if (String.Compare(subkey, "Configurations", true) == 0)
 					{
 						needs_config_key = true;
 						break;
@@ -103,34 +104,9 @@ namespace ElveZa
 				// Only when no Configurations subkey was found, create it and write the default
 				// "Generic" credentials so at least one entry always exists.
 				if ( !needs_config_key )
-				{					
-					// Create the Configurations key if it doesn't exist
-					RegistryKey regkey_conf = regkey_acqlcc.CreateSubKey("Configurations");
-					
-					try
-					{
-						// Save the default credentials so that they can always be found
-						LCCEmpowerCredentials default_creds = GetDefaultCredentials();
-						RegistryKey regkey_creds = regkey_conf.CreateSubKey("ACQ-LCC#" + default_creds.LCCSerialNumber);
-						
-						try
-						{
-							regkey_creds.SetValue(KEYVALUE_DATABASE, default_creds.Database, RegistryValueKind.String);
-							regkey_creds.SetValue(KEYVALUE_USERNAME, default_creds.UserName, RegistryValueKind.String);
-							regkey_creds.SetValue(KEYVALUE_PASSWORD, default_creds.EncryptedPassword, RegistryValueKind.Binary);
-						}
-						finally
-						{
-							if (regkey_creds != null)
-								((IDisposable)regkey_creds).Dispose();
-						}						
-					}
-					finally
-					{
-						if (regkey_conf != null)
-							((IDisposable)regkey_conf).Dispose();
-					}
-
+				{
+					// Save the default credentials so that they can always be found
+					GetDefaultCredentials().SaveToRegistry();
 				}
 			}
 			
@@ -426,6 +402,7 @@ namespace ElveZa
 			resources.ApplyResources(this.bt_Remove, "bt_Remove");
 			this.bt_Remove.Name = "bt_Remove";
 			this.bt_Remove.UseVisualStyleBackColor = true;
+			this.bt_Remove.Click += new System.EventHandler(this.bt_Remove_Click);
 			//
 			// bt_Add
 			//
@@ -538,6 +515,17 @@ namespace ElveZa
 			}
 		}
 
+		private void bt_Remove_Click(object sender, System.EventArgs e)
+		{
+			if ( lv_Login.SelectedItems.Count > 0 )
+			{
+				string serial = lv_Login.SelectedItems[0].Name;
+				Registry.LocalMachine.DeleteSubKey(@"SOFTWARE\Talrelor\Instruments\ACQ-LCC\Configurations\" + "ACQ-LCC#" + serial, false);
+				LCCDeviceCredentials.Remove(serial);
+				UpdateListViewFromDeviceCredentials();
+			}
+		}
+
 		private void lv_Login_ItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
 		{
 			UpdateButtonsEnabled();
@@ -549,7 +537,7 @@ namespace ElveZa
 			// deleted in the tree disappear from storage as well.
 			iss.DeleteAll();
 			foreach (LCCSystem s in theSystems.Values)
-				iss.Add(s);
+				iss.Add((LCCSystem)s.Clone());
 
 			using (RegistryKey regkey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Talrelor\Instruments\ACQ-LCC\Settings", true))
 			{
@@ -774,10 +762,7 @@ namespace ElveZa
 		private LCCEmpowerCredentials GetDefaultCredentials()
 		{
 			LCCEmpowerCredentials default_creds = new LCCEmpowerCredentials();
-			default_creds.LCCSerialNumber = "Generic";
-			default_creds.Database = String.Empty;
-			default_creds.UserName = "System";
-			default_creds.Password = "manager";
+			default_creds.LoadDefaults();
 			
 			return default_creds;
 		}
@@ -835,16 +820,8 @@ namespace ElveZa
 		
 		private void WriteCredentialsToRegistry(LCCEmpowerCredentials credentials)
 		{
-			string registry_key = @"SOFTWARE\Talrelor\Instruments\ACQ-LCC\Configurations\" + "ACQ-LCC#" + credentials.LCCSerialNumber;
-
-			// CreateSubKey opens the key if it exists or creates it, so this covers both add and
-			// modify; the password is stored as binary from EncryptedPassword.
-			using (RegistryKey regkey_creds = Registry.LocalMachine.CreateSubKey(registry_key))
-			{
-				regkey_creds.SetValue(KEYVALUE_DATABASE, credentials.Database, RegistryValueKind.String);
-				regkey_creds.SetValue(KEYVALUE_USERNAME, credentials.UserName, RegistryValueKind.String);
-				regkey_creds.SetValue(KEYVALUE_PASSWORD, credentials.EncryptedPassword, RegistryValueKind.Binary);
-			}
+			// Covers both add and modify; the password is stored as binary from EncryptedPassword.
+			credentials.SaveToRegistry();
 		}
 		
 		private void UpdateListViewFromDeviceCredentials()
@@ -896,7 +873,7 @@ namespace ElveZa
 					{
 						TreeNode child = tv_Systems.Nodes[i].Nodes[j];
 						if(!theSystems[key].InstrumentIDs.Contains(new InstrumentID(child.Text)))
-							tv_Systems.Nodes.Remove(child);
+							tv_Systems.Nodes[i].Nodes.Remove(child);
 						else
 							j++;
 					}
