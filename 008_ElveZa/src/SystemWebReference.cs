@@ -94,9 +94,9 @@ namespace ElveZa.SystemWebReference
         }
 
         [SoapDocumentMethod("http://tempuri.org/GetConfigXml", RequestNamespace = "http://tempuri.org/", ResponseNamespace = "http://tempuri.org/", Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
-        public string GetConfigXml(string systemname)
+        public string GetConfigXml(string id)
         {
-            object[] results = this.Invoke("GetConfigXml", new object[] { systemname });
+            object[] results = this.Invoke("GetConfigXml", new object[] { id });
             return ((string)(results[0]));
         }
 
