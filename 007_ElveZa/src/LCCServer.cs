@@ -35,7 +35,8 @@ namespace ElveZa
                     configFound = false;
                     foreach (string subkeyName in key.GetSubKeyNames())
                     {
-                        if (subkeyName == "Configurations")
+                        // Key names are case-insensitive (Mono's registry gives them in lower case).
+                        if (string.Equals(subkeyName, "Configurations", StringComparison.OrdinalIgnoreCase))
                         {
                             configFound = true;
                             break;
