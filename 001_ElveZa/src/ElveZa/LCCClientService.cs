@@ -575,8 +575,7 @@ namespace ElveZa
             List<String> addresses = new List<String>();
             Regex textRemover = new Regex(@"(?:\bhttp://(?<ipaddress>(?:[0-9]{1,3}\.){3}[0-9]{1,3}):80/ICSWebServices\b)+",
                 RegexOptions.Multiline);
-            Match textMatcher = textRemover.Match(outputString);
-            if (textMatcher != null)
+            foreach (Match textMatcher in textRemover.Matches(outputString))
             {
                 Group ipMatcher = textMatcher.Groups["ipaddress"];
                 if (ipMatcher != null)

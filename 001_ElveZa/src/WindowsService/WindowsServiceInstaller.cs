@@ -13,6 +13,7 @@ using System.Management;
 using System.ServiceProcess;
 
 using Microsoft.Win32;
+using ElveZa;
 
 
 namespace WindowsService
@@ -110,43 +111,13 @@ namespace WindowsService
 
         }
         /// <summary>
-        /// Returns true only when the BinDirectory value under the data system's registry key names
-        /// an existing folder that holds all three expected executables, and then stores the
-        /// service executable's path. A missing key gives a null reg, whose exception makes it
-        /// return false, as does any other error.
+        /// Returns true when LCCCommon finds the data system installed (LCCCommon.IsEmpowerInstalled),
+        /// and then stores the service executable's path.
         /// </summary>
         private bool GetIsEmpowerInstalled()
         {
-            try
-            {
-                String empowerBinDirectory = String.Empty;
-                using (RegistryKey reg = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Talrelor\Empower"))
-                {
-                    empowerBinDirectory = (String)reg.GetValue("BinDirectory", String.Empty);
-                }
-                if (empowerBinDirectory == String.Empty)
-                {
-                    return false;
-                }
-                if (!Directory.Exists(empowerBinDirectory))
-                {
-                    return false;
-                }
-
-                if (!File.Exists(Path.Combine(empowerBinDirectory, "quickset.exe")) ||
-                !File.Exists(Path.Combine(empowerBinDirectory, "InstrumentServer.exe" )) ||
-                !File.Exists(Path.Combine(empowerBinDirectory, "TalrelorService.exe" )))
-                {
-                    return false;
-                }
-                pathTalrelorService = Path.Combine(empowerBinDirectory, "TalrelorService.exe");
-                return true;
-
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+            pathTalrelorService = LCCCommon.TalrelorServicePath;
+            return pathTalrelorService != null;
         }
     }
 }
