@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Makes the installed layout of the LCC from the build outputs, building first when the programs
-# are not built yet, and the registry (Mono's, in DIR/registry) with the values the programs read.
+# are not all built yet, and the registry (Mono's, in DIR/registry) with the values the programs read.
 #   bash layout.sh [DIR]        (DIR defaults to ./install)
 # Files are copied again on every run; registry values already there are kept.
 set -euo pipefail
@@ -8,7 +8,9 @@ cd "$(dirname "$0")"
 mkdir -p "${1:-install}"
 root=$(cd "${1:-install}" && pwd)
 out() { echo "$1/bin/Debug/net48"; }
-[ -f "$(out 007_ElveZa)/LCCServer.exe" ] && [ -f "$(out 001_ElveZa)/DallenorLCCServer.exe" ] || dotnet build ElveZa.slnx
+for project in */*.csproj stubs/*/*.csproj; do
+    if [ ! -d "$(out "$(dirname "$project")")" ]; then dotnet build ElveZa.slnx; break; fi
+done
 
 inst=$root/Instruments
 mkdir -p "$inst/bin" "$inst/HTML/ACQ-LCC" "$inst/Web Services/bin" "$inst/Console" "$root/Windows/assembly"
