@@ -40,17 +40,16 @@ namespace ElveZa
         }
 
         /// <summary>
-        /// OneWay means the client gets no reply and no SOAP fault, so failures in the instrument
-        /// service are never reported back to the caller.
+        /// The setters run on the server before the reply goes back (a one-way method would never
+        /// run there under Mono); a client proxy may still send them one-way and not wait. The
+        /// device object logs failures in the instrument service and reports none to the caller.
         /// </summary>
         [WebMethod]
-        [SoapDocumentMethod ( OneWay = true )]
         public void SetLamps( string systemname, bool on )
         {
             com.SetLamps(systemname, on);
         }
 
-        [SoapDocumentMethod ( OneWay = true )]
         [WebMethod]
         public void StopPump( string systemname )
         {
@@ -58,13 +57,11 @@ namespace ElveZa
         }
 
         [WebMethod]
-        [SoapDocumentMethod ( OneWay = true )]
         public void SetColumnTemp( string systemname, float setpoint )
         {
             com.SetColumnTemp(systemname, setpoint);			
         }
 
-        [SoapDocumentMethod ( OneWay = true )]
         [WebMethod]
         public void SetSampleTemp( string systemname, float setpoint )
         {
@@ -72,14 +69,12 @@ namespace ElveZa
         }
 
         [WebMethod]
-        [SoapDocumentMethod ( OneWay = true )]
         public void SetFlowParameters( string systemname, float flowRate, float compositionA, float compositionB, int solventA, int solventB)
         {
             com.SetFlowParameters(systemname, flowRate, compositionA, compositionB, solventA, solventB);
         }
 
         [WebMethod]
-        [SoapDocumentMethod ( OneWay = true )]
         public void SystemPrep( string systemname, int solventlines )
         {
             com.SystemPrep(systemname, solventlines);

@@ -344,7 +344,13 @@ namespace ElveZa
                         PageControlsState["crl_SampleTempStatus"]["Text"].InnerText = StatusElement["SampleTemperatureDegC"].InnerText;
                         PageControlsState["cwl_SampleTempSetPoint"]["Text"].InnerText = StatusElement["SampleTempSetPointDegC"].InnerText;
 
-                        if (StatusElement["State"].InnerText == GetResource("ACQ-SM").GetICSEnumeration("tSystemState", "ComRmtStatus_Running_4"))
+                        string running = GetResource("ACQ-SM").GetICSEnumeration("tSystemState", "ComRmtStatus_Running_4");
+                        // Need a reasonable default
+                        if (running == null)
+                        {
+                            running = "Running";
+                        }
+                        if (StatusElement["State"].InnerText == running)
                         {
                             PageControlsState["controllerPictureBox1"]["Visible"].InnerText = bool.FalseString;
                             int injectsRemaining = Convert.ToInt32(StatusElement["InjectionsRemaining"].InnerText);
@@ -520,10 +526,14 @@ namespace ElveZa
                     string cmConfigurationXml = cm.ConfigurationXml;
                     System.Xml.XmlReader xmlreader = System.Xml.XmlReader.Create(new StringReader(cmConfigurationXml));
                     // The CM configuration must list the minimum element before the maximum,
-                    // because the reader only moves forward.
+                    // because the reader only moves forward. Reading the minimum may already have
+                    // left the reader on the maximum.
                     xmlreader.ReadToFollowing("minColumnManagerTempDegC");
                     minTemp = xmlreader.ReadElementContentAsFloat();
-                    xmlreader.ReadToFollowing("maxColumnManagerTempDegC");
+                    if (!xmlreader.IsStartElement("maxColumnManagerTempDegC"))
+                    {
+                        xmlreader.ReadToFollowing("maxColumnManagerTempDegC");
+                    }
                     maxTemp = xmlreader.ReadElementContentAsFloat();
                 }
                 else
@@ -947,7 +957,8 @@ namespace ElveZa
         /// </summary>
         public string GetSMStatusXml(string systemname)
         {
-            IRemoteSM sm = (IRemoteSM)GetInstrumentInterface(systemname);
+            IRemote iremote = GetSystemInterface(systemname);
+            IRemoteSM sm = (iremote != null) ? (IRemoteSM)iremote.GetRemoteInterface("ACQ-SM") : null;
             return (sm != null) ? sm.StatusXml : "";
         }
 
@@ -1699,6 +1710,9 @@ namespace ElveZa
                 {
                     appCurrentDomain = AppDomain.CurrentDomain;
                 }
+
+                // The form managers and the startup thread work on the system in Globals.
+                Globals.Remote = IRemoteObject;
 
                 try
                 {

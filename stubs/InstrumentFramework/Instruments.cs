@@ -18,7 +18,7 @@ namespace ElveZa.Remote
         private string type;
         private string serial;
         private bool online;
-        private SimulatedSystem system;
+        protected SimulatedSystem system;
         private DateTime busyUntil = DateTime.MinValue;
 
         /// <summary>The startup settings the instrument keeps (&lt;Startup&gt;...), null when it has no startup.</summary>
@@ -193,7 +193,8 @@ namespace ElveZa.Remote
         }
 
         public override SystemRole Role { get { return SystemRole.AutoSampler; } }
-        public bool HasColumnHeater { get { return true; } }
+        /// <summary>The SM heats the column unless its system has a column manager for that.</summary>
+        public bool HasColumnHeater { get { return system.Find("ACQ-CM") == null; } }
         public float MinColumnHeaterTemp { get { return 20f; } }
         public float MaxColumnHeaterTemp { get { return 90f; } }
 
@@ -201,8 +202,8 @@ namespace ElveZa.Remote
         {
             get
             {
-                return string.Format("<Configuration><ColumnHeater>true</ColumnHeater><MinColumnHeaterTemp>{0}</MinColumnHeaterTemp><MaxColumnHeaterTemp>{1}</MaxColumnHeaterTemp></Configuration>",
-                    Format(MinColumnHeaterTemp, "0.0"), Format(MaxColumnHeaterTemp, "0.0"));
+                return string.Format("<Configuration><ColumnHeater>{0}</ColumnHeater><MinColumnHeaterTemp>{1}</MinColumnHeaterTemp><MaxColumnHeaterTemp>{2}</MaxColumnHeaterTemp></Configuration>",
+                    HasColumnHeater.ToString().ToLower(), Format(MinColumnHeaterTemp, "0.0"), Format(MaxColumnHeaterTemp, "0.0"));
             }
         }
 

@@ -2,10 +2,11 @@
  * STAND-IN (stubs/): the instrument-control framework and the instruments of an LC system, which
  * can't be had here. The project's code reaches them through the namespaces ElveZa.Remote (this
  * file) and ElveZa.CommonForms (CommonForms.cs). Only the members the project calls are here. The
- * instruments are simulated: a sample manager (ACQ-SM, with column heater), a binary solvent
- * manager (ACQ-BSM), a column manager (ACQ-CM) and detectors (any other type, e.g. ACQ-TUV). Their
- * status is computed from the setpoints and commands they were given. The instruments "on the
- * instrument network" are listed in InstrumentNetwork.xml beside this assembly.
+ * instruments are simulated: a sample manager (ACQ-SM, with a column heater unless its system has a
+ * column manager), a binary solvent manager (ACQ-BSM), a column manager (ACQ-CM) and detectors (any
+ * other type, e.g. ACQ-TUV). Their status is computed from the setpoints and commands they were
+ * given. The instruments "on the instrument network" are listed in InstrumentNetwork.xml beside
+ * this assembly.
  */
 using System;
 using System.Collections.Generic;
