@@ -7,15 +7,17 @@ using Xunit;
 
 namespace ElveZa.Tests
 {
-    public class System010Tests
+    public class System010Tests : IDisposable
     {
         /// <summary>
         /// An installation with the System device's data files and a detector type among the web
-        /// services, the system saved and joined to the server as LCCServer does, and its SystemCom.
-        /// Each test uses its own system name: the server keeps a joined system for the process.
+        /// services, the system saved and joined to a server that has joined no other (the same
+        /// instrument IDs are in the systems of other tests), and its SystemCom. Each test uses its
+        /// own system name, as the InstrCom systems stay for the process.
         /// </summary>
         private static SystemCom Join(string consoleArgs)
         {
+            InstrCom.SystemRemote = null;
             TestInstall install = new TestInstall("System", "SystemUtility", "ACQ-TUV");
             string data = AppDomain.CurrentDomain.BaseDirectory;
             foreach (string file in new[] { "DallenorSystem-LCCConfig.xml", "DallenorSystem-LCCDefaults.xml" })
@@ -26,6 +28,11 @@ namespace ElveZa.Tests
             TestInstall.AddSystem(consoleArgs);
             new SystemUtilityCom().InitializeSystem("SN1", consoleArgs.Split(' ')[0].Substring("System=".Length));
             return new SystemCom();
+        }
+
+        public void Dispose()
+        {
+            InstrCom.SystemRemote = null;
         }
 
         private static XmlElement Xml(string xml)
