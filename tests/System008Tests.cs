@@ -295,6 +295,10 @@ namespace ElveZa.Tests
                 ControllerWritableLabel flow = Find<ControllerWritableLabel>(strip, "cwl_FlowStatus");
                 flow.SetControlValue(2);
                 flow.AcceptControlValueChange();
+                // %A 9 makes %B 91.
+                ControllerWritableLabel compositionA = Find<ControllerWritableLabel>(strip, "cwl_CompA");
+                compositionA.SetControlValue(9);
+                compositionA.AcceptControlValueChange();
                 ControllerSelectorLabel lineB = Find<ControllerSelectorLabel>(strip, "csl_PumpBStatus");
                 lineB.SetControlValue(2);
                 lineB.AcceptControlValueChange();
@@ -305,7 +309,7 @@ namespace ElveZa.Tests
                 WhileOpen<ControllerMessageBox>(box => box.KeyPressGreenCircle(), () => strip.ApplyChanges(true));
                 Assert.True(PumpUntil(() => service.CallsOf("SetFlowParameters").Count == 1));
                 XmlElement sent = service.CallsOf("SetFlowParameters").Single();
-                Assert.Equal(new[] { "LC1", "2", "100", "0", "1", "2" },
+                Assert.Equal(new[] { "LC1", "2", "9", "91", "1", "2" },
                     new[] { "systemname", "flowRate", "compositionA", "compositionB", "solventA", "solventB" }.Select(p => sent[p].InnerText));
             }
         }

@@ -209,6 +209,7 @@ namespace ElveZa
 			cwl_CompB.TextAlign = System.Drawing.ContentAlignment.TopLeft;
 			cwl_CompB.UpdateText = true;
 			cwl_CompB.ZeroIsOff = false;
+			cwl_CompB.ValueChanged += new ControllerWritableLabel.ValueChangedEventHandler(lbl_CompB_ValueChanged);
 			// 
 			// compBDefaultLabel
 			// 
@@ -260,6 +261,7 @@ namespace ElveZa
 			cwl_CompA.TextAlign = System.Drawing.ContentAlignment.TopLeft;
 			cwl_CompA.UpdateText = true;
 			cwl_CompA.ZeroIsOff = false;
+			cwl_CompA.ValueChanged += new ControllerWritableLabel.ValueChangedEventHandler(lbl_CompA_ValueChanged);
 			// 
 			// compADefaultLabel
 			// 
