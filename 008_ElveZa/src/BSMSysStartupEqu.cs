@@ -245,6 +245,16 @@ namespace ElveZa
             this.Controls.Add(this.cl_Title);
             this.Name = "BSMSysStartupEqu";
             resources.ApplyResources(this, "$this");
+            this.Controls.SetChildIndex(this.cl_Title, 0);
+            this.Controls.SetChildIndex(this.cl_FlowRateName, 0);
+            this.Controls.SetChildIndex(this.cwl_FlowRate, 0);
+            this.Controls.SetChildIndex(this.cl_FlowRateUnits, 0);
+            this.Controls.SetChildIndex(this.cl_SolventsName, 0);
+            this.Controls.SetChildIndex(this.csl_SolventA, 0);
+            this.Controls.SetChildIndex(this.csl_SolventB, 0);
+            this.Controls.SetChildIndex(this.cl_CompositionAName, 0);
+            this.Controls.SetChildIndex(this.cwl_CompositionA, 0);
+            this.Controls.SetChildIndex(this.cl_CompositionAUnits, 0);
             this.ResumeLayout(false);
 
         }
