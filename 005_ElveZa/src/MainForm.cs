@@ -186,7 +186,7 @@ namespace ElveZa
 
 				// Registry.GetValue returns the third argument when the value is absent from an
 				// existing key, which leaves an empty host in the URL.
-				_HostIPAddress = (string)Registry.GetValue(System.IO.Path.Combine(Registry.LocalMachine.Name, MainForm.REGPATH_CONFIG), MainForm.REGVALUE_HOSTIPADDRESS, string.Empty);
+				_HostIPAddress = (string)Registry.GetValue(Registry.LocalMachine.Name + @"\" + MainForm.REGPATH_CONFIG, MainForm.REGVALUE_HOSTIPADDRESS, string.Empty);
 				#endregion
 				#region Web Services
 				this.SS = new SystemUtilityWebReference.SystemUtilityService();
@@ -490,7 +490,7 @@ namespace ElveZa
                         if (tc.Name == c.Name )
                         {
                             foundControl = true;
-                            c.Visible = true;
+                            tc.Visible = true;
                         }
                         else if (tc.Visible)
                             tc.Visible = false;

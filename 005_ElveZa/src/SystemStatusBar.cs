@@ -194,7 +194,7 @@ namespace ElveZa
                         // 3b) Determine LED status
                         if (tPriorityCS.Priority < 100)
                         {
-                            this.SetSystemLED(CompactUtilities.LEDState.FlashRed);
+                            this.SetSystemLED(CompactUtilities.LEDState.FlashingRed);
                             this.ColorChange(Color.Red);
                             this.StatusChange(tPriorityCS.Message);
                         }
@@ -339,7 +339,7 @@ namespace ElveZa
                             fileName = "HH_BigGreenLED.gif";
                             break;
 
-                        case CompactUtilities.LEDState.FlashGreen:
+                        case CompactUtilities.LEDState.FlashingGreen:
                             fileName = "HH_BigGreenFlashingLED.gif";
                             break;
 
@@ -347,7 +347,7 @@ namespace ElveZa
                             fileName = "HH_BigRedLED.gif";
                             break;
 
-                        case CompactUtilities.LEDState.FlashRed:
+                        case CompactUtilities.LEDState.FlashingRed:
                             fileName = "HH_BigRedFlashingLED.gif";
                             break;
 
