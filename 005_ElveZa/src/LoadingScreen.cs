@@ -30,12 +30,14 @@ namespace ElveZa
         }
         /// <summary>
         /// Refresh repaints the label at once, so each status appears even before the message loop
-        /// redraws.
+        /// redraws; under X a new window is painted only once its events are handled, which
+        /// DoEvents does.
         /// </summary>
         public void SetLoadingText(string text)
         {
             lbl_Loading.Text = text;
             lbl_Loading.Refresh();
+            Application.DoEvents();
         }
     }
 }
