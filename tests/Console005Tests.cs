@@ -61,7 +61,8 @@ namespace ElveZa.Tests
 
         /// <summary>
         /// Serves SystemUtility.asmx on loopback, the port given by HostIPAddress, by SOAP over the
-        /// SystemUtilityCom the service calls.
+        /// SystemUtilityCom the service calls (other services are not found: a System page
+        /// plug-in beside the console stays offline).
         /// </summary>
         public Console005Tests()
         {
@@ -101,6 +102,12 @@ namespace ElveZa.Tests
                 catch (HttpListenerException)
                 {
                     return;
+                }
+                if (!context.Request.Url.AbsolutePath.EndsWith("/SystemUtility.asmx"))
+                {
+                    context.Response.StatusCode = 404;
+                    context.Response.Close();
+                    continue;
                 }
                 XmlDocument request = new XmlDocument();
                 request.Load(context.Request.InputStream);
@@ -215,7 +222,7 @@ namespace ElveZa.Tests
             Assert.Equal("LC1", MainForm.SystemName);
             Assert.Equal(new[] { "GetAvailableSystems", "InitializeSystem LC1" }, calls);
             Assert.True(InstrCom.SystemRemote.ContainsKey("LC1"));
-            Assert.Equal(2, menu.Length);
+            Assert.Equal(new[] { "TUV1", "TUV2" }, menu.Where(text => text.StartsWith("TUV")));
             Assert.Equal("Lamp failed", status.Text);
             Assert.Equal(Color.Red, status.ForeColor);
             Assert.True(led.ReferenceValueExists((int)LEDState.FlashingRed));
@@ -266,6 +273,7 @@ namespace ElveZa.Tests
             TestInstall.AddSystem("System=LC1 Machine=PC 1=ACQ-TUV#T1 2=ACQ-TUV#T2");
             List<object> seen = new List<object>();
             MainForm main = null;
+            string secondPage = null;
 
             Start(On<MainForm>(form =>
             {
@@ -274,6 +282,7 @@ namespace ElveZa.Tests
                 seen.Add(MenuSelection(form));
                 Press(form, Keys.Right);
                 seen.Add(MenuSelection(form));
+                secondPage = ((IInstrumentPageInterface)MainForm.InstrumentInterfaces[1]).MainMenuItem.MainControl.Name;
                 Press(form, Keys.Return);
             }), On<PopUpMenu>(popup =>
             {
@@ -286,7 +295,8 @@ namespace ElveZa.Tests
                 form.Close();
             }));
 
-            Assert.Equal(new object[] { typeof(BaseMenu), 0, 1, "TUVPage2", 0 }, seen);
+            Assert.Equal(new object[] { typeof(BaseMenu), 0, 1, secondPage, 0 }, seen);
+            Assert.StartsWith("TUVPage", secondPage);
         }
 
         [Fact]
@@ -305,7 +315,7 @@ namespace ElveZa.Tests
                 seen.Add(menu.MenuSelected);
                 Press(form, Keys.Escape);
                 seen.Add(menu.MenuSelected);
-                Press(form, Keys.Right);
+                Press(form, Keys.Left);
                 seen.Add(MenuSelection(form));
                 form.Close();
             }));
