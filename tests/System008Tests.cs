@@ -53,7 +53,9 @@ namespace ElveZa.Tests
                         lock (this)
                         {
                             Calls.Add(new KeyValuePair<string, XmlElement>(call.LocalName, call));
-                            Answers.TryGetValue(call.LocalName, out answer);
+                            // An answer for "Method/last parameter" comes before one for the method.
+                            if (!Answers.TryGetValue(call.LocalName + "/" + call.LastChild.InnerText, out answer))
+                                Answers.TryGetValue(call.LocalName, out answer);
                         }
                         string body = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
                             + string.Format("<{0}Response xmlns=\"http://tempuri.org/\"><{0}Result>{1}</{0}Result></{0}Response>", call.LocalName, SecurityElement.Escape(answer ?? ""))
@@ -246,8 +248,9 @@ namespace ElveZa.Tests
                 Assert.Equal(new[] { "MiscSysStartupEqu" }, new SysStartupWizardForm().Pages.Select(p => p.Name));
 
                 LoadPlugins("SM", "BSM");
-                service.Answers["GetStartupXml"] = "<Startup><PrimeA1>true</PrimeA1><PrimeTime>1.0</PrimeTime><FinalFlowRate>0.5</FinalFlowRate>"
-                    + "<FinalSolventA>1</FinalSolventA><FinalSolventB>1</FinalSolventB><FinalCompositionA>95.0</FinalCompositionA><LampOn>true</LampOn></Startup>";
+                service.Answers["GetStartupXml/ACQ-SM#S20001"] = "<Startup><PrimeWeakWash>false</PrimeWeakWash><SampleTemperature>10.0</SampleTemperature><LampOn>true</LampOn></Startup>";
+                service.Answers["GetStartupXml/ACQ-BSM#B10001"] = "<Startup><PrimeA1>true</PrimeA1><PrimeTime>1.0</PrimeTime><FinalFlowRate>0.5</FinalFlowRate>"
+                    + "<FinalSolventA>1</FinalSolventA><FinalSolventB>1</FinalSolventB><FinalCompositionA>95.0</FinalCompositionA></Startup>";
                 service.Answers["SystemStartup"] = "true";
                 SystemInterface plugin = Plugin(service);
                 BaseMenuItem startup = plugin.MainMenuItem.MenuItems.Cast<BaseMenuItem>().Single(i => i.Text == "System startup");
@@ -271,7 +274,7 @@ namespace ElveZa.Tests
                 XmlDocument settings = new XmlDocument();
                 settings.LoadXml(sent["controlsxml"].InnerText);
                 Assert.Equal("2.000", settings.SelectSingleNode("StartupSettings/ACQ-BSM/Startup/FinalFlowRate").InnerText);
-                Assert.Equal("0.5", settings.SelectSingleNode("StartupSettings/ACQ-SM/Startup/FinalFlowRate").InnerText);
+                Assert.Equal("10.0", settings.SelectSingleNode("StartupSettings/ACQ-SM/Startup/SampleTemperature").InnerText);
 
                 // Cancel (the red key on the first page) sends nothing.
                 WhileOpen<SysStartupWizardForm>(wizard => wizard.KeyPressRedSquare(), () => startup.Selected = true);
