@@ -35,6 +35,9 @@ namespace ElveZa.Tests
             install.WriteHtml("Test-Defaults.xml", "<ParameterDefaults><PageControl name=\"SystemControl\"><Control name=\"cwl_FlowStatus\">"
                 + "<Property name=\"Maximum\">2</Property><Property name=\"Minimum\" override=\"true\">0</Property></Control></PageControl></ParameterDefaults>");
             TestInstall.AddSystem("System=LC1 Machine=PC 1=ACQ-SM#S20001 2=ACQ-BSM#B10001 3=ACQ-TUV#T49999");
+            // A server that has joined no system yet (other tests join their own LC1).
+            InstrCom.SystemRemote = null;
+            InstrCom.Systems = new InstrumentSystems();
         }
 
         [Fact]
