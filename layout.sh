@@ -32,6 +32,14 @@ if [ -d "$(out 009_ElveZa)" ]; then
     cp 009_ElveZa/*.asmx "$inst/Web Services/"
     cp -r "$(out 009_ElveZa)/." "$inst/Web Services/bin/"
 fi
+# The configuration program works on the same bin folder and registry.
+if [ -d "$(out 006_ElveZa)" ]; then cp -r "$(out 006_ElveZa)/." "$inst/bin/"; fi
+# The stand-in LCC package of the ACQ-TUV detector.
+if [ -d "$(out stubs/TUVPackage)" ]; then
+    cp stubs/TUVPackage/ACQ-TUV.asmx "$inst/Web Services/"
+    cp "$(out stubs/TUVPackage)/ElveZa.ControlTUV.dll" "$inst/Web Services/bin/"
+    cp "$(out stubs/TUVPackage)/ElveZa.ControlTUV.dll" "$root/Windows/assembly/"
+fi
 for dir in "$(out 005_ElveZa)" "$(out 008_ElveZa)" stubs/*Control/bin/Debug/net48; do
     if [ -d "$dir" ]; then cp -r "$dir/." "$inst/Console/"; fi
 done
