@@ -290,12 +290,20 @@ namespace ElveZa.Tests
                 Press(popup, Keys.Escape);
             }), On<MainForm>(form =>
             {
+                Press(form, Keys.Return);
+            }), On<PopUpMenu>(popup =>
+            {
+                Press(popup, Keys.Escape);
+            }), On<MainForm>(form =>
+            {
+                // The keys come back to the menu each time a pop-up closes.
+                seen.Add(((Control)Menu(form)).ContainsFocus);
                 Press(form, Keys.Left);
                 seen.Add(MenuSelection(form));
                 form.Close();
             }));
 
-            Assert.Equal(new object[] { typeof(BaseMenu), 0, 1, secondPage, 0 }, seen);
+            Assert.Equal(new object[] { typeof(BaseMenu), 0, 1, secondPage, true, 0 }, seen);
             Assert.StartsWith("TUVPage", secondPage);
         }
 

@@ -205,6 +205,9 @@ namespace ElveZa
                     _CurrentMenuItem = _MainMenuItem;
                 }
                 this.Controls.Add(_CurrentMenuItem.MenuDisplay);
+                // Mono leaves the keyboard focus on a removed panel, where the form's key preview
+                // no longer sees it: the menu takes the focus back.
+                base.Focus();
             }
         }
 
@@ -672,12 +675,14 @@ namespace ElveZa
                     }
 
 
-                    // After the modal dialog closes, the MainForm host is activated so that key
+                    // After the modal dialog closes, the MainForm host is activated and the menu
+                    // takes the focus (under Mono, Activate alone leaves it nowhere), so that key
                     // input returns to the main window.
                     if (this.Parent != null && this.Parent is MainForm)
                     {
                         ((MainForm)this.Parent).Activate();
                     }
+                    base.Focus();
                 }
                 else
                 {

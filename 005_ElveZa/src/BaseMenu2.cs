@@ -144,6 +144,9 @@ namespace ElveZa
 					_CurrentMenuItem = _MainMenuItem;
 				}
 				this.Controls.Add(_CurrentMenuItem.MenuDisplay);
+				// Mono leaves the keyboard focus on a removed panel, where the form's key preview
+				// no longer sees it: the menu takes the focus back.
+				base.Focus();
 			}
         }
 
