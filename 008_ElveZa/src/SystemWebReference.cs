@@ -2,7 +2,8 @@
  * SOAP client proxy of the System web service (System.asmx, 009 SystemService with the methods of
  * its base InstrWebControl), in the form the framework's wsdl tool writes one. The service declares
  * no namespace, so its messages use http://tempuri.org/. SystemInterface sets Url to the host the
- * console was given. The methods the service marks OneWay are sent one-way here too.
+ * console was given. The setters (SetLamps, StopPump, SetColumnTemp, SetSampleTemp,
+ * SetFlowParameters, SystemPrep) are sent one-way: the console doesn't wait for them.
  */
 using System.ComponentModel;
 using System.Diagnostics;
