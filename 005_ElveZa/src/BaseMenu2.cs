@@ -580,11 +580,13 @@ namespace ElveZa
                     }
                 }
 
-                // Reactivates the main form after the modal pop-up closes, whatever the result.
+                // Reactivates the main form after the modal pop-up closes, whatever the result,
+                // and the menu takes the focus (under Mono, Activate alone leaves it nowhere).
                 if ( this.Parent != null && this.Parent is MainForm )
                 {
                                         ((MainForm)this.Parent).Activate();
                 }
+                base.Focus();
             }
             else
             {
