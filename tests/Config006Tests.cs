@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
@@ -129,6 +130,22 @@ namespace ElveZa.Tests
             Assert.True(Get<Button>("bt_AddInstrument").Enabled);
             Get<ComboBox>("cb_SystemName").Text = "";
             Assert.False(Get<Button>("bt_AddInstrument").Enabled);
+        }
+
+        [Fact]
+        public void UnusedInstrumentsAreListedOnceAfterTogglingTheFilter()
+        {
+            OpenSystems();
+            AddInstrument("LC1", "ACQ-BSM#B10001");
+            CheckBox unused = Get<CheckBox>("cb_UnusedInstrumentsOnly");
+            for (int i = 0; i < 2; i++)
+            {
+                unused.Checked = false;
+                unused.Checked = true;
+            }
+            string[] items = Get<ListBox>("lb_Instruments").Items.Cast<string>().ToArray();
+            Assert.Single(items, id => id == "ACQ-TUV#T40001");
+            Assert.DoesNotContain("ACQ-BSM#B10001", items);
         }
 
         [Fact]

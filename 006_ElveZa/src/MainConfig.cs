@@ -914,7 +914,7 @@ namespace ElveZa
 			else
 			{
 				// Checked: IDs used by any system are removed from a copy of the known list and
-				// from the list box, and the remaining IDs are then appended.
+				// from the list box, and the remaining IDs not listed yet are then appended.
 				List<string> list = new List<string>(this.totalAvailableInstruments.ToArray());
 				
 				foreach(LCCSystem inst in this.theSystems.Values)
@@ -928,7 +928,11 @@ namespace ElveZa
 					}
 				}
 
-				lb_Instruments.Items.AddRange(list.ToArray());
+				foreach(string instrument in list)
+				{
+					if(!lb_Instruments.Items.Contains(instrument))
+						lb_Instruments.Items.Add(instrument);
+				}
 			}
 		}
 
