@@ -177,6 +177,22 @@ namespace ElveZa.Tests
         }
 
         [Fact]
+        public void StartupGivenOnlyTheBSMsSettingsStartsTheSMWithItsSavedOnes()
+        {
+            SystemCom com = Join("System=S-BSMONLY Machine=PC 1=ACQ-BSM#B10001 2=ACQ-SM#S20001 3=ACQ-TUV#T40001");
+            ElveZa.CommonForms.Globals.Remote = null;
+            XmlElement bsm = Xml(com.GetStartupXml("S-BSMONLY", "ACQ-BSM#B10001"));
+            bsm["FinalFlowRate"].InnerText = "0.9";
+            bsm["FinalCompositionA"].InnerText = "85.0";
+            Assert.True(com.SystemStartup("S-BSMONLY", "<Startups><ACQ-BSM>" + bsm.OuterXml + "</ACQ-BSM></Startups>"));
+
+            WaitFor(() => Xml(com.GetControlStatusXml("S-BSMONLY")).SelectSingleNode("Page/ControlsState/cwl_FlowStatus/Text").InnerText == "0.900", 30);
+            Assert.Equal("85.0", Control(Xml(com.GetControlStatusXml("S-BSMONLY")), "cwl_CompA", "Text"));
+            Assert.Equal("30.0", Xml(com.GetSMStatusXml("S-BSMONLY"))["ColumnTempSetPointDegC"].InnerText);
+            Assert.Equal("On", Xml(com.GetInstrumentStatusXml("S-BSMONLY", "ACQ-TUV#T40001"))["Lamp"].InnerText);
+        }
+
+        [Fact]
         public void PageDefaultsComeFromTheDefaultsFileAndTheInstruments()
         {
             SystemCom com = Join("System=S-PAGE Machine=PC 1=ACQ-BSM#B10001 2=ACQ-SM#S20001");

@@ -56,10 +56,11 @@ namespace ElveZa.CommonForms
         private StState state = StState.Idle;
         private Timer step;
 
-        /// <summary>Takes the instrument of that ID from the system in Globals.Remote.</summary>
+        /// <summary>Takes the instrument of that ID from the system in Globals.Remote, with its saved startup settings.</summary>
         public void Initialize(string instrumentid, object owner, object parameters, object options)
         {
             instrument = (SimulatedInstrument)Globals.Remote.GetRemoteInterface(instrumentid);
+            RestoreSettings();
             Globals.InstrumentFormList[new FormKey(instrumentid)] = this;
         }
 
