@@ -110,9 +110,10 @@ namespace ElveZa
             get { return _Editing; }
             set
             {
-                // Any assignment, true or false, flips Checked, and Editing reads false
-                // afterwards, so there is no lasting edit mode.
-                Checked = !Checked;
+                // Any assignment, true or false, flips the check state, and Editing reads false
+                // afterwards, so there is no lasting edit mode. CheckState is set, as Mono raises
+                // only CheckedChanged for Checked, and the startup pages listen to CheckStateChanged.
+                CheckState = Checked ? CheckState.Unchecked : CheckState.Checked;
                 _Editing = false;             
             }
         }

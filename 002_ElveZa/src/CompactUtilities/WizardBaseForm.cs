@@ -641,17 +641,14 @@ namespace ElveZa.CompactUtilities
 		#endregion
 
 		/// <summary>
-		/// loaded is set before base.OnLoad. If the form already has focus, OnGotFocus is called by
-		/// hand, so the current page is shown even though focus arrived first.
+		/// loaded is set before base.OnLoad. The current page is then shown at every opening, as
+		/// the focus may stay with a page of the last opening and not come to the form.
 		/// </summary>
 		protected override void OnLoad(EventArgs e)
 		{
 			loaded = true;
 			base.OnLoad(e);
-			if (this.Focused)
-			{
-				OnGotFocus(e);
-			}
+			ActivatePage(Pages.CurrentPage);
 		}
 
 		protected override void OnClosed(EventArgs e)
@@ -661,8 +658,7 @@ namespace ElveZa.CompactUtilities
 		}
 
 		/// <summary>
-		/// Every focus gain after load re-activates the current page. This is how the first page
-		/// first appears.
+		/// Every focus gain after load re-activates the current page.
 		/// </summary>
 		protected override void OnGotFocus(EventArgs e)
 		{
