@@ -120,7 +120,7 @@ namespace ElveZa.Tests
                 + "</ControlsState></Page></InstrumentPageState>";
         }
 
-        /// <summary>The plug-in as the console makes it: interface, instrument IDs, system.</summary>
+        /// <summary>The plug-in as the console makes it: interface, instrument IDs, system, page.</summary>
         private static SystemInterface Plugin(SoapStandIn service)
         {
             XmlDocument system = new XmlDocument();
@@ -129,6 +129,7 @@ namespace ElveZa.Tests
             plugin.SetInstrumentID("ACQ-BSM#B10001");
             plugin.SetInstrumentID("ACQ-SM#S20001");
             plugin.InitializeSystem(system.DocumentElement);
+            ((UpdatingPageControl)plugin.MainMenuItem.MainControl).InitializeSystem(system.DocumentElement);
             return plugin;
         }
 
@@ -186,9 +187,6 @@ namespace ElveZa.Tests
                 LoadPlugins();
                 SystemInterface plugin = Plugin(service);
                 SystemControl page = (SystemControl)plugin.MainMenuItem.MainControl;
-                XmlDocument system = new XmlDocument();
-                system.LoadXml(SystemXml);
-                page.InitializeSystem(system.DocumentElement);
                 using (Form form = new Form())
                 {
                     form.ClientSize = new System.Drawing.Size(320, 240);
@@ -209,6 +207,25 @@ namespace ElveZa.Tests
                         Assert.Equal(1.5, runTime.CurrentValue);
                         Assert.Equal(10, runTime.MaximumValue);
                         Assert.False(Find<ControllerPictureBox>(page, "controllerPictureBox1").Visible);
+
+                        // Up and Down of the alternate navigation walk the page's rows to its
+                        // bottom edge and back to its top edge.
+                        page.Editing = true;
+                        page.SelectNextXControl();
+                        List<string> rows = new List<string> { ((Control)page.CurrentFocusedControl).Name };
+                        for (int i = 0; i < 5 && !page.BottomMostControlFocused; i++)
+                        {
+                            page.SelectNextYControl();
+                            rows.Add(((Control)page.CurrentFocusedControl).Name);
+                        }
+                        for (int i = 0; i < 5 && !page.TopMostControlFocused; i++)
+                        {
+                            page.SelectPreviousYControl();
+                            rows.Add(((Control)page.CurrentFocusedControl).Name);
+                        }
+                        Assert.Equal(new[] { "pumpControl", "pumpControl", "autosamplerControl", "autosamplerControl", "csl_LampState",
+                            "autosamplerControl", "autosamplerControl", "pumpControl" }, rows);
+                        page.Editing = false;
                         // The lamp selector keeps the detectors' state, which the status's empty
                         // lamp entry must not blank.
                         Assert.Equal("On", Find<ControllerSelectorLabel>(page, "csl_LampState").Text);
@@ -248,7 +265,7 @@ namespace ElveZa.Tests
                 Assert.Equal(new[] { "MiscSysStartupEqu" }, new SysStartupWizardForm().Pages.Select(p => p.Name));
 
                 LoadPlugins("SM", "BSM");
-                service.Answers["GetStartupXml/ACQ-SM#S20001"] = "<Startup><PrimeWeakWash>false</PrimeWeakWash><SampleTemperature>10.0</SampleTemperature><LampOn>true</LampOn></Startup>";
+                service.Answers["GetStartupXml/ACQ-SM#S20001"] = "<Startup><PrimeWeakWash>false</PrimeWeakWash><PrimeStrongWash>false</PrimeStrongWash><SampleTemperature>10.0</SampleTemperature><LampOn>true</LampOn></Startup>";
                 service.Answers["GetStartupXml/ACQ-BSM#B10001"] = "<Startup><PrimeA1>true</PrimeA1><PrimeTime>1.0</PrimeTime><FinalFlowRate>0.5</FinalFlowRate>"
                     + "<FinalSolventA>1</FinalSolventA><FinalSolventB>1</FinalSolventB><FinalCompositionA>95.0</FinalCompositionA></Startup>";
                 service.Answers["SystemStartup"] = "true";
@@ -259,6 +276,8 @@ namespace ElveZa.Tests
                 WhileOpen<SysStartupWizardForm>(wizard =>
                 {
                     pages = wizard.Pages.Select(p => p.Name).ToArray();
+                    // Strong wash, the first page's first field, ticked with a key.
+                    wizard.KeyPressNumber(1);
                     while (wizard.Pages.CurrentPage.Name != "BSMSysStartupEqu")
                         wizard.KeyPressGreenCircle();
                     // Flow rate, the page's first field: 2 mL/min.
@@ -275,10 +294,30 @@ namespace ElveZa.Tests
                 settings.LoadXml(sent["controlsxml"].InnerText);
                 Assert.Equal("2.000", settings.SelectSingleNode("StartupSettings/ACQ-BSM/Startup/FinalFlowRate").InnerText);
                 Assert.Equal("10.0", settings.SelectSingleNode("StartupSettings/ACQ-SM/Startup/SampleTemperature").InnerText);
+                Assert.Equal("true", settings.SelectSingleNode("StartupSettings/ACQ-SM/Startup/PrimeStrongWash").InnerText);
+
+                // The next opening starts on the first page, shown, with the server's settings of
+                // that opening, and Finish sends them.
+                service.Answers["GetStartupXml/ACQ-BSM#B10001"] = service.Answers["GetStartupXml/ACQ-BSM#B10001"].Replace("0.5", "0.7");
+                string[] shown = null;
+                bool ticked = true;
+                WhileOpen<SysStartupWizardForm>(wizard =>
+                {
+                    shown = wizard.Controls.OfType<WizardPageControl>().Where(p => p.Visible).Select(p => p.Name)
+                        .Concat(wizard.Controls.Find("lbl_WizardName", true).Select(l => l.Text)).ToArray();
+                    ticked = Find<ControllerCheckBox>(wizard, "ccb_StrongWash").Checked;
+                    while (wizard.Visible)
+                        wizard.KeyPressGreenCircle();
+                }, () => startup.Selected = true);
+                Assert.Equal(new[] { "SMSysStartupPrime", "System startup (1 of 6)" }, shown);
+                Assert.False(ticked);
+                settings.LoadXml(service.CallsOf("SystemStartup").Last()["controlsxml"].InnerText);
+                Assert.Equal("0.7", settings.SelectSingleNode("StartupSettings/ACQ-BSM/Startup/FinalFlowRate").InnerText);
+                Assert.Equal("false", settings.SelectSingleNode("StartupSettings/ACQ-SM/Startup/PrimeStrongWash").InnerText);
 
                 // Cancel (the red key on the first page) sends nothing.
                 WhileOpen<SysStartupWizardForm>(wizard => wizard.KeyPressRedSquare(), () => startup.Selected = true);
-                Assert.Single(service.CallsOf("SystemStartup"));
+                Assert.Equal(2, service.CallsOf("SystemStartup").Count);
             }
         }
 

@@ -305,7 +305,8 @@ namespace ElveZa.CompactUtilities
 
         /// <summary>
         /// True when no row above the focused one holds a usable cell in any column; the focused
-        /// column plays no part in this check.
+        /// column plays no part in this check. A cell that is no status control, such as an instrument
+        /// strip of the System page, is judged on Visible and Enabled alone.
         /// </summary>
         public bool TopMostControlFocused
         {
@@ -332,8 +333,8 @@ namespace ElveZa.CompactUtilities
                         if (this._ControlLookup != null && this._ControlLookup.ContainsKey(temp))
                         {
                             IWritableControl c = this._ControlLookup[temp];
-                            IStatusControl s = (IStatusControl)c;
-                            if (c.Visible && ((Control)c).Enabled && !s.Exclusive && !s.Offline)
+                            IStatusControl s = c as IStatusControl;
+                            if (c.Visible && ((Control)c).Enabled && (s == null || !s.Exclusive && !s.Offline))
                                 return false;
                         }
                     }
@@ -370,8 +371,8 @@ namespace ElveZa.CompactUtilities
                         if (this._ControlLookup != null && this._ControlLookup.ContainsKey(temp))
                         {
                             IWritableControl c = this._ControlLookup[temp];
-                            IStatusControl s = (IStatusControl)c;
-                            if (c.Visible && ((Control)c).Enabled && !s.Exclusive && !s.Offline)
+                            IStatusControl s = c as IStatusControl;
+                            if (c.Visible && ((Control)c).Enabled && (s == null || !s.Exclusive && !s.Offline))
                                 return false;
                         }
                     }
