@@ -308,7 +308,7 @@ namespace ElveZa.Tests
         }
 
         [Fact]
-        public void AlternateNavigationEntersAndLeavesAPageWithTheArrows()
+        public void AlternateNavigationShowsEntersAndLeavesAPageWithTheArrows()
         {
             TestInstall.AddSystem("System=LC1 Machine=PC 1=ACQ-TUV#T1 2=ACQ-TUV#T2");
             List<object> seen = new List<object>();
@@ -321,6 +321,7 @@ namespace ElveZa.Tests
                 seen.Add(MenuSelection(form));
                 Press(form, Keys.Down);
                 seen.Add(menu.MenuSelected);
+                seen.Add(VisiblePage(form).Name);
                 Press(form, Keys.Escape);
                 seen.Add(menu.MenuSelected);
                 Press(form, Keys.Left);
@@ -328,7 +329,7 @@ namespace ElveZa.Tests
                 form.Close();
             }));
 
-            Assert.Equal(new object[] { 1, false, true, 0 }, seen);
+            Assert.Equal(new object[] { 1, false, ((IInstrumentPageInterface)MainForm.InstrumentInterfaces[1]).MainMenuItem.MainControl.Name, true, 0 }, seen);
         }
     }
 }

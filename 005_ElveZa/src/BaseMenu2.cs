@@ -270,14 +270,16 @@ namespace ElveZa
         }
 
         /// <summary>
-        /// In menu mode, up enters the highlighted entry: that child becomes current, its page is
-        /// put into editing and focus steps back one control.
+        /// In menu mode, up enters the highlighted entry: that child becomes current, is clicked so
+        /// its page is shown (as select shows it), its page is put into editing and focus steps
+        /// back one control.
         /// </summary>
         public void NavUp()
         {
             if (this.MenuSelected)
             {
                 this._CurrentMenuItem = this._CurrentMenuItem.MenuItems[this._CurrentMenuItem.Selection];
+                this._CurrentMenuItem.CallClick();
                 this._CurrentMenuItem.MainControl.Editing = true;
                 this._CurrentMenuItem.MainControl.SelectPreviousXControl();
                 //if it did not bounce back acceptance the control, and it is the bottom most control, step out of the menu
@@ -333,6 +335,7 @@ namespace ElveZa
             if (this.MenuSelected)
             {
                 this._CurrentMenuItem = this._CurrentMenuItem.MenuItems[this._CurrentMenuItem.Selection];
+                this._CurrentMenuItem.CallClick();
                 this._CurrentMenuItem.MainControl.Editing = true;
                 this._CurrentMenuItem.MainControl.SelectNextXControl();
                 //if it did not bounce back acceptance the control, and it is the bottom most control, step out of the menu
