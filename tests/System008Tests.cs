@@ -256,6 +256,38 @@ namespace ElveZa.Tests
         }
 
         [Fact]
+        public void AConnectionErrorReportedAfterThePageHasGoneIsDropped()
+        {
+            // As the console exits: its window goes, then Mono aborts the polling thread, which
+            // reports a connection error from its catch.
+            using (SoapStandIn service = new SoapStandIn())
+            {
+                LoadPlugins();
+                SystemControl page = (SystemControl)Plugin(service).MainMenuItem.MainControl;
+                using (Form form = new Form())
+                {
+                    form.Controls.Add(page);
+                    form.Show();
+                }
+                Exception error = null;
+                Thread polling = new Thread(() =>
+                {
+                    try
+                    {
+                        typeof(UpdatingPageControl).GetMethod("HandleConnectionError", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { "Connection error" });
+                    }
+                    catch (Exception e)
+                    {
+                        error = e;
+                    }
+                });
+                polling.Start();
+                polling.Join();
+                Assert.Null(error);
+            }
+        }
+
+        [Fact]
         public void StartupWizardTakesItsPagesFromThePluginsAndSendsTheEditedSettings()
         {
             using (SoapStandIn service = new SoapStandIn())

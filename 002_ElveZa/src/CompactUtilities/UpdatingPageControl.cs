@@ -124,14 +124,16 @@ namespace ElveZa.CompactUtilities
         private delegate void HandleConnectionErrorDelegate(string errormessage);
         /// <summary>
         /// May be called from the polling thread, so it re-posts itself onto the UI thread with
-        /// BeginInvoke before touching control state.
+        /// BeginInvoke before touching control state. A page whose window is gone (Mono aborts the
+        /// polling thread as the console exits) has nothing left to show it on.
         /// </summary>
         private void HandleConnectionError(string errormessage)
         {
             if (this.InvokeRequired)
             {
                 HandleConnectionErrorDelegate d = new HandleConnectionErrorDelegate(HandleConnectionError);
-                this.BeginInvoke(d, new object[] { errormessage });
+                if (this.IsHandleCreated)
+                    this.BeginInvoke(d, new object[] { errormessage });
             }
             else
             {
