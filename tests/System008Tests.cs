@@ -328,20 +328,21 @@ namespace ElveZa.Tests
                 Assert.Equal("10.0", settings.SelectSingleNode("StartupSettings/ACQ-SM/Startup/SampleTemperature").InnerText);
                 Assert.Equal("true", settings.SelectSingleNode("StartupSettings/ACQ-SM/Startup/PrimeStrongWash").InnerText);
 
-                // The next opening starts on the first page, shown, with the server's settings of
-                // that opening, and Finish sends them.
+                // The next opening starts on the first page, shown and with the keys, with the
+                // server's settings of that opening, and Finish sends them.
                 service.Answers["GetStartupXml/ACQ-BSM#B10001"] = service.Answers["GetStartupXml/ACQ-BSM#B10001"].Replace("0.5", "0.7");
                 string[] shown = null;
                 bool ticked = true;
                 WhileOpen<SysStartupWizardForm>(wizard =>
                 {
+                    // The page shown, the header, and the page that has the keys.
                     shown = wizard.Controls.OfType<WizardPageControl>().Where(p => p.Visible).Select(p => p.Name)
-                        .Concat(wizard.Controls.Find("lbl_WizardName", true).Select(l => l.Text)).ToArray();
+                        .Concat(wizard.Controls.Find("lbl_WizardName", true).Select(l => l.Text)).Concat(new[] { wizard.ActiveControl.Name }).ToArray();
                     ticked = Find<ControllerCheckBox>(wizard, "ccb_StrongWash").Checked;
                     while (wizard.Visible)
                         wizard.KeyPressGreenCircle();
                 }, () => startup.Selected = true);
-                Assert.Equal(new[] { "SMSysStartupPrime", "System startup (1 of 6)" }, shown);
+                Assert.Equal(new[] { "SMSysStartupPrime", "System startup (1 of 6)", "SMSysStartupPrime" }, shown);
                 Assert.False(ticked);
                 settings.LoadXml(service.CallsOf("SystemStartup").Last()["controlsxml"].InnerText);
                 Assert.Equal("0.7", settings.SelectSingleNode("StartupSettings/ACQ-BSM/Startup/FinalFlowRate").InnerText);

@@ -447,7 +447,8 @@ namespace ElveZa.CompactUtilities
 		/// <summary>
 		/// Marshals itself onto the form's thread with Invoke. It matches pages to child controls
 		/// by Name, so page names must be unique. It shows the match, hides and disables all other
-		/// pages, and adds the page to Controls the first time it is shown. It then refreshes the
+		/// pages, and adds the page to Controls the first time it is shown. The page becomes the
+		/// active control, so the keys don't stay with a page now hidden. It then refreshes the
 		/// step label and invalidates panel2 so the prompts repaint for the new index.
 		/// </summary>
 		protected void ActivatePage(WizardPageControl thepage)
@@ -495,6 +496,7 @@ namespace ElveZa.CompactUtilities
 					thepage.Focused = true;
 					foundmatch = true;
 				}
+				ActiveControl = thepage;
 				lbl_WizardName.Text = string.Format(resName, Text, Pages.CurrentPageIndex + 1, Pages.Count);
 				panel2.Invalidate();
 				Activate();
