@@ -901,22 +901,12 @@ namespace ElveZa
 		
 		private void UpdateAvailableInstrumentList()
 		{
-			// Unchecked: every known instrument is shown, adding only those not already in the
-			// list.
-			if(cb_UnusedInstrumentsOnly.Checked == false)
+			// Unchecked: every known instrument is shown. Checked: IDs used by any system are
+			// removed from a copy of the known list and from the list box. Either way, the IDs
+			// left are added, only those not already in the list.
+			List<string> list = new List<string>(this.totalAvailableInstruments.ToArray());
+			if(cb_UnusedInstrumentsOnly.Checked)
 			{
-				foreach(string instrument in this.totalAvailableInstruments)
-				{
-					if(!lb_Instruments.Items.Contains(instrument))
-						lb_Instruments.Items.Add(instrument);
-				}
-			}
-			else
-			{
-				// Checked: IDs used by any system are removed from a copy of the known list and
-				// from the list box, and the remaining IDs not listed yet are then appended.
-				List<string> list = new List<string>(this.totalAvailableInstruments.ToArray());
-				
 				foreach(LCCSystem inst in this.theSystems.Values)
 				{
 					foreach(InstrumentID instrument in inst.InstrumentIDs)
@@ -927,12 +917,12 @@ namespace ElveZa
 							lb_Instruments.Items.Remove(instrument.ID);
 					}
 				}
+			}
 
-				foreach(string instrument in list)
-				{
-					if(!lb_Instruments.Items.Contains(instrument))
-						lb_Instruments.Items.Add(instrument);
-				}
+			foreach(string instrument in list)
+			{
+				if(!lb_Instruments.Items.Contains(instrument))
+					lb_Instruments.Items.Add(instrument);
 			}
 		}
 
