@@ -186,7 +186,7 @@ namespace ElveZa.Tests
             bsm["FinalCompositionA"].InnerText = "85.0";
             Assert.True(com.SystemStartup("S-BSMONLY", "<Startups><ACQ-BSM>" + bsm.OuterXml + "</ACQ-BSM></Startups>"));
 
-            WaitFor(() => Xml(com.GetControlStatusXml("S-BSMONLY")).SelectSingleNode("Page/ControlsState/cwl_FlowStatus/Text").InnerText == "0.900", 30);
+            WaitFor(() => Control(Xml(com.GetControlStatusXml("S-BSMONLY")), "cwl_FlowStatus", "Text") == "0.900", 30);
             Assert.Equal("85.0", Control(Xml(com.GetControlStatusXml("S-BSMONLY")), "cwl_CompA", "Text"));
             Assert.Equal("30.0", Xml(com.GetSMStatusXml("S-BSMONLY"))["ColumnTempSetPointDegC"].InnerText);
             Assert.Equal("On", Xml(com.GetInstrumentStatusXml("S-BSMONLY", "ACQ-TUV#T40001"))["Lamp"].InnerText);
