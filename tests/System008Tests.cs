@@ -367,6 +367,18 @@ namespace ElveZa.Tests
                 BSMSystemControl strip = new BSMSystemControl();
                 strip.InitializeSystem(system.DocumentElement);
 
+                // A line chosen alone is a change: the status doesn't take it back while it is
+                // pending, and leaving the strip asks and sends it.
+                ControllerSelectorLabel lineA = Find<ControllerSelectorLabel>(strip, "csl_PumpAStatus");
+                ((IWritableControl)lineA).Focused = true;
+                lineA.SetControlValue(2);
+                lineA.AcceptControlValueChange();
+                lineA.Selection = 0;
+                Assert.Equal("A2", lineA.Text);
+                WhileOpen<ControllerMessageBox>(box => box.KeyPressGreenCircle(), () => ((IWritableControl)strip).Focused = false);
+                Assert.True(PumpUntil(() => service.CallsOf("SetFlowParameters").Count == 1));
+                Assert.Equal("2", service.CallsOf("SetFlowParameters").Single()["solventA"].InnerText);
+
                 ControllerWritableLabel flow = Find<ControllerWritableLabel>(strip, "cwl_FlowStatus");
                 flow.SetControlValue(2);
                 flow.AcceptControlValueChange();
@@ -379,12 +391,12 @@ namespace ElveZa.Tests
                 lineB.AcceptControlValueChange();
 
                 WhileOpen<ControllerMessageBox>(box => box.KeyPressRedSquare(), () => strip.ApplyChanges(true));
-                Assert.Empty(service.CallsOf("SetFlowParameters"));
+                Assert.Single(service.CallsOf("SetFlowParameters"));
 
                 WhileOpen<ControllerMessageBox>(box => box.KeyPressGreenCircle(), () => strip.ApplyChanges(true));
-                Assert.True(PumpUntil(() => service.CallsOf("SetFlowParameters").Count == 1));
-                XmlElement sent = service.CallsOf("SetFlowParameters").Single();
-                Assert.Equal(new[] { "LC1", "2", "9", "91", "1", "2" },
+                Assert.True(PumpUntil(() => service.CallsOf("SetFlowParameters").Count == 2));
+                XmlElement sent = service.CallsOf("SetFlowParameters").Last();
+                Assert.Equal(new[] { "LC1", "2", "9", "91", "2", "2" },
                     new[] { "systemname", "flowRate", "compositionA", "compositionB", "solventA", "solventB" }.Select(p => sent[p].InnerText));
             }
         }

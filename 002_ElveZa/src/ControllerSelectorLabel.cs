@@ -5,7 +5,9 @@
  * item. AcceptControlValueChange makes the picked item the selection and raises ValueChanged with
  * its index; leaving editing without it shows the selection again. Status writes to Selection and
  * Text reach the label only while UpdateText is on, whereas Value always does. The status flags
- * come from ControllerReadbackLabel.
+ * come from ControllerReadbackLabel. As a baseline control the selection is its current value, so
+ * a ControlPanel holding the label follows an accepted pick as it follows the writable labels, and
+ * losing the focus raises LostFocus for the panel to apply its changes.
  */
 using System;
 using System.Collections.Generic;
@@ -14,7 +16,7 @@ using System.Drawing;
 
 namespace ElveZa
 {
-	public class ControllerSelectorLabel : ControllerReadbackLabel, IWritableControl
+	public class ControllerSelectorLabel : ControllerReadbackLabel, IWritableControl, IBaselineControl
 	{
 		#region Events
 		/// <summary>
@@ -51,6 +53,7 @@ namespace ElveZa
 
 		private List<string> _Items = new List<string>();
 		private int _Selection = 0;
+		private int _BaselineSelection = 0;
 		/// <summary>
 		/// The item shown while editing, made the selection by AcceptControlValueChange.
 		/// </summary>
@@ -145,11 +148,16 @@ namespace ElveZa
 			get { return _Focused; }
 			set
 			{
+				bool wasFocused = _Focused;
 				_Focused = value;
 				if ( !value )
 				{
 					UpdateStyles();
 					BackStyle = BackStyle;
+					if ( wasFocused )
+					{
+						OnLostFocus(EventArgs.Empty);
+					}
 					return;
 				}
 				ForeColor = Color.White;
@@ -207,8 +215,64 @@ namespace ElveZa
 			_Editing = false;
 			if ( picked != _Selection )
 			{
-				ShowSelection(picked);
+				CurrentValue = picked;
 				OnValueChanged(picked);
+			}
+		}
+
+		#endregion
+
+		#region IBaselineControl Members
+
+		/// <summary>
+		/// The selection; a new one raises CurrentValueChanged before it is shown, so the handler
+		/// still sees the previous selection.
+		/// </summary>
+		public object CurrentValue
+		{
+			get { return _Selection; }
+			set
+			{
+				if ( value is int && (int)value != _Selection )
+				{
+					OnCurrentValueChanged((int)value);
+					ShowSelection((int)value);
+				}
+			}
+		}
+
+		public object BaselineValue
+		{
+			get { return _BaselineSelection; }
+		}
+
+		/// <summary>
+		/// A selection that differs from the baseline counts only while status updating is off.
+		/// </summary>
+		public bool HasChanged
+		{
+			get { return !UpdateText && _BaselineSelection != _Selection; }
+		}
+
+		/// <summary>
+		/// Makes the current selection the baseline; the argument is not used.
+		/// </summary>
+		public void Baseline(object value)
+		{
+			_BaselineSelection = _Selection;
+		}
+
+		public event CurrentValueChangedEventHandler CurrentValueChanged;
+
+		protected void OnCurrentValueChanged(int newValue)
+		{
+			if ( CurrentValueChanged != null )
+			{
+				CurrentValueChangedEventArgs e = new CurrentValueChangedEventArgs(newValue);
+				e.BaselineValue = BaselineValue;
+				e.LastValue = CurrentValue;
+				e.StatusUpdating = UpdateText;
+				CurrentValueChanged(this, e);
 			}
 		}
 
