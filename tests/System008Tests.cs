@@ -208,23 +208,35 @@ namespace ElveZa.Tests
                         Assert.Equal(10, runTime.MaximumValue);
                         Assert.False(Find<ControllerPictureBox>(page, "controllerPictureBox1").Visible);
 
-                        // Up and Down of the alternate navigation walk the page's rows to its
-                        // bottom edge and back to its top edge.
+                        // Up and Down of the alternate navigation walk the page's rows, the
+                        // strips' own rows among them, to its bottom edge and back to its top edge.
+                        Func<string> cell = () =>
+                        {
+                            BaseQVGADallenorControl strip = page.CurrentFocusedControl as BaseQVGADallenorControl;
+                            return strip == null ? ((Control)page.CurrentFocusedControl).Name : ((Control)strip.CurrentFocusedControl).Name;
+                        };
                         page.Editing = true;
                         page.SelectNextXControl();
-                        List<string> rows = new List<string> { ((Control)page.CurrentFocusedControl).Name };
+                        List<string> rows = new List<string> { cell() };
                         for (int i = 0; i < 5 && !page.BottomMostControlFocused; i++)
                         {
                             page.SelectNextYControl();
-                            rows.Add(((Control)page.CurrentFocusedControl).Name);
+                            rows.Add(cell());
                         }
+                        // Entered again from the menu, Down starts on the top row, Up on the bottom row.
+                        page.Deselect();
+                        page.SelectNextXControl();
+                        Assert.True(page.TopMostControlFocused);
+                        page.Deselect();
+                        page.SelectPreviousXControl();
+                        rows.Add(cell());
                         for (int i = 0; i < 5 && !page.TopMostControlFocused; i++)
                         {
                             page.SelectPreviousYControl();
-                            rows.Add(((Control)page.CurrentFocusedControl).Name);
+                            rows.Add(cell());
                         }
-                        Assert.Equal(new[] { "pumpControl", "pumpControl", "autosamplerControl", "autosamplerControl", "csl_LampState",
-                            "autosamplerControl", "autosamplerControl", "pumpControl" }, rows);
+                        Assert.Equal(new[] { "csl_PumpAStatus", "csl_PumpBStatus", "cwl_ColumnTempSetPoint", "cwl_SampleTempSetPoint", "csl_LampState",
+                            "csl_LampState", "cwl_SampleTempSetPoint", "cwl_ColumnTempSetPoint", "cwl_CompB", "cwl_CompA" }, rows);
                         page.Editing = false;
                         // The lamp selector keeps the detectors' state, which the status's empty
                         // lamp entry must not blank.

@@ -306,7 +306,8 @@ namespace ElveZa.CompactUtilities
         /// <summary>
         /// True when no row above the focused one holds a usable cell in any column; the focused
         /// column plays no part in this check. A cell that is no status control, such as an instrument
-        /// strip of the System page, is judged on Visible and Enabled alone.
+        /// strip of the System page, is judged on Visible and Enabled alone, and a focused strip
+        /// must also be on its own top row.
         /// </summary>
         public bool TopMostControlFocused
         {
@@ -314,6 +315,10 @@ namespace ElveZa.CompactUtilities
             {
                 int x = currentFocusedControl.X;
                 int y = currentFocusedControl.Y;
+
+                BaseQVGADallenorControl nested = CurrentFocusedControl as BaseQVGADallenorControl;
+                if (nested != null && !nested.TopMostControlFocused)
+                    return false;
 
                 // Row 0 has nothing above it, so the scan is skipped.
                 if (y == 0)
@@ -353,6 +358,10 @@ namespace ElveZa.CompactUtilities
             {
                 int x = currentFocusedControl.X;
                 int y = currentFocusedControl.Y;
+
+                BaseQVGADallenorControl nested = CurrentFocusedControl as BaseQVGADallenorControl;
+                if (nested != null && !nested.BottomMostControlFocused)
+                    return false;
 
                 // The last row has nothing below it. Before Initialize, a focus of (-1,-1) matches
                 // yTabIndexMax of -1 and also returns true.
@@ -528,7 +537,7 @@ namespace ElveZa.CompactUtilities
                     // The new cell is marked before the old one is cleared. When nothing was
                     // focused before, lastFocusedControl still holds the cell Deselect stored, so
                     // that cell is cleared again.
-                    target.Focused = true;
+                    Enter(target, false);
                     if (this.currentFocusedControl != this.lastFocusedControl)
                     {
                         if (_ControlLookup.ContainsKey(lastFocusedControl))
@@ -653,7 +662,7 @@ namespace ElveZa.CompactUtilities
                 else
                 {
                     // Marks the chosen cell, then clears the previous one if focus actually moved.
-                    target.Focused = true;
+                    Enter(target, false);
                     if (this.currentFocusedControl != this.lastFocusedControl)
                     {
                         if (_ControlLookup.ContainsKey(lastFocusedControl))
@@ -785,7 +794,7 @@ namespace ElveZa.CompactUtilities
                 {
                     // Marks the chosen cell, then clears the cell focused before this move if it
                     // is a different one.
-                    target.Focused = true;
+                    Enter(target, true);
                     if (this.currentFocusedControl != this.lastFocusedControl)
                     {
                         if (_ControlLookup.ContainsKey(lastFocusedControl))
@@ -901,7 +910,7 @@ namespace ElveZa.CompactUtilities
                 {
                     // Marks the chosen cell, then clears the cell focused before this move if
                     // focus really changed.
-                    target.Focused = true;
+                    Enter(target, true);
                     if (this.currentFocusedControl != this.lastFocusedControl)
                     {
                         if (_ControlLookup.ContainsKey(lastFocusedControl))
@@ -1028,6 +1037,25 @@ namespace ElveZa.CompactUtilities
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Focuses the cell a move has chosen. A nested panel is entered afresh: on a forward move
+        /// (down or right) on its first cell, on a backward move on its last, so its own top and
+        /// bottom checks tell where the focus stands.
+        /// </summary>
+        private static void Enter(IWritableControl target, bool forward)
+        {
+            BaseQVGADallenorControl nested = target as BaseQVGADallenorControl;
+            if (nested != null)
+            {
+                nested.Deselect();
+                if (forward)
+                    nested.SelectNextXControl();
+                else
+                    nested.SelectPreviousXControl();
+            }
+            target.Focused = true;
         }
 
         /// <summary>
