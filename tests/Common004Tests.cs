@@ -21,6 +21,11 @@ namespace ElveZa.Tests
         {
             get { return base.PageControlType; }
         }
+
+        public XmlDocument Defaults
+        {
+            get { return XD_ParameterDefaults; }
+        }
     }
 
     public class Common004Tests
@@ -100,6 +105,10 @@ namespace ElveZa.Tests
             Assert.Equal("5", defaults.SelectSingleNode("//Control[@name='cwl_FlowStatus']/Property[@name='Maximum']").InnerText);
             Assert.Equal("0", defaults.SelectSingleNode("//Control[@name='cwl_FlowStatus']/Property[@name='Minimum']").InnerText);
             Assert.Equal("50", defaults.SelectSingleNode("//Control[@name='cwl_CompA']/Property[@name='Value']").InnerText);
+
+            // A plug-in sets a default in its whole defaults document; the page then reads it.
+            com.setPropertyXml(com.Defaults, "SystemControl", "cwl_FlowStatus", "Maximum", "7");
+            Assert.Contains(">7</Property>", com.getPageXml("SystemControl"));
         }
 
         [Fact]

@@ -819,7 +819,8 @@ namespace ElveZa
         }
         public void setPropertyXml(XmlDocument xd, string pagecontrolname, string controlname, string propertyname, string value)
         {
-            string pagecontrolxpath = "/PageControl[@name='" + pagecontrolname + "']";
+            // The page control is the root of one page's defaults (getPageXml) or a child of the root of all.
+            string pagecontrolxpath = "//PageControl[@name='" + pagecontrolname + "']";
             XmlNode xmlnpagecontrol = xd.SelectSingleNode(pagecontrolxpath);
             if (xmlnpagecontrol == null)
             {
