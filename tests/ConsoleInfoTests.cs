@@ -13,6 +13,8 @@ namespace ElveZa.Tests
             Assert.Equal("PC1", args.MachineName);
             Assert.Equal(new[] { "ACQ-SM#S1", "ACQ-BSM#B2" }, args.InstrumentIDs.ConvertAll(i => i.ID));
             Assert.Equal("System=LC1 Machine=PC1 1=ACQ-SM#S1 2=ACQ-BSM#B2", args.Args);
+            args.Args = "System=LC2 Machine=PC2 1=ACQ-TUV#T3";
+            Assert.Equal("System=LC2 Machine=PC2 1=ACQ-TUV#T3", args.Args);
         }
 
         [Fact]

@@ -71,6 +71,7 @@ namespace ElveZa
             set
             {
                 consoleArgs = value;
+                _InstrumentIDs.Clear();
                 // Assumes the layout "System=<name> Machine=<machine> 1=<id> 2=<id> ...". IndexOf
                 // returns -1 when a key is missing, so the +7 and +8 offsets then point at
                 // position 6 or 7 rather than failing.
@@ -124,8 +125,7 @@ namespace ElveZa
                         while (consoleArgs[LocEndPos] != ' ')
                             LocEndPos--;
                     }
-                    // Appends without clearing, so setting Args a second time adds to the IDs
-                    // already held. The names are replaced, not added to.
+                    // The IDs held before were cleared above, so setting Args again replaces them.
                     _InstrumentIDs.Add(new InstrumentID(consoleArgs.Substring(LocPos, LocEndPos - LocPos)));
                 }
             }
