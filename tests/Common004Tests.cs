@@ -26,6 +26,11 @@ namespace ElveZa.Tests
         {
             get { return XD_ParameterDefaults; }
         }
+
+        public string Text(string name)
+        {
+            return Resources.GetString(name);
+        }
     }
 
     public class Common004Tests
@@ -55,6 +60,8 @@ namespace ElveZa.Tests
             XmlNode status = page.SelectSingleNode("/InstrumentPageState/Page/GeneralStatus");
             Assert.Equal(new[] { "Offline", "Exclusive", "Error", "StatusMessage" }, Names(status));
             Assert.NotNull(page.SelectSingleNode("/InstrumentPageState/Page/ControlsState"));
+            // The page configuration names no resource assembly: a string reads back as its key.
+            Assert.Equal("Title", com.Text("Title"));
         }
 
         [Fact]

@@ -194,6 +194,9 @@ namespace ElveZa
 
             public string GetString(string resourceName)
             {
+                // Never initialized (no resources registered for the page): as for a missing table, the key comes back.
+                if (this.rm == null)
+                    return resourceName;
                 if (this.dallenorCulture.Name.Equals("zh-CHS"))
                     System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.CreateSpecificCulture("zh-CN");
                 else if (this.dallenorCulture.Name.Equals("zh-CHT"))
