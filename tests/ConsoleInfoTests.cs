@@ -95,6 +95,7 @@ namespace ElveZa.Tests
 
             loaded.Delete("LC1");
             Assert.Null(loaded["LC1"]);
+            Assert.True(loaded["LC1"] == null && loaded["LC2"] != null);
             InstrumentSystems again = new InstrumentSystems();
             again.LoadFromRegistry();
             Assert.Equal(new[] { "LC2" }, again.SystemNames);

@@ -344,13 +344,13 @@ namespace ElveZa
         #region Comparison Overrides
         public static bool operator ==(LCCSystem a, LCCSystem b)
         {
-            // Calls Equals on a, so a null on the left throws instead of comparing.
-            return a.Equals(b);
+            // Object.Equals takes nulls on either side, then calls Equals on a.
+            return Object.Equals(a, b);
         }
 
         public static bool operator !=(LCCSystem a, LCCSystem b)
         {
-            return !a.Equals(b);
+            return !Object.Equals(a, b);
         }
         public override bool Equals(object obj)
         {
