@@ -377,7 +377,7 @@ namespace ElveZa
                 
                 this.pageConfigFilepath = actualPageConfigPath;
 
-                using (XmlReader xr = XmlReader.Create(System.IO.File.OpenRead(this.pageConfigFilepath)))
+                using (XmlReader xr = XmlReader.Create(System.IO.File.OpenRead(this.pageConfigFilepath), new XmlReaderSettings { CloseInput = true }))
                 {
                     // get the actual page control type string as it appears in the registry. it should equal the type passed in.
                     xr.ReadToFollowing("Type");
@@ -450,7 +450,7 @@ namespace ElveZa
             }
             else // This is supposed to be temporary.  The Identity file pathway is expected to completely replace this one all of these components have a 2010 - or newer  Firmware and Client binaries.
             {
-                using (XmlReader xr = XmlReader.Create(System.IO.File.OpenRead(this.pageConfigFilepath)))
+                using (XmlReader xr = XmlReader.Create(System.IO.File.OpenRead(this.pageConfigFilepath), new XmlReaderSettings { CloseInput = true }))
                 {
                     // ICS/Name/Type/filename/assemblyname
 
