@@ -809,7 +809,7 @@ namespace ElveZa
             {
                 foreach (XmlNode pageXML in this._XD_ParameterDefaults.DocumentElement)
                 {
-                    if (pageXML.Attributes["name"].InnerText == pagename)
+                    if (pageXML.Attributes != null && pageXML.Attributes["name"] != null && pageXML.Attributes["name"].InnerText == pagename)
                     {
                         return pageXML.OuterXml;
                     }
