@@ -184,8 +184,16 @@ namespace ElveZa
             if (obj is string)
             {
                 // A string is parsed into a ConsoleArgs and compared field by field, so any string
-                // that parses to the same system counts as equal.
-                return this.Equals(new ConsoleArgs((string)obj));
+                // that parses to the same system counts as equal. One without the System= and
+                // Machine= keys does not parse, and is not equal.
+                try
+                {
+                    return this.Equals(new ConsoleArgs((string)obj));
+                }
+                catch (ArgumentOutOfRangeException)
+                {
+                    return false;
+                }
             }
             if (obj is ConsoleArgs)
             {
