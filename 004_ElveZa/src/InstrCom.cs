@@ -70,27 +70,31 @@ namespace ElveZa
         {
             get
             {
-                if (InstrCom._SupportedInstrumentTypes.Count == 0)
+                // Requests of the web services come in parallel: one fills the list, the others wait for it.
+                lock (typeof(InstrCom))
                 {
-                    try
+                    if (InstrCom._SupportedInstrumentTypes.Count == 0)
                     {
-                        DirectoryInfo diParent = new DirectoryInfo(LCCCommon.InstrumentBinDirectory).Parent.GetDirectories("Web Services", SearchOption.TopDirectoryOnly)[0];
-                            foreach (FileInfo file in diParent.GetFiles("*.asmx", SearchOption.TopDirectoryOnly))
-                            {
-                            InstrCom._SupportedInstrumentTypes.Add(file.Name.Replace(".asmx", ""));
-                            }
+                        try
+                        {
+                            DirectoryInfo diParent = new DirectoryInfo(LCCCommon.InstrumentBinDirectory).Parent.GetDirectories("Web Services", SearchOption.TopDirectoryOnly)[0];
+                                foreach (FileInfo file in diParent.GetFiles("*.asmx", SearchOption.TopDirectoryOnly))
+                                {
+                                InstrCom._SupportedInstrumentTypes.Add(file.Name.Replace(".asmx", ""));
+                                }
 
-                            StringBuilder sbLogMsg = new StringBuilder("Supported Instruments: ");
-                            foreach (string type in InstrCom._SupportedInstrumentTypes)
-                            {
-                                sbLogMsg.AppendFormat("{0} ", type);
-                            }
-                        LCCLogging.LogMessage(sbLogMsg.ToString(), "InstrCom::get_SupportedInstrumentTypes");
-                    }
-                    catch (Exception exc)
-                    {
-                        InstrCom._SupportedInstrumentTypes = new List<string>();
-                        LCCLogging.LogException(exc, "InstrCom::get_SupportedInstrumentTypes");
+                                StringBuilder sbLogMsg = new StringBuilder("Supported Instruments: ");
+                                foreach (string type in InstrCom._SupportedInstrumentTypes)
+                                {
+                                    sbLogMsg.AppendFormat("{0} ", type);
+                                }
+                            LCCLogging.LogMessage(sbLogMsg.ToString(), "InstrCom::get_SupportedInstrumentTypes");
+                        }
+                        catch (Exception exc)
+                        {
+                            InstrCom._SupportedInstrumentTypes = new List<string>();
+                            LCCLogging.LogException(exc, "InstrCom::get_SupportedInstrumentTypes");
+                        }
                     }
                 }
                 return InstrCom._SupportedInstrumentTypes;
