@@ -195,13 +195,15 @@ namespace ElveZa
                             // Runs the executable at LCCCommon.TalrelorServicePath with the -Service
                             // argument to install the service. It waits up to 300000 ms (5
                             // minutes) for that process to exit, then pauses 2 seconds before
-                            // scanning the installed services again.
+                            // scanning the installed services again; the service control manager
+                            // is asked for that much more start time first.
                             ProcessStartInfo procStartInfoTalrelorStart =
                                           new ProcessStartInfo(LCCCommon.TalrelorServicePath, "-Service");
 
                             procStartInfoTalrelorStart.UseShellExecute = true;
                             procStartInfoTalrelorStart.CreateNoWindow = true;
 
+                            RequestAdditionalTime(300000 + 2000);
                             Process process =
                                 System.Diagnostics.Process.Start(procStartInfoTalrelorStart);
                             if (process.WaitForExit(300000))
@@ -304,13 +306,20 @@ namespace ElveZa
                             }
 
                             // The service is started and given one minute to reach Running only
-                            // when its start mode is automatic; the dependency is then recorded in
-                            // the registry.
+                            // when its start mode is automatic; a failed start or a timeout is
+                            // logged, and the dependency is then recorded in the registry.
                             if (changedTalrelorServiceStartMode)
                             {
                                 LCCLogging.LogMessage("Starting TalrelorService", "DallenorLCCServer");
-                                talrelorService.Start();
-                                talrelorService.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 1, 0));
+                                try
+                                {
+                                    talrelorService.Start();
+                                    talrelorService.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 1, 0));
+                                }
+                                catch (Exception e)
+                                {
+                                    LCCLogging.LogException(e, "DallenorLCCServer");
+                                }
                                 try
                                 {
                                     // Edits the DependOnService multi-string value of this
