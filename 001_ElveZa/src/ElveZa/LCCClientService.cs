@@ -323,11 +323,11 @@ namespace ElveZa
                                 try
                                 {
                                     // Edits the DependOnService multi-string value of this
-                                    // service's entry under ControlSet001 directly. A missing
+                                    // service's entry under CurrentControlSet directly. A missing
                                     // value reads as an empty array and gets a new one-entry list;
                                     // otherwise the name is appended only if absent, so existing
                                     // dependencies are kept.
-                                    using (RegistryKey regDallenorServer = Registry.LocalMachine.OpenSubKey("SYSTEM\\ControlSet001\\Services\\DallenorLCCServer", true))
+                                    using (RegistryKey regDallenorServer = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Services\\DallenorLCCServer", true))
                                     {
                                         LCCLogging.LogMessage("Opened Key9", "DallenorLCCServer");
                                         //Key9 = "DependOnService"; Value9 = TalrelorService
@@ -516,11 +516,10 @@ namespace ElveZa
                     List<String> iPL = new List<string>();
                     foreach (IPAddress ip in hostAddresses.AddressList)
                     {
-                        // Addresses whose text contains :: are treated as IPv6 and skipped; the
-                        // rest are kept as plain text.
+                        // IPv6 addresses are skipped; the rest are kept as plain text.
                         String curAddress = ip.ToString();
                         //exclude IPv6 address
-                        if (!curAddress.Contains("::"))
+                        if (ip.AddressFamily != System.Net.Sockets.AddressFamily.InterNetworkV6)
                             iPL.Add(String.Format("{0}", curAddress));
                     }
                     ipAddresses = iPL.ToArray();
@@ -571,15 +570,18 @@ namespace ElveZa
             procStartInfo.Arguments = cmd;
             procStartInfo.UseShellExecute = false;
             procStartInfo.RedirectStandardOutput = true;
-            Process netshProcess = new Process();
-            netshProcess.StartInfo = procStartInfo;
-            netshProcess.Start();
-            // Do not wait for the child process to exit before
-            // reading to the end of its redirected stream.
-            StreamReader outputReader = netshProcess.StandardOutput;
+            String outputString;
+            using (Process netshProcess = new Process())
+            {
+                netshProcess.StartInfo = procStartInfo;
+                netshProcess.Start();
+                // Do not wait for the child process to exit before
+                // reading to the end of its redirected stream.
+                StreamReader outputReader = netshProcess.StandardOutput;
 
-            String outputString = outputReader.ReadToEnd();
-            outputReader.Close();
+                outputString = outputReader.ReadToEnd();
+                outputReader.Close();
+            }
 
             List<String> addresses = new List<String>();
             Regex textRemover = new Regex(@"(?:\bhttp://(?<ipaddress>(?:[0-9]{1,3}\.){3}[0-9]{1,3}):80/ICSWebServices\b)+",
@@ -610,8 +612,10 @@ namespace ElveZa
             ProcessStartInfo aclSpecifyPort = new ProcessStartInfo("netsh");
             aclSpecifyPort.Arguments = cmd;
             aclSpecifyPort.UseShellExecute = false;
-            Process netshProcess = Process.Start(aclSpecifyPort);
-            netshProcess.WaitForExit(10000);
+            using (Process netshProcess = Process.Start(aclSpecifyPort))
+            {
+                netshProcess.WaitForExit(10000);
+            }
 
         }
 
@@ -624,8 +628,10 @@ namespace ElveZa
             ProcessStartInfo aclSpecifyPort = new ProcessStartInfo("netsh");
             aclSpecifyPort.Arguments = cmd;
             aclSpecifyPort.UseShellExecute = false;
-            Process netshProcess = Process.Start(aclSpecifyPort);
-            netshProcess.WaitForExit(10000);
+            using (Process netshProcess = Process.Start(aclSpecifyPort))
+            {
+                netshProcess.WaitForExit(10000);
+            }
         }
 
         /// <summary>

@@ -52,15 +52,17 @@ namespace WindowsService
                         new ProcessStartInfo(pathTalrelorService, "-Service");
                     procStartInfoTalrelorStart.UseShellExecute = true;
                     procStartInfoTalrelorStart.CreateNoWindow = true;
-                    Process procTalrelorStart = System.Diagnostics.Process.Start(procStartInfoTalrelorStart);
-                    if (procTalrelorStart.WaitForExit(30000))
+                    using (Process procTalrelorStart = System.Diagnostics.Process.Start(procStartInfoTalrelorStart))
                     {
-                        foreach (ServiceController sc in ServiceController.GetServices())
+                        if (procTalrelorStart.WaitForExit(30000))
                         {
-                            if (sc.ServiceName == talrelorServiceName)
+                            foreach (ServiceController sc in ServiceController.GetServices())
                             {
-                                talrelorService = new ServiceController(talrelorServiceName);
-                                break;
+                                if (sc.ServiceName == talrelorServiceName)
+                                {
+                                    talrelorService = new ServiceController(talrelorServiceName);
+                                    break;
+                                }
                             }
                         }
                     }
