@@ -111,6 +111,18 @@ namespace ElveZa.Tests
         }
 
         [Fact]
+        public void ASelectedSystemIsRemovedWhole()
+        {
+            OpenSystems();
+            AddInstrument("LC1", "ACQ-BSM#B10001");
+            AddInstrument("LC2", "ACQ-TUV#T40001");
+            TreeView tv = Get<TreeView>("tv_Systems");
+            tv.SelectedNode = tv.Nodes["LC2"];
+            Get<Button>("bt_RemoveInstrument").PerformClick();
+            Assert.Equal(new[] { "LC1" }, tv.Nodes.Cast<TreeNode>().Select(n => n.Text));
+        }
+
+        [Fact]
         public void SaveIsEnabledAgainByAChangeAfterASave()
         {
             OpenSystems();

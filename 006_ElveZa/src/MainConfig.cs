@@ -972,9 +972,9 @@ namespace ElveZa
 			else
 				bt_AddInstrument.Enabled = true;
 
-			// Remove is enabled only when the selected node's Name contains '#'. Node Names are
-			// the system name or the instrument ID they were added with.
-			if(tv_Systems.SelectedNode != null && tv_Systems.SelectedNode.Name.Contains("#"))
+			// Remove is enabled whenever a node is selected: a system node removes the whole
+			// system, an instrument node that instrument.
+			if(tv_Systems.SelectedNode != null)
 				bt_RemoveInstrument.Enabled = true;
 			else
 				bt_RemoveInstrument.Enabled = false;
