@@ -476,15 +476,17 @@ namespace ElveZa
 		/// </summary>
 		private void bt_Add_Click(object sender, System.EventArgs e)
 		{
-			AddModifyForm addmodify_form = new AddModifyForm();
-			addmodify_form.ModifyOnly = false;
-			addmodify_form.Credentials = new LCCEmpowerCredentials();
-			
-			DialogResult result = addmodify_form.ShowDialog();
-			
-			if (result == DialogResult.OK)
+			using (AddModifyForm addmodify_form = new AddModifyForm())
 			{
-				UpdateCredentials(addmodify_form.Credentials);
+				addmodify_form.ModifyOnly = false;
+				addmodify_form.Credentials = new LCCEmpowerCredentials();
+				
+				DialogResult result = addmodify_form.ShowDialog();
+				
+				if (result == DialogResult.OK)
+				{
+					UpdateCredentials(addmodify_form.Credentials);
+				}
 			}
 		}
 
@@ -492,25 +494,27 @@ namespace ElveZa
 		{
 			if ( lv_Login.SelectedItems.Count > 0 )
 			{
-				AddModifyForm addmodify_form = new AddModifyForm();
-				addmodify_form.ModifyOnly = true;
+				using (AddModifyForm addmodify_form = new AddModifyForm())
+				{
+					addmodify_form.ModifyOnly = true;
+					
+					// The selected row's Name is the serial number; if it is not in the dictionary,
+					// the dialog opens with empty credentials instead.
+					if(LCCDeviceCredentials.ContainsKey(lv_Login.SelectedItems[0].Name))
+					{
+						addmodify_form.Credentials = LCCDeviceCredentials[lv_Login.SelectedItems[0].Name];
+					}
+					else
+					{
+						addmodify_form.Credentials = new LCCEmpowerCredentials();
+					}
+					
+					DialogResult result = addmodify_form.ShowDialog();
 				
-				// The selected row's Name is the serial number; if it is not in the dictionary,
-				// the dialog opens with empty credentials instead.
-				if(LCCDeviceCredentials.ContainsKey(lv_Login.SelectedItems[0].Name))
-				{
-					addmodify_form.Credentials = LCCDeviceCredentials[lv_Login.SelectedItems[0].Name];
-				}
-				else
-				{
-					addmodify_form.Credentials = new LCCEmpowerCredentials();
-				}
-				
-				DialogResult result = addmodify_form.ShowDialog();
-			
-				if (result == DialogResult.OK)
-				{
-					UpdateCredentials(addmodify_form.Credentials);
+					if (result == DialogResult.OK)
+					{
+						UpdateCredentials(addmodify_form.Credentials);
+					}
 				}
 			}
 		}
@@ -795,8 +799,11 @@ namespace ElveZa
 						// "Generic"; a name with no '#' gives IndexOf -1 + 1 = 0 and keeps the
 						// whole name.
 						creds.LCCSerialNumber = subkey.Substring(subkey.IndexOf('#') + 1);
-						creds.Database = (string)regkey_configs.OpenSubKey(subkey).GetValue(KEYVALUE_DATABASE, String.Empty);
-						creds.UserName = (string)regkey_configs.OpenSubKey(subkey).GetValue(KEYVALUE_USERNAME, String.Empty);
+						using (RegistryKey regkey_config = regkey_configs.OpenSubKey(subkey))
+						{
+							creds.Database = (string)regkey_config.GetValue(KEYVALUE_DATABASE, String.Empty);
+							creds.UserName = (string)regkey_config.GetValue(KEYVALUE_USERNAME, String.Empty);
+						}
 						// Passwords are not read back; entries loaded here carry an empty
 						// password.
 						creds.Password = String.Empty;
