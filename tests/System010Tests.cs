@@ -177,6 +177,26 @@ namespace ElveZa.Tests
         }
 
         [Fact]
+        public void StartupOfAnSMCountingPrimesSetsOnlyItsSystemAndShowsThoseCycles()
+        {
+            SystemCom com = Join("System=S-PRIMES Machine=PC 1=ACQ-BSM#B10001 2=ACQ-SM#S20001");
+            TestInstall.AddSystem("System=S-OTHER Machine=PC 1=ACQ-BSM#B10002 2=ACQ-SM#S20002");
+            new SystemUtilityCom().InitializeSystem("SN2", "S-OTHER");
+            ElveZa.CommonForms.Globals.Remote = null;
+            XmlElement sm = Xml(com.GetStartupXml("S-PRIMES", "ACQ-SM#S20001"));
+            XmlElement primes = sm.OwnerDocument.CreateElement("Primes");
+            primes.InnerText = "3";
+            sm.ReplaceChild(primes, sm["PrimeStrongWashCycles"]);
+            Assert.True(com.SystemStartup("S-PRIMES", "<Startups><ACQ-SM>" + sm.OuterXml + "</ACQ-SM></Startups>"));
+            // Meanwhile another console asks for the other system's startup settings.
+            com.GetStartupXml("S-OTHER", "ACQ-SM#S20002");
+
+            WaitFor(() => Control(Xml(com.GetControlStatusXml("S-PRIMES")), "cwl_FlowStatus", "Text") == "0.500", 30);
+            Assert.Equal(ExclusiveOperationState.None, InstrCom.SystemRemote["S-OTHER"].RemoteSystem.ExclusiveOperation);
+            Assert.Equal("3", Xml(com.GetDefaultControlsXml("S-PRIMES"))["SysStartupPrimeSyringes"]["cwl_Cycles"].InnerText);
+        }
+
+        [Fact]
         public void StartupGivenOnlyTheBSMsSettingsStartsTheSMWithItsSavedOnes()
         {
             SystemCom com = Join("System=S-BSMONLY Machine=PC 1=ACQ-BSM#B10001 2=ACQ-SM#S20001 3=ACQ-TUV#T40001");

@@ -1321,7 +1321,7 @@ namespace ElveZa
           primenode["ccb_WeakWash"].InnerText = sxmlnode["PrimeWeakWash"].InnerText;
           primenode["ccb_StrongWash"].InnerText = sxmlnode["PrimeStrongWash"].InnerText;
           primenode["ccb_SampleSyringe"].InnerText = sxmlnode["PrimeSampleSyringe"].InnerText;
-          primenode["cwl_Cycles"].InnerText = sxmlnode["PrimeStrongWashCycles"].InnerText;
+          primenode["cwl_Cycles"].InnerText = (sxmlnode["PrimeStrongWashCycles"] ?? sxmlnode["Primes"]).InnerText;
           double sampletemp = 0.0f;
           string sttext = sxmlnode["SampleTemperature"].InnerText;
           double tempdouble;
@@ -1885,7 +1885,7 @@ namespace ElveZa
                 // reached Waiting or Exception before events are pushed into it.
                 WaitWhileAny(StState.Running, 2000);
 
-                Globals.s_IRemote.RemoteSystem.ExclusiveOperation = ExclusiveOperationState.Startup;                
+                IRemoteObject.RemoteSystem.ExclusiveOperation = ExclusiveOperationState.Startup;                
                 // Advancing happens only if every startup is Waiting or Exception. A single
                 // startup in any other state skips both the autosampler and pump advances.
                 if (AllAre(StState.Waiting, StState.Exception))
