@@ -1043,7 +1043,7 @@ namespace ElveZa
                                     lightingStateStr = lampoff;
                                     lightingState = (int)InstrumentLampBank.LampOff;
                                     allOn = false;
-                                    break;
+                                    continue;
                                 }
                             }
                         }
@@ -1108,8 +1108,9 @@ namespace ElveZa
 
                 return true;
             }
-            catch
+            catch (Exception ex)
             {
+                LCCLogging.LogException(ex, "SystemCom");
             }
             return false;
         }
