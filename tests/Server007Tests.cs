@@ -1,9 +1,13 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading;
 using Microsoft.Win32;
 using Xunit;
 
@@ -42,6 +46,52 @@ namespace ElveZa.Tests
                 string response = client.UploadString(prefix + "SystemUtility.asmx", "<?xml version=\"1.0\" encoding=\"utf-8\"?>"
                     + "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><GetInstallConfig xmlns=\"http://tempuri.org/\" /></soap:Body></soap:Envelope>");
                 Assert.Contains("<GetInstallConfigResponse xmlns=\"http://tempuri.org/\"><GetInstallConfigResult>", response);
+            }
+        }
+
+        [Fact]
+        public void TheServersDeviceObjectsAreReachedFromThisMachineOnly()
+        {
+            TestInstall install = new TestInstall();
+            Directory.CreateDirectory(Path.Combine(install.Root, "assembly"));
+            Directory.CreateDirectory(Path.Combine(install.Root, "Web Services", "bin"));
+            foreach (string file in new[] { "LCCServer.exe", "ElveZa.LCCCommon.dll" })
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(install.Root, "Web Services", "bin", file));
+            IPAddress other = NetworkInterface.GetAllNetworkInterfaces().SelectMany(n => n.GetIPProperties().UnicastAddresses).Select(u => u.Address)
+                .First(a => a.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(a));
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LCCServer.exe") + "\"") { UseShellExecute = false };
+            start.EnvironmentVariables["WinDir"] = install.Root;
+
+            using (Process server = Process.Start(start))
+            {
+                try
+                {
+                    for (DateTime end = DateTime.Now.AddSeconds(30); !Connects(IPAddress.Loopback) && DateTime.Now < end; )
+                        Thread.Sleep(500);
+                    Assert.True(Connects(IPAddress.Loopback));
+                    Assert.False(Connects(other));
+                    Assert.False(server.HasExited);
+                }
+                finally
+                {
+                    server.Kill();
+                }
+            }
+        }
+
+        private static bool Connects(IPAddress address)
+        {
+            using (TcpClient client = new TcpClient())
+            {
+                try
+                {
+                    client.Connect(address, 8584);
+                    return true;
+                }
+                catch (SocketException)
+                {
+                    return false;
+                }
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -61,7 +62,8 @@ namespace ElveZa
             LCCLogging.LogMessage("Setting up resolution assemblies", "LCCServer");
             SetupResolutionAssemblies();
             LCCLogging.LogMessage("Starting TCP channels", "LCCServer");
-            TcpServerChannel channel = new TcpServerChannel(8584);
+            // The device objects serve the web services hosted here and other programs of this machine only.
+            TcpServerChannel channel = new TcpServerChannel(new Hashtable { { "port", 8584 }, { "bindTo", IPAddress.Loopback.ToString() } }, null);
             ChannelServices.RegisterChannel(channel, false);
 
             List<string> knownDevices = new List<string>();
