@@ -31,7 +31,7 @@ namespace ElveZa
             LCCEmpowerCredentials credentialsToSave;
             try
             {
-                using (key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Talrelor\Instruments\ACQ-LCC", true))
+                using (key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Talrelor\Instruments\ACQ-LCC"))
                 {
                     configFound = false;
                     foreach (string subkeyName in key.GetSubKeyNames())
