@@ -58,7 +58,8 @@ namespace ElveZa.Tests
             foreach (string file in new[] { "LCCServer.exe", "ElveZa.LCCCommon.dll" })
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(install.Root, "Web Services", "bin", file));
             IPAddress other = NetworkInterface.GetAllNetworkInterfaces().SelectMany(n => n.GetIPProperties().UnicastAddresses).Select(u => u.Address)
-                .First(a => a.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(a));
+                .FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(a))
+                ?? IPAddress.Parse("127.0.0.2"); // a machine with no network address still has this one, not the served one
             ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LCCServer.exe") + "\"") { UseShellExecute = false };
             start.EnvironmentVariables["WinDir"] = install.Root;
 
