@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -105,6 +106,34 @@ namespace ElveZa.Tests
                 Assert.True(field.Editing);
                 Assert.True(double.IsNaN(changed));
                 Assert.Equal("5.0", field.Text);
+            }
+        }
+
+        [Fact]
+        public void WritableLabelStartedFromZeroTakesAFractionInACommaCulture()
+        {
+            CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                using (Form form = new Form())
+                {
+                    ControllerWritableLabel field = Field("cwl_Flow", 0, 0);
+                    field.Maximum = 8;
+                    form.Controls.Add(field);
+                    double changed = double.NaN;
+                    field.ValueChanged += (s, e) => changed = e.Value;
+
+                    // The decimal key, then the digit typed into the editor.
+                    field.SetControlValue(-10);
+                    field.Controls.OfType<TextBox>().First().AppendText("5");
+                    Assert.Null(AnswerMessageBox(field.AcceptControlValueChange));
+                    Assert.Equal(0.5d, changed);
+                }
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 

@@ -575,12 +575,12 @@ namespace ElveZa
 				return;
 			}
 
-			// A new NumberFormatInfo is culture-invariant, so the box starts as "0." with the
-			// cursor after the point.
+			// The box starts as "0" and the current culture's decimal separator, the one
+			// AcceptControlValueChange parses, with the cursor after it.
 			if (! Editing && value == -10)
 			{
 				// Set it to zero
-				System.Globalization.NumberFormatInfo info = new System.Globalization.NumberFormatInfo();
+				System.Globalization.NumberFormatInfo info = System.Globalization.NumberFormatInfo.CurrentInfo;
 				DefaultTextBox.Text = "0" + info.NumberDecimalSeparator;
 				DefaultTextBox.Select(DefaultTextBox.Text.Length, 0);
 				Editing = true;
