@@ -138,6 +138,29 @@ namespace ElveZa.Tests
         }
 
         [Fact]
+        public void CheckBoxKeepsItsCustomColourWhenTheFocusMovesOn()
+        {
+            using (Form form = new Form())
+            {
+                GridPage page = new GridPage();
+                ControllerCheckBox box = new ControllerCheckBox();
+                box.ControlTabIndex = new Point(0, 0);
+                box.BackStyle = BackgroundStyleType.CustomColor;
+                box.BackColor = Color.Orange;
+                page.Controls.Add(box);
+                page.Controls.Add(Field("b", 1, 0));
+                form.Controls.Add(page);
+                form.Show();
+                page.Build();
+
+                page.SelectNextXControl();
+                Assert.Equal(Color.Navy, box.BackColor);
+                page.SelectNextXControl();
+                Assert.Equal(Color.Orange, box.BackColor);
+            }
+        }
+
+        [Fact]
         public void FocusGridMovesThroughUsableCellsAndWraps()
         {
             using (Form form = new Form())

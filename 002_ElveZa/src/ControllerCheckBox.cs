@@ -22,6 +22,10 @@ namespace ElveZa
         private BackgroundStyleType _BackStyle;
         private bool _Editing;
         private bool _Focused;
+        /// <summary>
+        /// The BackColor the highlight replaced, given back on unfocus when BackStyle is CustomColor.
+        /// </summary>
+        private Color _UnfocusedBackColor;
 
         /// <summary> 
         /// Clean up any resources being used.
@@ -124,15 +128,24 @@ namespace ElveZa
             {
                 if (value == true)
                 {
+                    if (!_Focused)
+                    {
+                        _UnfocusedBackColor = this.BackColor;
+                    }
                     this.ForeColor = Color.White;
                     this.BackColor = Color.Navy;
                 }
                 else
                 {
                     // Self-assignment re-runs the style setters. This restores Font and ForeColor
-                    // and, unless BackStyle is CustomColor, BackColor.
+                    // and, unless BackStyle is CustomColor, BackColor; a CustomColor box gets back
+                    // the colour it had before the highlight.
                     FontStyle = FontStyle;
                     BackStyle = BackStyle;
+                    if (_Focused && _BackStyle == BackgroundStyleType.CustomColor)
+                    {
+                        this.BackColor = _UnfocusedBackColor;
+                    }
                 }
                 _Focused = value;
             }
