@@ -276,7 +276,10 @@ namespace ElveZa
                 }
                 e.Graphics.DrawString(_AcceptString, LocalFont, _BrushSelected, 40, 13);
                 // Accept (green) state light drawing.
-                e.Graphics.FillEllipse(new SolidBrush(Color.FromArgb(33, 217, 33)), 20, 17, 12, 12);
+                using (Brush b = new SolidBrush(Color.FromArgb(33, 217, 33)))
+                {
+                    e.Graphics.FillEllipse(b, 20, 17, 12, 12);
+                }
             }
 
 
@@ -300,7 +303,10 @@ namespace ElveZa
                 // the text ends near 280, just left of the red square at x 285.
                 e.Graphics.DrawString(_CancelString, LocalFont, _BrushSelected, 320- ((int) (x + 1)) - 40, 13);
                 // Cancel (red) state light drawing.
-                e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(217, 33, 33)), 285, 17, 12, 12);
+                using (Brush b = new SolidBrush(Color.FromArgb(217, 33, 33)))
+                {
+                    e.Graphics.FillRectangle(b, 285, 17, 12, 12);
+                }
             }
 
             //////////////////////////////////////////////
