@@ -77,12 +77,17 @@ namespace ElveZa
 		}
 
 		/// <summary>
-		/// The getter always returns a new 8-point generic serif font, and the setter discards
+		/// The 8-point generic serif font that every panel shows.
+		/// </summary>
+		private static readonly Font PanelFont = new System.Drawing.Font(FontFamily.GenericSerif, 8, System.Drawing.FontStyle.Regular);
+
+		/// <summary>
+		/// The getter always returns the same 8-point generic serif font, and the setter discards
 		/// assignments.
 		/// </summary>
 		public override System.Drawing.Font Font {
 			get {
-				return new System.Drawing.Font(FontFamily.GenericSerif, 8, System.Drawing.FontStyle.Regular);
+				return PanelFont;
 			}
 			set { }
 		}
@@ -221,7 +226,10 @@ namespace ElveZa
 				r = new Rectangle(0,0,Width, Height);
 				BackColor = ColorChanged;
 					
-				e.Graphics.FillRectangle(new SolidBrush(BackColor), r);
+				using ( Brush brush = new SolidBrush(BackColor) )
+				{
+					e.Graphics.FillRectangle(brush, r);
+				}
 
 				foreach ( Control c in Controls )
 				{
@@ -245,7 +253,10 @@ namespace ElveZa
 				r = new Rectangle(BORDERWIDTH, BORDERWIDTH, Width- 1 - 2*BORDERWIDTH, Height - 1 - 2*BORDERWIDTH);
 				// The pen is centred on the rectangle outline, so with BORDERWIDTH 2 the 4-pixel
 				// stroke covers roughly pixels 0 to 4 from each edge.
-				e.Graphics.DrawRectangle(new Pen(BorderColor, 2*BORDERWIDTH), r);
+				using ( Pen pen = new Pen(BorderColor, 2*BORDERWIDTH) )
+				{
+					e.Graphics.DrawRectangle(pen, r);
+				}
 
 			}
 			else
