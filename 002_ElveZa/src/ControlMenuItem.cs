@@ -87,6 +87,7 @@ namespace ElveZa
                 // Uses the same brush as the text, so a disabled item's arrow is gray too.
                 g.FillPolygon(brush, points);
             }
+            brush.Dispose();
 
             base.OnPaint(pe);
        }

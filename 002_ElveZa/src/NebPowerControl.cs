@@ -176,6 +176,7 @@ namespace ElveZa
 				{
 					components.Dispose();
 				}
+				pum.Dispose();
 			}
 			base.Dispose( disposing );
 		}
