@@ -146,9 +146,9 @@ namespace ElveZa
         // documents are never merged.
         if (externalIdentityFilename != null)
         {
-          // FileShare.None makes the open fail while another process holds the file, and that
-          // failure propagates out of the constructor.
-          using (FileStream identityInfoFile = new FileStream(externalIdentityFilename, FileMode.Open, FileAccess.Read, FileShare.None))
+          // FileShare.Read lets other readers load the file at the same time; an open that fails,
+          // as while another process writes the file, propagates out of the constructor.
+          using (FileStream identityInfoFile = new FileStream(externalIdentityFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
           {
             XmlDocument identityXMLDoc = new XmlDocument();
             // No resolver is set, so external DTDs and entities named in the file are not fetched.
@@ -793,11 +793,13 @@ namespace ElveZa
       // DocumentElement.
       if (!string.IsNullOrEmpty(descriptorString))
       {
-        dataStream = asmbly.GetManifestResourceStream(descriptorString);
-        // Whitespace is preserved, so InnerText values keep any surrounding spaces or newlines
-        // from the embedded file. The external file is loaded without this setting.
-        stateMachine.PreserveWhitespace = true;
-        stateMachine.Load(dataStream);
+        using (dataStream = asmbly.GetManifestResourceStream(descriptorString))
+        {
+          // Whitespace is preserved, so InnerText values keep any surrounding spaces or newlines
+          // from the embedded file. The external file is loaded without this setting.
+          stateMachine.PreserveWhitespace = true;
+          stateMachine.Load(dataStream);
+        }
       }
 
       return stateMachine;
