@@ -96,7 +96,7 @@ namespace ElveZa
             set
             {
                 // Only a change from unfocused to focused paints the highlight and raises
-                // GotFocus; every other assignment takes the restore branch.
+                // GotFocus; true while focused changes nothing, and false takes the restore branch.
                 if (value && _Focused != value)
                 {
                     this.ForeColor = Color.White;
@@ -104,7 +104,7 @@ namespace ElveZa
                     _Focused = true;
                     this.OnGotFocus(new EventArgs());
                 }
-                else
+                else if (!value)
                 {
                     // Assigning each style to itself re-runs its setter, which repaints font, fore
                     // color and, unless CustomColor, the background.
