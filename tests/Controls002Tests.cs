@@ -347,5 +347,36 @@ namespace ElveZa.Tests
             plugIn.InitializeSystem(doc.DocumentElement);
             Assert.Equal("LC7", InstrumentPageInterface.TheSystemName);
         }
+
+        [Fact]
+        public void FocusGridGoesBackToTheRowEndAndStopsWhenNoCellCanTakeFocus()
+        {
+            using (Form form = new Form())
+            {
+                GridPage page = new GridPage();
+                ControllerWritableLabel a = Field("a", 0, 0);
+                ControllerWritableLabel b = Field("b", 1, 0);
+                ControllerWritableLabel c = Field("c", 0, 1);
+                page.Controls.Add(a);
+                page.Controls.Add(b);
+                page.Controls.Add(c);
+                page.Controls.Add(Field("noCell", -1, -1));
+                form.Controls.Add(page);
+                form.Show();
+                page.Build();
+
+                page.SelectPreviousXControl();
+                Assert.Same(c, page.CurrentFocusedControl);
+                page.SelectPreviousXControl();
+                Assert.Same(b, page.CurrentFocusedControl);
+
+                // A field without a grid cell can't take the focus: the moves find no cell.
+                a.Enabled = b.Enabled = c.Enabled = false;
+                page.SelectNextXControl();
+                Assert.Null(page.CurrentFocusedControl);
+                page.SelectPreviousXControl();
+                Assert.Null(page.CurrentFocusedControl);
+            }
+        }
     }
 }

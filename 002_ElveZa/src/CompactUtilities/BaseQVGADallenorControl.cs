@@ -550,9 +550,9 @@ namespace ElveZa.CompactUtilities
         /// <summary>
         /// Moves focus one cell to the left in the same row. When the row runs out, it goes on
         /// through earlier rows. For example, from (0,2) the start column becomes -1, so row 2
-        /// yields nothing, and row 1 is then scanned from column 0 upward. When nothing is left,
-        /// focus is cleared and the search wraps to the bottom-right cell, as long as some child
-        /// can take focus.
+        /// yields nothing, and row 1 is then scanned from xTabIndexMax down to column 0. When
+        /// nothing is left, focus is cleared and the search wraps to the bottom-right cell, as long
+        /// as some child can take focus.
         /// </summary>
         public void SelectPreviousXControl()
         {
@@ -602,8 +602,8 @@ namespace ElveZa.CompactUtilities
                 for (int j = indexTemp.Y; j >= 0; j--)
                 {
                     // The starting row is scanned from right to left from the start column.
-                    // Earlier rows are scanned from column 0 up to xTabIndexMax, so on those rows
-                    // the leftmost usable cell is chosen.
+                    // Earlier rows are scanned from xTabIndexMax down to column 0, so on those
+                    // rows the rightmost usable cell is chosen.
                     if (j == indexTemp.Y)
                     {
                         for (int i = indexTemp.X; i >= 0; i--)
@@ -619,7 +619,7 @@ namespace ElveZa.CompactUtilities
                     }
                     else
                     {
-                        for (int i = 0; i <= indexTemp.X; i++)
+                        for (int i = indexTemp.X; i >= 0; i--)
                         {
                             Point current = new Point(i, j);
                             if (_ControlLookup.ContainsKey(current) && this.CanTakeFocus(_ControlLookup[current]))
@@ -640,8 +640,7 @@ namespace ElveZa.CompactUtilities
                 }
 
                 // Running off the top clears focus and calls this method again, which starts from
-                // the bottom-right cell. Any usable child without a grid cell still makes
-                // CanAnyTakeFocus true.
+                // the bottom-right cell.
                 if (target == null)
                 {
                     this.currentFocusedControl = new Point(-1, -1);
@@ -886,9 +885,8 @@ namespace ElveZa.CompactUtilities
                     }
                 }
 
-                // The no-focus branch scans the whole grid. An empty result from there while
-                // CanAnyTakeFocus is true means a usable child has no grid cell, and this
-                // recursion then repeats the same full scan.
+                // The no-focus branch scans the whole grid, and CanAnyTakeFocus counts only
+                // children with a grid cell, so a repeated scan finds the usable cell.
                 if (target == null)
                 {
                     this.currentFocusedControl = new Point(-1, -1);
@@ -1110,8 +1108,9 @@ namespace ElveZa.CompactUtilities
 
         /// <summary>
         /// Checks the same children that Initialize scans, direct ones and those inside
-        /// ControlPanel children, including fields with index (-1,-1) that have no grid cell.
-        /// Returns false for a panel with no such children.
+        /// ControlPanel children, leaving out fields with index (-1,-1), which have no grid cell
+        /// and so can't take focus through this panel. Returns false for a panel with no such
+        /// children.
         /// </summary>
         public bool CanAnyTakeFocus()
         {
@@ -1121,7 +1120,7 @@ namespace ElveZa.CompactUtilities
                 {
                     foreach (Control grandChild in c.Controls)
                     {
-                        if (grandChild is IWritableControl)
+                        if (grandChild is IWritableControl && ((IWritableControl)grandChild).ControlTabIndex != new Point(-1, -1))
                         {
                             if (this.CanTakeFocus((IWritableControl)grandChild))
                                 return true;
@@ -1129,7 +1128,7 @@ namespace ElveZa.CompactUtilities
                     }
                 }
 
-                if (c is IWritableControl)
+                if (c is IWritableControl && ((IWritableControl)c).ControlTabIndex != new Point(-1, -1))
                 {
                     if (this.CanTakeFocus((IWritableControl)c))
                         return true;
