@@ -43,8 +43,8 @@ namespace ElveZa.CompactUtilities
         /// </summary>
         private Point lastControlIndex;
         /// <summary>
-        /// Cell with the lowest rank Y*10+X seen by Initialize, which FirstControlFocused compares
-        /// against.
+        /// Grid cell with the lowest rank Y*10+X seen by Initialize, which FirstControlFocused
+        /// compares against.
         /// </summary>
         private Point firstControlIndex;
         /// <summary>
@@ -104,7 +104,7 @@ namespace ElveZa.CompactUtilities
                 int maxValue = 0;
                 // Rank formula: row times ten plus column. For example, cell (3,2) ranks 23 and
                 // cell (9,1) ranks 19, so rows are compared before columns.
-                int minValue = 10*this.yTabIndexMax + this.xTabIndexMax;
+                int minValue = int.MaxValue;
 
                 foreach (Control c in this.Controls)
                 {
@@ -138,7 +138,7 @@ namespace ElveZa.CompactUtilities
                                     lastControlIndex = new Point(writableControl.ControlTabIndex.X, writableControl.ControlTabIndex.Y);
                                 }
 
-                                if (minValue > (10 * writableControl.ControlTabIndex.Y + writableControl.ControlTabIndex.X))
+                                if (minValue > (10 * writableControl.ControlTabIndex.Y + writableControl.ControlTabIndex.X) && writableControl.ControlTabIndex != new Point(-1, -1))
                                 {
                                     minValue = 10 * writableControl.ControlTabIndex.Y + writableControl.ControlTabIndex.X;
                                     firstControlIndex = new Point(writableControl.ControlTabIndex.X, writableControl.ControlTabIndex.Y);
@@ -169,7 +169,7 @@ namespace ElveZa.CompactUtilities
                             lastControlIndex = new Point(writableControl.ControlTabIndex.X, writableControl.ControlTabIndex.Y);
                         }
 
-                        if (minValue > (10 * writableControl.ControlTabIndex.Y + writableControl.ControlTabIndex.X))
+                        if (minValue > (10 * writableControl.ControlTabIndex.Y + writableControl.ControlTabIndex.X) && writableControl.ControlTabIndex != new Point(-1, -1))
                         {
                             minValue = 10 * writableControl.ControlTabIndex.Y + writableControl.ControlTabIndex.X;
                             firstControlIndex = new Point(writableControl.ControlTabIndex.X, writableControl.ControlTabIndex.Y);
