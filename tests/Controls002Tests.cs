@@ -378,5 +378,24 @@ namespace ElveZa.Tests
                 Assert.Null(page.CurrentFocusedControl);
             }
         }
+
+        [Fact]
+        public void PageDefaultsSkipAControlThatIsNotOnThePage()
+        {
+            BasePageControl page = new BasePageControl();
+            Panel outer = new Panel();
+            Panel inner = new Panel();
+            inner.Controls.Add(Field("cwl_Deep", 0, 0));
+            outer.Controls.Add(inner);
+            ControllerWritableLabel flow = Field("cwl_Flow", 0, 1);
+            page.Controls.Add(outer);
+            page.Controls.Add(flow);
+
+            page.UpdateUserControls("<PageControl name=\"SystemControl\">"
+                + "<Control name=\"cwl_Deep\"><Property name=\"Text\">7</Property></Control>"
+                + "<Control name=\"cwl_Flow\"><Property name=\"Text\">1.5</Property></Control>"
+                + "</PageControl>");
+            Assert.Equal("1.5", flow.Text);
+        }
     }
 }

@@ -142,7 +142,8 @@ namespace ElveZa.CompactUtilities
                 // Find the specified Control on this page
                 Control ctrl = null;
                 // The search goes only one level into Panel children; a control nested deeper, or
-                // inside a non-Panel container, is not found and ctrl stays null.
+                // inside a non-Panel container, is not found, ctrl stays null and its properties
+                // are read past without being set.
                 for (int c=0; c<Controls.Count; c++)
                 {
                     if (Controls[c] is Panel)
@@ -178,6 +179,8 @@ namespace ElveZa.CompactUtilities
                     propertyName = reader.GetAttribute("name");
                     // Move to next descendent node
                     propertyValue = reader.ReadElementContentAsString();
+                    if (ctrl == null)
+                        continue;
 
                     // Set property on control
                     PropertyInfo property = ctrl.GetType().GetProperty(propertyName);
