@@ -397,5 +397,75 @@ namespace ElveZa.Tests
                 + "</PageControl>");
             Assert.Equal("1.5", flow.Text);
         }
+
+        /// <summary>A status page whose poll gives the answer for the call with that number.</summary>
+        private class PolledPage : UpdatingPageControl
+        {
+            public Func<int, XmlNode> Answer;
+            public int Calls;
+            public System.Threading.ManualResetEvent Polled = new System.Threading.ManualResetEvent(false);
+
+            public override void instrumentSpecificUpdate(ref XmlNode xn)
+            {
+                xn = Answer(++Calls);
+                Polled.Set();
+            }
+        }
+
+        private static XmlNode OnlineStatus()
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml("<SystemStatus><Page><GeneralStatus><Offline>false</Offline><Exclusive>false</Exclusive>"
+                + "<Error>false</Error><StatusMessage>ok</StatusMessage></GeneralStatus><ControlsState /></Page></SystemStatus>");
+            return doc;
+        }
+
+        [Fact]
+        public void StoppingThePollWhileItHandsAStatusOverEndsItAtOnce()
+        {
+            using (Form form = new Form())
+            {
+                PolledPage page = new PolledPage();
+                page.Answer = n => OnlineStatus();
+                form.Controls.Add(page);
+                form.Show();
+                page.Updating = true;
+                Assert.True(page.Polled.WaitOne(5000));
+
+                System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+                page.Updating = false;
+                Assert.InRange(watch.ElapsedMilliseconds, 0, 2500);
+                Application.DoEvents();
+                Assert.False(page.Offline);
+                Assert.Equal("ok", page.StatusMessage);
+            }
+        }
+
+        [Fact]
+        public void PollingEndsOnlyAfterFiveFailuresInARowAndReportsIt()
+        {
+            using (Form form = new Form())
+            {
+                PolledPage page = new PolledPage();
+                page.Answer = n =>
+                {
+                    if (n == 5)
+                        return null;
+                    throw new InvalidOperationException("no answer");
+                };
+                form.Controls.Add(page);
+                form.Show();
+                page.Updating = true;
+                DateTime end = DateTime.Now.AddSeconds(30);
+                while (!page.Offline && DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(50);
+                }
+                Assert.Equal(10, page.Calls);
+                Assert.True(page.Offline);
+                Assert.Equal(StandardResources.GetString("StatusMsg_ConnectionError"), page.StatusMessage);
+            }
+        }
     }
 }

@@ -414,7 +414,7 @@ namespace ElveZa.CompactUtilities
         private delegate void UpdateControlsDelegate(object statusXMLNode);
         /// <summary>
         /// Subclasses must override; the base throws, which the polling loop counts as an error, so
-        /// polling stops after five tries.
+        /// polling stops after five tries and reports a connection error.
         /// </summary>
         public virtual void instrumentSpecificUpdate(ref XmlNode xn)
         {
@@ -471,8 +471,8 @@ namespace ElveZa.CompactUtilities
                  if(updateMutex.WaitOne(0, false))
                 {
                     int errortimes = 0;
-                    // Five consecutive-or-not failures end polling; errortimes never resets after
-                    // a success.
+                    // Five failures in a row end polling and are reported as a connection error;
+                    // a successful pass sets errortimes back to 0.
                     while (!updateStopTrigger && errortimes < 5)
                     {
                         try
@@ -504,9 +504,14 @@ namespace ElveZa.CompactUtilities
                             {
                                 if (this.InvokeRequired)
                                 {
-                                    // Invoke blocks until the UI thread has applied the status, so
-                                    // updates never overlap.
-                                    this.Invoke(new UpdateControlsDelegate(UpdateControls), new object[] { xn });
+                                    // Waits until the UI thread has applied the status, so updates
+                                    // never overlap, but no longer once a stop is asked for: the
+                                    // UI thread may then be in the Updating setter, waiting for
+                                    // this loop to end.
+                                    IAsyncResult update = this.BeginInvoke(new UpdateControlsDelegate(UpdateControls), new object[] { xn });
+                                    while (!update.AsyncWaitHandle.WaitOne(100, false) && !updateStopTrigger) { }
+                                    if (update.IsCompleted)
+                                        this.EndInvoke(update);
                                 }
                                 else
                                 {
@@ -514,6 +519,7 @@ namespace ElveZa.CompactUtilities
                                 }
                             }
 
+                            errortimes = 0;
                             Thread.Sleep(CONTROL_REFRESH_TIME);
                         }
                         catch (Exception)
@@ -522,6 +528,8 @@ namespace ElveZa.CompactUtilities
                             errortimes++;
                         }
                     }
+                    if (errortimes == 5)
+                        HandleConnectionError(StandardResources.GetString("StatusMsg_ConnectionError"));
                     _Updating = false;
                     updateMutex.ReleaseMutex();
                 }
