@@ -964,7 +964,7 @@ namespace ElveZa.CompactUtilities
 				if (this.Pages.CurrentPage.EnabledBack)
 				{
 					//selected
-					if (this.CancelString != string.Empty)
+					if (this.PreviousString != string.Empty)
 					{
 						Font notselectedfont = this._FontSelected;
 						float fntLength = e.Graphics.MeasureString(PreviousString, notselectedfont).Width;
@@ -975,7 +975,7 @@ namespace ElveZa.CompactUtilities
 					}
 				}
 				else
-					if (CancelString != string.Empty)
+					if (PreviousString != string.Empty)
 					{
 						Font notselectedfont = this._FontNotSelected;
 						float fntLength = e.Graphics.MeasureString(PreviousString, notselectedfont).Width;
