@@ -35,6 +35,11 @@ namespace ElveZa.CompactUtilities
 		{
 			if( disposing )
 			{
+				// The LED image and its stream, made by UpdateLEDStates.
+				Image img = pbox_2.Image;
+				pbox_2.Image = null;
+				if (img != null) img.Dispose();
+				imgStream.Dispose();
 				if (components != null)
 				{
 					components.Dispose();
@@ -180,10 +185,14 @@ namespace ElveZa.CompactUtilities
 
 			// Resource names are "ElveZa.Images." followed by the file name. The stream
 			// stays open in imgStream because GDI+ needs the stream behind a Bitmap to remain open
-			// while the image is in use.
+			// while the image is in use; the image and stream it replaces are released.
+			Image oldImg = pbox_2.Image;
+			Stream oldStream = imgStream;
 			imgStream = _Assembly.GetManifestResourceStream( "ElveZa.Images." + resourceName );
 			Bitmap img = new Bitmap( imgStream );
 			pbox_2.Image = img;
+			if( oldImg != null ) oldImg.Dispose();
+			if( oldStream != null ) oldStream.Dispose();
 		}
 
 		#endregion Graphical Update

@@ -91,14 +91,17 @@ namespace ElveZa.CompactUtilities
 			
 			// --- use Graphics object to determine length of longest label
 			Graphics	g		= CreateGraphics();
+			Font		measureFont	= new Font( "Arial", 11, FontStyle.Bold );
 			float		width	= 0;
 			for( int i = 0 ; i < _Count ; i++ )
 			{
 				// The width is measured with the "(n) " prefix in 11-point bold Arial, while the
 				// labels are drawn in 10-point regular Arial.
-				float newWidth = g.MeasureString( "(" + (i+1) + ") " + _bmi.MenuItems[i].Text, new Font( "Arial", 11, FontStyle.Bold ) ).Width;
+				float newWidth = g.MeasureString( "(" + (i+1) + ") " + _bmi.MenuItems[i].Text, measureFont ).Width;
 				if( width < newWidth ) width = newWidth;
 			}
+			measureFont.Dispose();
+			g.Dispose();
 			
 			// create and initialize labels
 			ItemLabels = new ControlMenuItem[_Count];

@@ -944,7 +944,8 @@ namespace ElveZa.CompactUtilities
 						// gives 320 - 51 - 40 = 229, so the text ends just before the square at x
 						// 285.
 						e.Graphics.DrawString(this.CancelString, selectedfont, this._BrushSelected, 320 - (int)(fntLength + 1) - WizardBaseForm.BOTTOM_BORDER_HEIGHT, 13);
-						e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(217, 33, 33)), 285, 17, 12, 12);
+						using (SolidBrush keyBrush = new SolidBrush(Color.FromArgb(217, 33, 33)))
+							e.Graphics.FillRectangle(keyBrush, 285, 17, 12, 12);
 					}
 				}
 				else
@@ -971,7 +972,8 @@ namespace ElveZa.CompactUtilities
 
 						e.Graphics.DrawString(this.PreviousString, notselectedfont, this._BrushSelected, 320 - (int)(fntLength + 1) - WizardBaseForm.BOTTOM_BORDER_HEIGHT, 13);
 				   
-						e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(217, 33, 33)), 285, 17, 12, 12);
+						using (SolidBrush keyBrush = new SolidBrush(Color.FromArgb(217, 33, 33)))
+							e.Graphics.FillRectangle(keyBrush, 285, 17, 12, 12);
 					}
 				}
 				else
@@ -994,7 +996,8 @@ namespace ElveZa.CompactUtilities
 
 					e.Graphics.DrawString(this.FinishString, selectedfont, this._BrushSelected, 40, 13);
 
-					e.Graphics.FillEllipse(new SolidBrush(Color.FromArgb(33, 217, 33)), 20, 17, 12, 12);
+					using (SolidBrush keyBrush = new SolidBrush(Color.FromArgb(33, 217, 33)))
+						e.Graphics.FillEllipse(keyBrush, 20, 17, 12, 12);
 				}
 			}
 			else// on page other than last
@@ -1004,7 +1007,8 @@ namespace ElveZa.CompactUtilities
 
 					e.Graphics.DrawString(this.NextString, selectedfont, this._BrushSelected, 40, 13);
 
-					e.Graphics.FillEllipse(new SolidBrush(Color.FromArgb(33, 217, 33)), 20, 17, 12, 12);
+					using (SolidBrush keyBrush = new SolidBrush(Color.FromArgb(33, 217, 33)))
+						e.Graphics.FillEllipse(keyBrush, 20, 17, 12, 12);
 				}
 
 		}

@@ -112,8 +112,12 @@ namespace ElveZa.CompactUtilities2
             IntPtr maskdc = GDIWrapper.CreateCompatibleDC(scrdc);
             // The embedded image must be named exactly as below; a missing resource makes the
             // stream null and the constructor throws.
-            Bitmap bgMask = new Bitmap(appAssembly.GetManifestResourceStream("ElveZa.Images.bk50.bmp"));
+            System.IO.Stream bgMaskStream = appAssembly.GetManifestResourceStream("ElveZa.Images.bk50.bmp");
+            Bitmap bgMask = new Bitmap(bgMaskStream);
             IntPtr bgMaskHBitmap = bgMask.GetHbitmap();
+            // GetHbitmap made a native copy, so the managed mask and its stream are done with.
+            bgMask.Dispose();
+            bgMaskStream.Dispose();
 
             // When GetHbitmap gives no handle, null is returned and the DCs are not released on
             // this path.
