@@ -282,7 +282,7 @@ namespace ElveZa
         public void NavLeft()
         {
             // Follows NavRight's pattern. In the page-control branch, the step to the previous X
-            // control is taken when LeftMostControlFocused reports true.
+            // control is taken unless LeftMostControlFocused reports true.
             if (this._CurrentMenuItem.Editing && this._CurrentMenuItem.MainControl.ControlActivated)
             {
                 this._CurrentMenuItem.MainControl.AcceptControlValueChange();
@@ -296,7 +296,7 @@ namespace ElveZa
                     else if (_CurrentMenuItem.MainControl.CurrentFocusedControl is UpdatingPageControl)
                     {
                         UpdatingPageControl PageControl = (UpdatingPageControl) _CurrentMenuItem.MainControl.CurrentFocusedControl;
-                        if (PageControl.LeftMostControlFocused)
+                        if (!PageControl.LeftMostControlFocused)
                         {
                             PageControl.SelectPreviousXControl();
                         }
