@@ -264,6 +264,7 @@ namespace ElveZa.Tests
             }));
 
             Assert.Contains("Configure a system", message);
+            Assert.Equal(new[] { "GetAvailableSystems" }, calls);
             Assert.Empty(Application.OpenForms.OfType<MainForm>());
         }
 

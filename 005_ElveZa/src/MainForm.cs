@@ -278,6 +278,8 @@ namespace ElveZa
 			{
 				// Any failure during startup closes the form rather than leaving a half-built menu
 				// on screen.
+				if (this.ls != null)
+					this.ls.Close();
 				this.ExitApplication();
 			}
 		}
@@ -309,7 +311,7 @@ namespace ElveZa
 				if (systems.Length < 1)
 				{
                     ControllerMessageBox.Show(Resources.GetString("Message_ConfigSystem"));
-					this.ExitApplication();
+					throw new InvalidOperationException(Resources.GetString("Message_ConfigSystem"));
 				}
 				else if (systems.Length == 1)
 				{
