@@ -623,6 +623,9 @@ namespace ElveZa
                 {
                     selected = _CurrentMenuItem.Parent.Text;
                 }
+                // If page mode was on, the setter also takes the page being left out of editing and
+                // deselects it.
+                this.MenuSelected = true;
                 _CurrentMenuItem = _MainMenuItem;
                 // Takes the first entry whose Text matches: with entries "A", "B" and selected
                 // "B", Selection becomes 1; with no match the root keeps its old Selection.
@@ -634,8 +637,6 @@ namespace ElveZa
                         break;
                     }
                 }
-                // If page mode was on, the setter also deselects any MainControl the root has.
-                this.MenuSelected = true;
             }
             else 
             {
