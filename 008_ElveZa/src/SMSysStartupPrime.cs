@@ -459,6 +459,9 @@ namespace ElveZa
 
             // Called only after the page list is complete.
             Initialize();
+            // A node given here goes to the pages as XmlSettings hands it to them.
+            if (xmlsettings != null)
+                XmlSettings = xmlsettings;
 
             TopMost = true;
         }
