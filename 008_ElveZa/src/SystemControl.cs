@@ -139,13 +139,14 @@ namespace ElveZa
                 // a time. For example, a 200 px label allows 190 px: bold text at 210 px becomes
                 // regular, and if it still measures 195 px the next try is 0.5 pt smaller, and the
                 // first try that fits is assigned.
-                Graphics FullScreenTitleBarPainter = CreateGraphics();
+                using Graphics FullScreenTitleBarPainter = CreateGraphics();
                 float delta = 0;
-                while (cl_Title.Font.Size > 3)
+                while (cl_Title.Font.Size - delta > 3)
                 {
                     Font fitFont = new Font(cl_Title.Font.Name, cl_Title.Font.Size - delta, cl_Title.Font.Style);
                     if (FullScreenTitleBarPainter.MeasureString(cl_Title.Text, fitFont).Width > cl_Title.Width*0.95)
                     {
+                        fitFont.Dispose();
                         if (cl_Title.Font.Style == FontStyle.Bold)
                         {
                             cl_Title.Font = new System.Drawing.Font(cl_Title.Font.Name
@@ -537,6 +538,8 @@ namespace ElveZa
 
 					// Every value is parsed before any control changes, so a bad value is only
 					// logged and the selector keeps its previous state.
+					cl_LampState.Visible = true;
+					csl_LampState.Visible = true;
 					csl_LampState.Exclusive = isExclusive;
 					csl_LampState.Offline = isOffline;
 					// State 0 is off; lighting, warming up and on (1-3) show the On item.
