@@ -268,6 +268,22 @@ namespace ElveZa.Tests
         }
 
         [Fact]
+        public void StopFlowThatCannotReachTheServerSaysSo()
+        {
+            SoapStandIn service = new SoapStandIn();
+            LoadPlugins();
+            SystemInterface plugin = Plugin(service);
+            service.Dispose();
+            string message = null;
+            WhileOpen<ControllerMessageBox>(box =>
+            {
+                message = box.Controls.OfType<Label>().First().Text;
+                box.KeyPressGreenCircle();
+            }, () => plugin.MainMenuItem.MenuItems.Cast<BaseMenuItem>().Single(i => i.Text == "Stop flow").Selected = true);
+            Assert.Equal("Connection error", message);
+        }
+
+        [Fact]
         public void AConnectionErrorReportedAfterThePageHasGoneIsDropped()
         {
             // As the console exits: its window goes, then Mono aborts the polling thread, which

@@ -169,7 +169,11 @@ namespace ElveZa
 			{
 				((SystemControl)PageControlInstance).pumpComponent.StopFlow();
 		}
-			catch{}
+			catch
+			{
+				// The flow goes on: the user is told so.
+				ControllerMessageBox.Show(StandardResources.GetString("StatusMsg_ConnectionError"));
+			}
 		}
 
 		private void mi_SystemStartup_Select(object sender, EventArgs e)
