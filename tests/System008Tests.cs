@@ -268,6 +268,34 @@ namespace ElveZa.Tests
         }
 
         [Fact]
+        public void LeftAfterAValueOnAStripMovesToItsPreviousField()
+        {
+            using (SoapStandIn service = new SoapStandIn())
+            {
+                service.Answers["GetDetectorsInfo"] = DetectorsOn;
+                LoadPlugins();
+                SystemInterface plugin = Plugin(service);
+                SystemControl page = (SystemControl)plugin.MainMenuItem.MainControl;
+                // The console's standard menu: Edit (on line A), Right to %A, a digit, then Left.
+                BaseMenuItem root = new BaseMenuItem { MenuDisplay = new DefaultMenuPanel() };
+                root.MenuItems.Add(plugin.MainMenuItem);
+                BaseMenu menu = new BaseMenu();
+                menu.Setup(root);
+                BaseMenuItem edit = plugin.MainMenuItem.MenuItems.Cast<BaseMenuItem>().Single(i => i.ReferenceText == "Edit");
+                edit.Selected = true;
+                menu.SetCurrentMenuItem(edit);
+                WhileOpen<ControllerMessageBox>(box => box.KeyPressRedSquare(), () =>
+                {
+                    menu.NavRight();
+                    menu.NavNumeral(5);
+                    menu.NavLeft();
+                });
+                Assert.Equal("csl_PumpAStatus", ((Control)((BaseQVGADallenorControl)page.CurrentFocusedControl).CurrentFocusedControl).Name);
+                Assert.Equal("5.0", Find<ControllerWritableLabel>(page, "cwl_CompA").Text);
+            }
+        }
+
+        [Fact]
         public void StopFlowThatCannotReachTheServerSaysSo()
         {
             SoapStandIn service = new SoapStandIn();
