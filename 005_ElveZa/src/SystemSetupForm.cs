@@ -239,8 +239,8 @@ namespace ElveZa
         private void panel1_Paint(object sender, PaintEventArgs e)
         {
             // The ellipse is sized to the form's Width and Height, not the panel's.
-            using SolidBrush brush = new SolidBrush(Color.FromArgb(33, 217, 33));
-            e.Graphics.FillEllipse(brush, 0, 0, Width, Height);
+            using (SolidBrush brush = new SolidBrush(Color.FromArgb(33, 217, 33)))
+                e.Graphics.FillEllipse(brush, 0, 0, Width, Height);
         }
 		#endregion
 
@@ -250,7 +250,7 @@ namespace ElveZa
     {
         protected override void OnPaint(PaintEventArgs e)
         {
-            using SolidBrush redBrush = new SolidBrush(Color.FromArgb(33, 217, 33));
+            SolidBrush redBrush = new SolidBrush(Color.FromArgb(33, 217, 33));
             int size = 6;
             // Centres a 12-pixel circle: a 40x30 panel gives ellX 14 and ellY 9, so the circle
             // spans 14–26 by 9–21.
@@ -258,6 +258,7 @@ namespace ElveZa
             int ellY = (this.Height / 2) - size;
             Rectangle cir = new Rectangle(ellX, ellY, (2 * size), (2 * size));
             e.Graphics.FillEllipse(redBrush, cir);
+            redBrush.Dispose();
             base.OnPaint(e);
         }
     }

@@ -139,7 +139,7 @@ namespace ElveZa
                 // a time. For example, a 200 px label allows 190 px: bold text at 210 px becomes
                 // regular, and if it still measures 195 px the next try is 0.5 pt smaller, and the
                 // first try that fits is assigned.
-                using Graphics FullScreenTitleBarPainter = CreateGraphics();
+                Graphics FullScreenTitleBarPainter = CreateGraphics();
                 float delta = 0;
                 while (cl_Title.Font.Size - delta > 3)
                 {
@@ -164,6 +164,7 @@ namespace ElveZa
                         break;
                     }
                 }
+                FullScreenTitleBarPainter.Dispose();
             }
             catch { }
         }
