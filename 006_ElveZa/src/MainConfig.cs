@@ -476,46 +476,44 @@ namespace ElveZa
 		/// </summary>
 		private void bt_Add_Click(object sender, System.EventArgs e)
 		{
-			using (AddModifyForm addmodify_form = new AddModifyForm())
+			AddModifyForm addmodify_form = new AddModifyForm();
+			addmodify_form.ModifyOnly = false;
+			addmodify_form.Credentials = new LCCEmpowerCredentials();
+			
+			DialogResult result = addmodify_form.ShowDialog();
+			
+			if (result == DialogResult.OK)
 			{
-				addmodify_form.ModifyOnly = false;
-				addmodify_form.Credentials = new LCCEmpowerCredentials();
-				
-				DialogResult result = addmodify_form.ShowDialog();
-				
-				if (result == DialogResult.OK)
-				{
-					UpdateCredentials(addmodify_form.Credentials);
-				}
+				UpdateCredentials(addmodify_form.Credentials);
 			}
+			addmodify_form.Dispose();
 		}
 
 		private void bt_Modify_Click(object sender, System.EventArgs e)
 		{
 			if ( lv_Login.SelectedItems.Count > 0 )
 			{
-				using (AddModifyForm addmodify_form = new AddModifyForm())
-				{
-					addmodify_form.ModifyOnly = true;
-					
-					// The selected row's Name is the serial number; if it is not in the dictionary,
-					// the dialog opens with empty credentials instead.
-					if(LCCDeviceCredentials.ContainsKey(lv_Login.SelectedItems[0].Name))
-					{
-						addmodify_form.Credentials = LCCDeviceCredentials[lv_Login.SelectedItems[0].Name];
-					}
-					else
-					{
-						addmodify_form.Credentials = new LCCEmpowerCredentials();
-					}
-					
-					DialogResult result = addmodify_form.ShowDialog();
+				AddModifyForm addmodify_form = new AddModifyForm();
+				addmodify_form.ModifyOnly = true;
 				
-					if (result == DialogResult.OK)
-					{
-						UpdateCredentials(addmodify_form.Credentials);
-					}
+				// The selected row's Name is the serial number; if it is not in the dictionary,
+				// the dialog opens with empty credentials instead.
+				if(LCCDeviceCredentials.ContainsKey(lv_Login.SelectedItems[0].Name))
+				{
+					addmodify_form.Credentials = LCCDeviceCredentials[lv_Login.SelectedItems[0].Name];
 				}
+				else
+				{
+					addmodify_form.Credentials = new LCCEmpowerCredentials();
+				}
+				
+				DialogResult result = addmodify_form.ShowDialog();
+			
+				if (result == DialogResult.OK)
+				{
+					UpdateCredentials(addmodify_form.Credentials);
+				}
+				addmodify_form.Dispose();
 			}
 		}
 

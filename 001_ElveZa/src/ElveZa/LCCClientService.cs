@@ -570,18 +570,16 @@ namespace ElveZa
             procStartInfo.Arguments = cmd;
             procStartInfo.UseShellExecute = false;
             procStartInfo.RedirectStandardOutput = true;
-            String outputString;
-            using (Process netshProcess = new Process())
-            {
-                netshProcess.StartInfo = procStartInfo;
-                netshProcess.Start();
-                // Do not wait for the child process to exit before
-                // reading to the end of its redirected stream.
-                StreamReader outputReader = netshProcess.StandardOutput;
+            Process netshProcess = new Process();
+            netshProcess.StartInfo = procStartInfo;
+            netshProcess.Start();
+            // Do not wait for the child process to exit before
+            // reading to the end of its redirected stream.
+            StreamReader outputReader = netshProcess.StandardOutput;
 
-                outputString = outputReader.ReadToEnd();
-                outputReader.Close();
-            }
+            String outputString = outputReader.ReadToEnd();
+            outputReader.Close();
+            netshProcess.Dispose();
 
             List<String> addresses = new List<String>();
             Regex textRemover = new Regex(@"(?:\bhttp://(?<ipaddress>(?:[0-9]{1,3}\.){3}[0-9]{1,3}):80/ICSWebServices\b)+",
@@ -612,10 +610,9 @@ namespace ElveZa
             ProcessStartInfo aclSpecifyPort = new ProcessStartInfo("netsh");
             aclSpecifyPort.Arguments = cmd;
             aclSpecifyPort.UseShellExecute = false;
-            using (Process netshProcess = Process.Start(aclSpecifyPort))
-            {
-                netshProcess.WaitForExit(10000);
-            }
+            Process netshProcess = Process.Start(aclSpecifyPort);
+            netshProcess.WaitForExit(10000);
+            netshProcess.Dispose();
 
         }
 
@@ -628,10 +625,9 @@ namespace ElveZa
             ProcessStartInfo aclSpecifyPort = new ProcessStartInfo("netsh");
             aclSpecifyPort.Arguments = cmd;
             aclSpecifyPort.UseShellExecute = false;
-            using (Process netshProcess = Process.Start(aclSpecifyPort))
-            {
-                netshProcess.WaitForExit(10000);
-            }
+            Process netshProcess = Process.Start(aclSpecifyPort);
+            netshProcess.WaitForExit(10000);
+            netshProcess.Dispose();
         }
 
         /// <summary>

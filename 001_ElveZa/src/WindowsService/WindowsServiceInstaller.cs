@@ -52,20 +52,19 @@ namespace WindowsService
                         new ProcessStartInfo(pathTalrelorService, "-Service");
                     procStartInfoTalrelorStart.UseShellExecute = true;
                     procStartInfoTalrelorStart.CreateNoWindow = true;
-                    using (Process procTalrelorStart = System.Diagnostics.Process.Start(procStartInfoTalrelorStart))
+                    Process procTalrelorStart = System.Diagnostics.Process.Start(procStartInfoTalrelorStart);
+                    if (procTalrelorStart.WaitForExit(30000))
                     {
-                        if (procTalrelorStart.WaitForExit(30000))
+                        foreach (ServiceController sc in ServiceController.GetServices())
                         {
-                            foreach (ServiceController sc in ServiceController.GetServices())
+                            if (sc.ServiceName == talrelorServiceName)
                             {
-                                if (sc.ServiceName == talrelorServiceName)
-                                {
-                                    talrelorService = new ServiceController(talrelorServiceName);
-                                    break;
-                                }
+                                talrelorService = new ServiceController(talrelorServiceName);
+                                break;
                             }
                         }
                     }
+                    procTalrelorStart.Dispose();
                 }
                 if (talrelorService != null)
                 {
