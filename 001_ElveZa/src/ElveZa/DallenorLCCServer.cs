@@ -513,16 +513,16 @@ namespace ElveZa
                 try
                 {
                     IPHostEntry hostAddresses = System.Net.Dns.GetHostEntry(Dns.GetHostName());
-                    List<String> iPL = new List<string>();
+                    List<String> addresses = new List<string>();
                     foreach (IPAddress ip in hostAddresses.AddressList)
                     {
                         // IPv6 addresses are skipped; the rest are kept as plain text.
                         String curAddress = ip.ToString();
                         //exclude IPv6 address
                         if (ip.AddressFamily != System.Net.Sockets.AddressFamily.InterNetworkV6)
-                            iPL.Add(String.Format("{0}", curAddress));
+                            addresses.Add(curAddress);
                     }
-                    ipAddresses = iPL.ToArray();
+                    ipAddresses = addresses.ToArray();
                 }
                 catch
                 {
@@ -545,13 +545,13 @@ namespace ElveZa
                         // ReadElementContentAsString throws and the fallback address is used.
                         reader.ReadToFollowing("ServerAddress");
 
-                        ipAddresses = new String[] { String.Format(@"{0}", reader.ReadElementContentAsString()) };
+                        ipAddresses = new String[] { reader.ReadElementContentAsString() };
                     }
                     File.Delete(Path.Combine(dhcpHomeDir, "__TEMPDHCP__.xml"));
                 }
                 catch
                 {
-                    ipAddresses = new String[] { String.Format(@"{0}", "192.168.0.1") };
+                    ipAddresses = new String[] { "192.168.0.1" };
                 }
             }
             // The list is empty when the host lookup succeeds but yields only IPv6 entries;
@@ -582,9 +582,9 @@ namespace ElveZa
             netshProcess.Dispose();
 
             List<String> addresses = new List<String>();
-            Regex textRemover = new Regex(@"(?:\bhttp://(?<ipaddress>(?:[0-9]{1,3}\.){3}[0-9]{1,3}):80/ICSWebServices\b)+",
+            Regex urlAclRegex = new Regex(@"(?:\bhttp://(?<ipaddress>(?:[0-9]{1,3}\.){3}[0-9]{1,3}):80/ICSWebServices\b)+",
                 RegexOptions.Multiline);
-            foreach (Match textMatcher in textRemover.Matches(outputString))
+            foreach (Match textMatcher in urlAclRegex.Matches(outputString))
             {
                 Group ipMatcher = textMatcher.Groups["ipaddress"];
                 if (ipMatcher != null)
