@@ -967,10 +967,10 @@ namespace ElveZa.CompactUtilities
 					//selected
 					if (this.PreviousString != string.Empty)
 					{
-						Font notselectedfont = this._FontSelected;
-						float fntLength = e.Graphics.MeasureString(PreviousString, notselectedfont).Width;
+						Font selectedfont = this._FontSelected;
+						float fntLength = e.Graphics.MeasureString(PreviousString, selectedfont).Width;
 
-						e.Graphics.DrawString(this.PreviousString, notselectedfont, this._BrushSelected, 320 - (int)(fntLength + 1) - WizardBaseForm.BOTTOM_BORDER_HEIGHT, 13);
+						e.Graphics.DrawString(this.PreviousString, selectedfont, this._BrushSelected, 320 - (int)(fntLength + 1) - WizardBaseForm.BOTTOM_BORDER_HEIGHT, 13);
 				   
 						using (SolidBrush keyBrush = new SolidBrush(Color.FromArgb(217, 33, 33)))
 							e.Graphics.FillRectangle(keyBrush, 285, 17, 12, 12);
