@@ -458,7 +458,7 @@ namespace ElveZa.CompactUtilities
 		{
 			if( Selection >= 0 && Selection < MenuItems.MenuItems.Count)
 			{
-				_SelectedItem = ((BaseMenuItem)(MenuItems.MenuItems[Selection]));
+				_SelectedItem = MenuItems.MenuItems[Selection];
 				if( _SelectedItem.HasPopupMenu == false )
 				{
 					// if no sub-menu, we are done.
@@ -472,11 +472,11 @@ namespace ElveZa.CompactUtilities
 					PopUpMenu p = _SelectedItem.PopupMenu;
 					// A submenu is set up only the first time it opens; later openings reuse its
 					// items and position.
-					if ((p).MenuItems == null)
+					if (p.MenuItems == null)
 					{
-						(p).Text				= Text;
-						(p).MenuItems			= (BaseMenuItem)_SelectedItem;
-						(p).FormBorderStyle		= FormBorderStyle.None;
+						p.Text				= Text;
+						p.MenuItems			= _SelectedItem;
+						p.FormBorderStyle		= FormBorderStyle.None;
 						Point loc = new Point( 0, Location.Y + this.Height);
 						loc.Y = loc.Y - p.Size.Height;
 						// p.Size is read after its MenuItems are assigned, so it reflects the
@@ -484,7 +484,7 @@ namespace ElveZa.CompactUtilities
 						// 56 high and 200 wide gives Y = 125, bottom edges aligned, and X = 60,
 						// centred across 320 pixels.
 						loc.X = loc.X + Convert.ToInt32( 0.5 * ( 320 - p.Size.Width ) );
-						(p).Location = loc;
+						p.Location = loc;
 					}
 					if( p.MenuItems.MainControl != null)
 					{
