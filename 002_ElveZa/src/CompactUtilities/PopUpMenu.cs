@@ -483,7 +483,7 @@ namespace ElveZa.CompactUtilities
 						// submenu's rows. Example: a parent at Y 100 with height 81 and a submenu
 						// 56 high and 200 wide gives Y = 125, bottom edges aligned, and X = 60,
 						// centred across 320 pixels.
-						loc.X = loc.X + Convert.ToInt32( 0.5 * ( 320 - p.Size.Width ) );
+						loc.X = loc.X + Convert.ToInt32( 0.5 * ( Constants.SCREEN_SIZE.Width - p.Size.Width ) );
 						p.Location = loc;
 					}
 					if( p.MenuItems.MainControl != null)

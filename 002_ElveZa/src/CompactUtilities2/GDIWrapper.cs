@@ -102,7 +102,7 @@ namespace ElveZa.CompactUtilities2
             Assembly appAssembly = Assembly.GetExecutingAssembly();
             // The capture area is fixed at 320 by 240 pixels from the top-left corner, whatever
             // the size of the mask bitmap.
-            Rectangle screenrec = new Rectangle(0, 0, 320, 240);
+            Rectangle screenrec = new Rectangle(Point.Empty, CompactUtilities.Constants.SCREEN_SIZE);
 
             // GetCapture returns the window holding the mouse capture; when it returns zero, GetDC
             // gives the DC of the whole screen.
@@ -149,7 +149,7 @@ namespace ElveZa.CompactUtilities2
         //Merge the Screen into a Bitmap according to the given operation.
         public static Bitmap ScreenMerge(Bitmap mergebitmap, TernaryRasterOperations operation)
         {
-            Rectangle screenrec = new Rectangle(0, 0, 320, 240);
+            Rectangle screenrec = new Rectangle(Point.Empty, CompactUtilities.Constants.SCREEN_SIZE);
 
             IntPtr scrhwnd = GetCapture();
             IntPtr scrdc = GDIWrapper.GetDC(scrhwnd);
