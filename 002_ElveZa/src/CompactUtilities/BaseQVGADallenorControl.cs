@@ -98,9 +98,6 @@ namespace ElveZa.CompactUtilities
                 // children from scratch.
                 _ControlLookup = new Dictionary<Point, IWritableControl>();
 
-                Point maxIndex = new Point(xTabIndexMax, yTabIndexMax);
-                Point minIndex = new Point(0, 0);
-
                 int maxValue = 0;
                 // Rank formula: row times ten plus column. For example, cell (3,2) ranks 23 and
                 // cell (9,1) ranks 19, so rows are compared before columns.
@@ -313,7 +310,6 @@ namespace ElveZa.CompactUtilities
         {
             get
             {
-                int x = currentFocusedControl.X;
                 int y = currentFocusedControl.Y;
 
                 BaseQVGADallenorControl nested = CurrentFocusedControl as BaseQVGADallenorControl;
@@ -356,7 +352,6 @@ namespace ElveZa.CompactUtilities
         {
             get
             {
-                int x = currentFocusedControl.X;
                 int y = currentFocusedControl.Y;
 
                 BaseQVGADallenorControl nested = CurrentFocusedControl as BaseQVGADallenorControl;
