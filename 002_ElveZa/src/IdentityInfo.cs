@@ -520,8 +520,7 @@ namespace ElveZa
       {
         // Unlike GetIdentityString, a missing Identity section or element here throws
         // NullReferenceException instead of returning null.
-        string XMLstring = _identityRoot[IdentityInfo.IdentitySectionDescriptor][sysTypeDescriptor].InnerText;
-        return XMLstring;
+        return _identityRoot[IdentityInfo.IdentitySectionDescriptor][sysTypeDescriptor].InnerText;
       }
       else
       {
@@ -773,7 +772,7 @@ namespace ElveZa
     {
       string[] resourceNames = asmbly.GetManifestResourceNames();
 
-      string descriptorString = string.Empty;
+      string identityResourceName = string.Empty;
 
       foreach (string resourceName in resourceNames)
       {
@@ -781,28 +780,28 @@ namespace ElveZa
         // resource whose name ends with "identity.xml" qualifies.
         if (resourceName.ToLower().IndexOf(IdentityManifestResourceCoreName) >= 0)
         {
-          descriptorString = resourceName;
+          identityResourceName = resourceName;
           break;
         }
       }
 
-      System.Xml.XmlDocument stateMachine = new System.Xml.XmlDocument();
+      System.Xml.XmlDocument identityDoc = new System.Xml.XmlDocument();
       Stream dataStream;
 
       // With no matching resource, an empty document is returned, and the caller then sees a null
       // DocumentElement.
-      if (!string.IsNullOrEmpty(descriptorString))
+      if (!string.IsNullOrEmpty(identityResourceName))
       {
-        using (dataStream = asmbly.GetManifestResourceStream(descriptorString))
+        using (dataStream = asmbly.GetManifestResourceStream(identityResourceName))
         {
           // Whitespace is preserved, so InnerText values keep any surrounding spaces or newlines
           // from the embedded file. The external file is loaded without this setting.
-          stateMachine.PreserveWhitespace = true;
-          stateMachine.Load(dataStream);
+          identityDoc.PreserveWhitespace = true;
+          identityDoc.Load(dataStream);
         }
       }
 
-      return stateMachine;
+      return identityDoc;
     }
 
 
