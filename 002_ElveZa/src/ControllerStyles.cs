@@ -24,20 +24,18 @@ namespace ElveZa
 		{			
 			try
 			{
-                string s = "";
-
-				// With s empty, the key is "Style" + name + suffix; for example "Title" gives
+				// The key is "Style" + name + suffix; for example "Title" gives
 				// "StyleTitle_Family".
-				string FontName = String.Format("{1}Style{0}_Family", styleName, s);
+				string FontName = String.Format("Style{0}_Family", styleName);
 				this.fontFamily = StandardResources.GetString(FontName);
 
-				FontName = String.Format("{1}Style{0}_Size", styleName, s);
+				FontName = String.Format("Style{0}_Size", styleName);
 				this.fontSize = GetFontSize(StandardResources.GetString(FontName));
 
-				FontName = String.Format("{1}Style{0}_Style", styleName, s); ;
+				FontName = String.Format("Style{0}_Style", styleName);
 				this.fontStyle = GetFontStyle(StandardResources.GetString(FontName));
 
-				FontName = String.Format("{1}Style{0}_Color", styleName, s);
+				FontName = String.Format("Style{0}_Color", styleName);
 				this.color = GetFontColor(StandardResources.GetString(FontName));
 			}
 			catch(Exception)
@@ -160,7 +158,7 @@ namespace ElveZa
 				Color c = new Color();
 
 				// get the property specified by the colorString. It is a static property.
-				System.Reflection.PropertyInfo pInfo = ((Type)c.GetType()).GetProperty(colorString);
+				System.Reflection.PropertyInfo pInfo = c.GetType().GetProperty(colorString);
 
 				return (Color) pInfo.GetValue(c,null);
 			}
