@@ -76,12 +76,12 @@ namespace ElveZa
             {
                 // Half the text height, which puts the arrow tip level with the middle of the
                 // first text line.
-                int beta = (int)(g.MeasureString(Text, Font).Height / 2);
+                int halfTextHeight = (int)(g.MeasureString(Text, Font).Height / 2);
                 Point[] points = new Point[3];
                 // The tip sits RIGHT_MARGIN in from the right edge, with the base w pixels to its
-                // left and h above and below. For Width 100 and a 14-pixel text height, beta is 7,
-                // so the points are (95,8), (89,3) and (89,13).
-                points[0] = new Point(Width - RIGHT_MARGIN, TOP_MARGIN + beta);
+                // left and h above and below. For Width 100 and a 14-pixel text height,
+                // halfTextHeight is 7, so the points are (95,8), (89,3) and (89,13).
+                points[0] = new Point(Width - RIGHT_MARGIN, TOP_MARGIN + halfTextHeight);
                 points[1] = new Point(points[0].X - w, points[0].Y - h);
                 points[2] = new Point(points[0].X - w, points[0].Y + h);
                 // Uses the same brush as the text, so a disabled item's arrow is gray too.
