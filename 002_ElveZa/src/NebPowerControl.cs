@@ -63,19 +63,19 @@ namespace ElveZa
       if ( menuHash != newHash )
       {
         menuHash = newHash;
-        BaseMenuItem configuration = new BaseMenuItem();
+        BaseMenuItem menu = new BaseMenuItem();
 
         foreach ( string option in MenuOptions )
         {
           BaseMenuItem item = new BaseMenuItem();
           item.Text = option;
-          configuration.MenuItems.Add(item);
+          menu.MenuItems.Add(item);
         }
 
         pum.BottomBorder = true;
         pum.Text = "HandheldPopUpMenu";
         pum.FormBorderStyle = FormBorderStyle.None;
-        pum.MenuItems = configuration;
+        pum.MenuItems = menu;
       }
     }
 
