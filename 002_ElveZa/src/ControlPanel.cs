@@ -183,20 +183,20 @@ namespace ElveZa
 		}
 
 		// Checks each child
-		private void SetChildrenUpdateText(Control node, string module, bool sw)
+		private void SetChildrenUpdateText(Control node, string module, bool enabled)
 		{	
 			// This class always passes a null module, so every IStatusControl at any depth
 			// receives the flag, and the walk still continues into its own children.
 			if ( node is IStatusControl && module == null )  // Use IStatusControl because readbacklabel is a child of writegroup control
 			{
-				((IStatusControl)node).UpdateText = sw;
+				((IStatusControl)node).UpdateText = enabled;
 				node.Invalidate();
 			}
 			
 			// Check grandchildren, great grandchildren, ....
 			foreach ( Control ctr in node.Controls )
 			{
-				SetChildrenUpdateText(ctr, module, sw);
+				SetChildrenUpdateText(ctr, module, enabled);
 			}
 		}
 

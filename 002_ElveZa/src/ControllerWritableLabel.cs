@@ -746,7 +746,7 @@ namespace ElveZa
 		{
 			get
 			{
-				return (object)_BaselineValue;
+				return _BaselineValue;
 			}
 		}
 
