@@ -165,7 +165,7 @@ namespace ElveZa
 
             PageControlsState["cl_ColumnTempName"].AppendChild(XD.CreateElement("Visible"));
             PageControlsState["crl_ColumnTempStatus"].AppendChild(XD.CreateElement("Visible"));
-            PageControlsState["cwl_ColumnTempSetPoint"].AppendChild(XD.CreateElement("Visible")); ;
+            PageControlsState["cwl_ColumnTempSetPoint"].AppendChild(XD.CreateElement("Visible"));
             PageControlsState["cl_ColumnTempUnits"].AppendChild(XD.CreateElement("Visible"));
             PageControlsState["cl_InjectsRemaining"].AppendChild(XD.CreateElement("Visible"));
             PageControlsState["crl_InjectsRemaining"].AppendChild(XD.CreateElement("Visible"));
@@ -253,8 +253,7 @@ namespace ElveZa
             // released and the state goes back to None.
             foreach (IInstrumentBase instrument in iremoteObject.RemoteInterfaces)
             {
-                string instrumentname = instrument.Name;
-                if (((ConsoleArgs)Systems[systemname]).InstrumentIDs.Contains(new InstrumentID(instrumentname)))
+                if (Systems[systemname].InstrumentIDs.Contains(new InstrumentID(instrument.Name)))
                 {
                     if (instrument.IsInjectionRunning)
                     {
@@ -293,7 +292,7 @@ namespace ElveZa
             //      an SM
             try
             {
-                foreach (InstrumentID instrumentid in ((ConsoleArgs)Systems[systemname]).InstrumentIDs)
+                foreach (InstrumentID instrumentid in Systems[systemname].InstrumentIDs)
                 {
                     if (instrumentid.InstrumentType == "ACQ-SM")
                     {
@@ -333,7 +332,6 @@ namespace ElveZa
                                 CMOffline = SMOffline;
                                 CMExclusive = SMExclusive;
 
-                                _ = 0;
                                 PageGeneralStatus["CMOffline"].InnerText = CMOffline ? "true" : "false";
                                 PageGeneralStatus["CMExclusive"].InnerText = CMExclusive ? "true" : "false";
                                 PageControlsState["crl_ColumnTempStatus"]["Text"].InnerText = StatusElement["ColumnTemperatureDegC"].InnerText;
@@ -415,7 +413,7 @@ namespace ElveZa
             //      a BSM
             try
             {
-                foreach (InstrumentID instrumentid in ((ConsoleArgs)Systems[systemname]).InstrumentIDs)
+                foreach (InstrumentID instrumentid in Systems[systemname].InstrumentIDs)
                 {
                     if (instrumentid.InstrumentType == "ACQ-BSM")
                     {
@@ -917,7 +915,7 @@ namespace ElveZa
                 {
                     // Only detectors that belong to this system's configured instruments are
                     // switched. Exclusive ones are skipped and logged.
-                    if (((ConsoleArgs)Systems[systemname]).InstrumentIDs.Contains(new InstrumentID(instrument.Name)))
+                    if (Systems[systemname].InstrumentIDs.Contains(new InstrumentID(instrument.Name)))
                     {
                         if (instrument.IsExclusive == false)
                         {
@@ -978,7 +976,7 @@ namespace ElveZa
                 IInstrumentBase[] instrumentSim = GetSystemInterface(systemname).RemoteSystem.SimilarModules(SystemRole.Detector);
                 foreach (IInstrumentBase instrument in instrumentSim)
                 {
-                    if (((ConsoleArgs)Systems[systemname]).InstrumentIDs.Contains(new InstrumentID(instrument.Name)) && SupportedInstrumentTypes.Contains(instrument.InstrumentType))
+                    if (Systems[systemname].InstrumentIDs.Contains(new InstrumentID(instrument.Name)) && SupportedInstrumentTypes.Contains(instrument.InstrumentType))
                     {
                         hasDetectors = true;
                         exclusive = exclusive || instrument.IsExclusive;
@@ -1351,7 +1349,7 @@ namespace ElveZa
           charvolnode["ccb_Seal"].InnerText = sxmlnode["CharacterizeSeal"].InnerText;
           charvolnode["ccb_Needle"].InnerText = sxmlnode["CharacterizeNeedleAndLoop"].InnerText;
           // Only the exact lowercase text "true" maps to lamp state 1. Any other casing gives 0.
-          equtomethodnode["csl_LampState"].InnerText = (sxmlnode["LampOn"].InnerText == "true") ? "1" : "0";;
+          equtomethodnode["csl_LampState"].InnerText = (sxmlnode["LampOn"].InnerText == "true") ? "1" : "0";
         }
       }
 
@@ -1387,8 +1385,7 @@ namespace ElveZa
         equtomethodnode["cwl_CompA"].InnerText = compA.ToString();
         equtomethodnode["cwl_CompB"].InnerText = compB.ToString();
       }
-      string xmlsrc = controlsXml.DocumentElement.OuterXml;
-      return xmlsrc;
+      return controlsXml.DocumentElement.OuterXml;
     }
     catch (Exception e)
     {
@@ -1834,7 +1831,7 @@ namespace ElveZa
             private void StartupProc()
             {
                 log.Post(null, "Startup procedure launched");
-				LCCLogging.LogMessage(string.Format("method=StartupProc"), "SystemCom");
+				LCCLogging.LogMessage("method=StartupProc", "SystemCom");
 				
                 IRemoteObject.RemoteSystem.ExclusiveOperation = ExclusiveOperationState.Startup;
                 // The lamp setting is taken from the autosampler startup
