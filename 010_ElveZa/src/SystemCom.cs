@@ -968,7 +968,7 @@ namespace ElveZa
             bool offline = false;
             bool exclusive = false;
             string lightingStateStr = string.Empty;
-            int lightingState = 3;
+            int lightingState = (int)InstrumentLampBank.LampOn;
             StringBuilder sb = new StringBuilder();
 
             try
@@ -1022,17 +1022,17 @@ namespace ElveZa
 
                                 // The lightingState comparisons keep the lowest state seen, so
                                 // lighting outranks warming up, which outranks on.
-                                if (lightingon != null && status == lightingon && lightingState > 1)
+                                if (lightingon != null && status == lightingon && lightingState > (int)InstrumentLampBank.LampLighting)
                                 {
                                     lightingStateStr = lightingon;
                                     lightingState = (int)InstrumentLampBank.LampLighting;
                                 }
-                                else if (warmingup != null && status == warmingup && lightingState > 2)
+                                else if (warmingup != null && status == warmingup && lightingState > (int)InstrumentLampBank.LampWarmup)
                                 {
                                     lightingStateStr = warmingup;
                                     lightingState = (int)InstrumentLampBank.LampWarmup;
                                 }
-                                else if (status == lampon && lightingState == 3)
+                                else if (status == lampon && lightingState == (int)InstrumentLampBank.LampOn)
                                 {
                                     lightingStateStr = lampon;
                                 }
