@@ -776,15 +776,15 @@ namespace ElveZa
                 // When a CM is present, the column temperature is set on it through reflection,
                 // because the base interface lacks both SetColumnTemp and IsExclusive. Otherwise
                 // it is set on the SM heater. In both cases zero or below turns the heater off.
-                IInstrumentBase sm = GetSystemInterface(systemname).GetRemoteInterface("ACQ-CM");
-                if (sm != null)
+                IInstrumentBase cm = GetSystemInterface(systemname).GetRemoteInterface("ACQ-CM");
+                if (cm != null)
                 {
                     // SetColumnTemp is not defined in this interface
-                    PropertyInfo isExclBSM = sm.GetType().GetProperty("IsExclusive", typeof(bool), new Type[] { });
-                    bool sysIsExcl = (bool)isExclBSM.GetValue(sm, null);
-                    if (sysIsExcl == false)
+                    PropertyInfo isExclCM = cm.GetType().GetProperty("IsExclusive", typeof(bool), new Type[] { });
+                    bool cmIsExcl = (bool)isExclCM.GetValue(cm, null);
+                    if (cmIsExcl == false)
                     {
-                        MethodInfo setColumnTempCM = sm.GetType().GetMethod("SetColumnTemp", new Type[] { typeof(bool), typeof(float) });
+                        MethodInfo setColumnTempCM = cm.GetType().GetMethod("SetColumnTemp", new Type[] { typeof(bool), typeof(float) });
                         object[] args = null;
                         if (setpoint <= 0.0f)
                         {
@@ -794,7 +794,7 @@ namespace ElveZa
                         {
                             args = new object[] { true, setpoint };
                         }
-                        setColumnTempCM.Invoke(sm, args);
+                        setColumnTempCM.Invoke(cm, args);
                     }
                     else
                     {
@@ -859,8 +859,8 @@ namespace ElveZa
                     bsm.DoCommand(command);
                     sm.DoCommand(@"<SysPrep/>");
                     // Also, the SM command affects other instruments in the stack
-                    IInstrumentBase[] instrumentSim = GetSystemInterface(systemname).RemoteSystem.SimilarModules(SystemRole.Detector);
-                    foreach (IInstrumentBase instrument in instrumentSim)
+                    IInstrumentBase[] detectors = GetSystemInterface(systemname).RemoteSystem.SimilarModules(SystemRole.Detector);
+                    foreach (IInstrumentBase instrument in detectors)
                     {
                         instrument.DoCommand(@"<SysPrep/>");
                     }
@@ -910,8 +910,8 @@ namespace ElveZa
             {
                 LCCLogging.LogMessage(string.Format("SetLamps(systemname={0}, on={1})", systemname, on), "SystemCom");
 
-                IInstrumentBase[] instrumentSim = GetSystemInterface(systemname).RemoteSystem.SimilarModules(SystemRole.Detector);
-                foreach (IInstrumentBase instrument in instrumentSim)
+                IInstrumentBase[] detectors = GetSystemInterface(systemname).RemoteSystem.SimilarModules(SystemRole.Detector);
+                foreach (IInstrumentBase instrument in detectors)
                 {
                     // Only detectors that belong to this system's configured instruments are
                     // switched. Exclusive ones are skipped and logged.
@@ -973,8 +973,8 @@ namespace ElveZa
 
             try
             {
-                IInstrumentBase[] instrumentSim = GetSystemInterface(systemname).RemoteSystem.SimilarModules(SystemRole.Detector);
-                foreach (IInstrumentBase instrument in instrumentSim)
+                IInstrumentBase[] detectors = GetSystemInterface(systemname).RemoteSystem.SimilarModules(SystemRole.Detector);
+                foreach (IInstrumentBase instrument in detectors)
                 {
                     if (Systems[systemname].InstrumentIDs.Contains(new InstrumentID(instrument.Name)) && SupportedInstrumentTypes.Contains(instrument.InstrumentType))
                     {
@@ -1321,31 +1321,31 @@ namespace ElveZa
           primenode["ccb_StrongWash"].InnerText = sxmlnode["PrimeStrongWash"].InnerText;
           primenode["ccb_SampleSyringe"].InnerText = sxmlnode["PrimeSampleSyringe"].InnerText;
           primenode["cwl_Cycles"].InnerText = (sxmlnode["PrimeStrongWashCycles"] ?? sxmlnode["Primes"]).InnerText;
-          double sampletemp = 0.0f;
+          double temperature = 0.0f;
           string sttext = sxmlnode["SampleTemperature"].InnerText;
           double tempdouble;
           // An unparsable temperature becomes 0, which SetSampleTemp and SetColumnTemp treat as
           // heater off.
           if (double.TryParse(sttext, System.Globalization.NumberStyles.Float, DallenorResources.NumericFormat, out tempdouble))
           {
-            sampletemp = (float)tempdouble;
+            temperature = (float)tempdouble;
           }
           else
           {
-            sampletemp = 0.0f;
+            temperature = 0.0f;
           }
-          equtomethodnode["cwl_SampleTempSetPoint"].InnerText = sampletemp.ToString();
+          equtomethodnode["cwl_SampleTempSetPoint"].InnerText = temperature.ToString();
           sttext = sxmlnode["ColumnTemperature"].InnerText;
           if (double.TryParse(sttext, System.Globalization.NumberStyles.Float, DallenorResources.NumericFormat, out tempdouble))
           {
-            sampletemp = (float)tempdouble;
+            temperature = (float)tempdouble;
           }
           else
           {
-            sampletemp = 0.0f;
+            temperature = 0.0f;
           }
 
-          equtomethodnode["cwl_ColumnTempSetPoint"].InnerText = sampletemp.ToString();
+          equtomethodnode["cwl_ColumnTempSetPoint"].InnerText = temperature.ToString();
           charvolnode["ccb_Seal"].InnerText = sxmlnode["CharacterizeSeal"].InnerText;
           charvolnode["ccb_Needle"].InnerText = sxmlnode["CharacterizeNeedleAndLoop"].InnerText;
           // Only the exact lowercase text "true" maps to lamp state 1. Any other casing gives 0.
@@ -1612,20 +1612,20 @@ namespace ElveZa
         {
             Thread.Sleep(3000);
 
-            IInstrumentBase startupBSM = GetSystemInterface((string)systemname).GetRemoteInterface("ACQ-BSM");
-            IInstrumentBase startupSM = GetSystemInterface((string)systemname).GetRemoteInterface("ACQ-SM");
+            IInstrumentBase bsm = GetSystemInterface((string)systemname).GetRemoteInterface("ACQ-BSM");
+            IInstrumentBase sm = GetSystemInterface((string)systemname).GetRemoteInterface("ACQ-SM");
 
-            bool isZero = false;
-            while (!isZero)
+            bool bothIdle = false;
+            while (!bothIdle)
             {
-                isZero = true;
-                if (startupBSM.IsIdle == false)
+                bothIdle = true;
+                if (bsm.IsIdle == false)
                 {
-                    isZero = false;
+                    bothIdle = false;
                 }
-                if (startupSM.IsIdle == false)
+                if (sm.IsIdle == false)
                 {
-                    isZero = false;
+                    bothIdle = false;
                 }
             }
 
