@@ -250,15 +250,15 @@ namespace ElveZa
     {
         protected override void OnPaint(PaintEventArgs e)
         {
-            SolidBrush redBrush = new SolidBrush(Color.FromArgb(33, 217, 33));
+            SolidBrush greenBrush = new SolidBrush(Color.FromArgb(33, 217, 33));
             int size = 6;
             // Centres a 12-pixel circle: a 40x30 panel gives ellX 14 and ellY 9, so the circle
             // spans 14–26 by 9–21.
             int ellX = (this.Width / 2) - size;
             int ellY = (this.Height / 2) - size;
             Rectangle cir = new Rectangle(ellX, ellY, (2 * size), (2 * size));
-            e.Graphics.FillEllipse(redBrush, cir);
-            redBrush.Dispose();
+            e.Graphics.FillEllipse(greenBrush, cir);
+            greenBrush.Dispose();
             base.OnPaint(e);
         }
     }
