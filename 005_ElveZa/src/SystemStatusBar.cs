@@ -151,9 +151,9 @@ namespace ElveZa
                     do
                     {
                         triggered = true;
-                        foreach (CompactUtilities.IInstrumentPageInterface tiii in instrumentInterfaces)
+                        foreach (CompactUtilities.IInstrumentPageInterface tii in instrumentInterfaces)
                         {
-                            tPriorityCS = tiii.ShortStatus;
+                            tPriorityCS = tii.ShortStatus;
                             if ((tPriorityCS.Priority != 0) && (tPriorityCS.Message != null) &&
                                     (tPriorityCS.Priority < 100) && tPriorityCS.Message.EndsWith(":"))
                             {
@@ -177,8 +177,8 @@ namespace ElveZa
                     // shows in white.
                     while (!this.updateStopTrigger)
                     {
-                        // 3) Determine which priority to display (loop)
-                        // 3a) Get latest CurrentStatus
+                        // Determine which priority to display (loop)
+                        // Get latest CurrentStatus
                         tPriorityCS.Message = string.Empty;
                         tPriorityCS.Priority = 1000000000;
                         foreach (CompactUtilities.IInstrumentPageInterface tii in this.instrumentInterfaces)
@@ -191,7 +191,7 @@ namespace ElveZa
                             }
                         }
 
-                        // 3b) Determine LED status
+                        // Determine LED status
                         if (tPriorityCS.Priority < 100)
                         {
                             this.SetSystemLED(CompactUtilities.LEDState.FlashingRed);
