@@ -68,8 +68,8 @@ namespace ElveZa
                         if ( _CurrentMenuItem.MainControl !=  null )
                         {
                             _CurrentMenuItem.MainControl.Editing = false;
-                            ((BaseQVGADallenorControl)_CurrentMenuItem.MainControl).Deselect();
-                            ((BaseQVGADallenorControl)_CurrentMenuItem.MainControl).AllControlsUpdating( true );
+                            _CurrentMenuItem.MainControl.Deselect();
+                            _CurrentMenuItem.MainControl.AllControlsUpdating( true );
                         }
                         _CurrentMenuItem = _MainMenuItem;
                     }

@@ -455,7 +455,7 @@ namespace ElveZa
                         // An interface reaches both lists only after every setup step above has
                         // succeeded.
                         _InstrumentInterfaces.Add(tIIC);
-                        ((ArrayList)mainMenuItem.MenuItems).Add(tMenuItem);
+                        mainMenuItem.MenuItems.Add(tMenuItem);
                     }
                     catch (FileNotFoundException fnfe)
                     {
