@@ -88,7 +88,7 @@ namespace ElveZa
 			using (RegistryKey regkey_acqlcc = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Talrelor\Instruments\ACQ-LCC", true))
 			{
 				// Check for existance of the Configurations subkey.
-				bool needs_config_key = false;
+				bool has_config_key = false;
 				// The ACQ-LCC key must already exist, since OpenSubKey returns null for a missing
 				// key and GetSubKeyNames would then throw.
 				foreach (string subkey in regkey_acqlcc.GetSubKeyNames())
@@ -96,14 +96,14 @@ namespace ElveZa
 					// Key names compare without case (Mono gives them in lower case).
 					if (String.Compare(subkey, "Configurations", true) == 0)
 					{
-						needs_config_key = true;
+						has_config_key = true;
 						break;
 					}
 				}
 				
 				// Only when no Configurations subkey was found, create it and write the default
 				// "Generic" credentials so at least one entry always exists.
-				if ( !needs_config_key )
+				if ( !has_config_key )
 				{
 					// Save the default credentials so that they can always be found
 					GetDefaultCredentials().SaveToRegistry();
