@@ -179,9 +179,9 @@ namespace ElveZa
 
 			// Instruments already assigned to saved systems are added too, so they stay listed
 			// even if the server did not report them.
-			foreach(LCCSystem inst in this.theSystems.Values)
+			foreach(LCCSystem system in this.theSystems.Values)
 			{
-				foreach (InstrumentID instrument in inst.InstrumentIDs)
+				foreach (InstrumentID instrument in system.InstrumentIDs)
 				{
 					if (!this.totalAvailableInstruments.Contains(instrument.ID))
 						this.totalAvailableInstruments.Add(instrument.ID);
@@ -615,30 +615,30 @@ namespace ElveZa
 			{
 				// No matching system exists, so a new one is created on this machine with the
 				// typed name and the given instrument(s).
-				LCCSystem newNode = new LCCSystem();
-				newNode.MachineName = Environment.MachineName;
-				newNode.SystemName = cb_SystemName.Text;
-				newNode.SystemPageName = "System";
-				newNode.DefinedByEmpower = false;
+				LCCSystem newSystem = new LCCSystem();
+				newSystem.MachineName = Environment.MachineName;
+				newSystem.SystemName = cb_SystemName.Text;
+				newSystem.SystemPageName = "System";
+				newSystem.DefinedByEmpower = false;
 				
 				if(lb_Instruments.SelectedItems.Count == 0)
 				{
 					InstrumentID n = new InstrumentID();
 					n.InstrumentType = cb_InstrumentType.Text;
 					n.SerialNumber = cb_SerialNumber.Text;
-					newNode.InstrumentIDs.Add(n);
+					newSystem.InstrumentIDs.Add(n);
 				}
 				else
 				{
 					foreach(string sItem in lb_Instruments.SelectedItems)
 					{
 						InstrumentID item = new InstrumentID(sItem);
-						if(!newNode.InstrumentIDs.Contains(item))
-							newNode.InstrumentIDs.Add(item);
+						if(!newSystem.InstrumentIDs.Contains(item))
+							newSystem.InstrumentIDs.Add(item);
 					}
 				}
 
-				theSystems.Add(newNode.SystemName, newNode);
+				theSystems.Add(newSystem.SystemName, newSystem);
 			}
 
 			UpdateTreeList();
@@ -662,9 +662,9 @@ namespace ElveZa
 			{
 				if(theSystems.ContainsKey(node.Parent.Text))
 				{
-					InstrumentID thePId = new InstrumentID(node.Text);
-					if(theSystems[node.Parent.Text].InstrumentIDs.Contains(thePId))
-						theSystems[node.Parent.Text].InstrumentIDs.Remove(thePId);
+					InstrumentID instrumentID = new InstrumentID(node.Text);
+					if(theSystems[node.Parent.Text].InstrumentIDs.Contains(instrumentID))
+						theSystems[node.Parent.Text].InstrumentIDs.Remove(instrumentID);
 				}
 			}
 
@@ -912,9 +912,9 @@ namespace ElveZa
 			List<string> list = new List<string>(this.totalAvailableInstruments.ToArray());
 			if(cb_UnusedInstrumentsOnly.Checked)
 			{
-				foreach(LCCSystem inst in this.theSystems.Values)
+				foreach(LCCSystem system in this.theSystems.Values)
 				{
-					foreach(InstrumentID instrument in inst.InstrumentIDs)
+					foreach(InstrumentID instrument in system.InstrumentIDs)
 					{
 						if(list.Contains(instrument.ID))
 							list.Remove(instrument.ID);
