@@ -139,12 +139,12 @@ namespace ElveZa
                 // a time. For example, a 200 px label allows 190 px: bold text at 210 px becomes
                 // regular, and if it still measures 195 px the next try is 0.5 pt smaller, and the
                 // first try that fits is assigned.
-                Graphics FullScreenTitleBarPainter = CreateGraphics();
+                Graphics titleGraphics = CreateGraphics();
                 float delta = 0;
                 while (cl_Title.Font.Size - delta > 3)
                 {
                     Font fitFont = new Font(cl_Title.Font.Name, cl_Title.Font.Size - delta, cl_Title.Font.Style);
-                    if (FullScreenTitleBarPainter.MeasureString(cl_Title.Text, fitFont).Width > cl_Title.Width*0.95)
+                    if (titleGraphics.MeasureString(cl_Title.Text, fitFont).Width > cl_Title.Width*0.95)
                     {
                         fitFont.Dispose();
                         if (cl_Title.Font.Style == FontStyle.Bold)
@@ -164,7 +164,7 @@ namespace ElveZa
                         break;
                     }
                 }
-                FullScreenTitleBarPainter.Dispose();
+                titleGraphics.Dispose();
             }
             catch { }
         }
@@ -181,12 +181,9 @@ namespace ElveZa
 			// which the base call provides.
 			base.InitializeSystem(systemnode);
 
-			XmlNode iNode = systemnode;
-
-
 			// Only Instrument children count, and each must hold Abbv and ID elements, or the
 			// lookup throws.
-			foreach (XmlNode node in iNode["Instruments"].ChildNodes)
+			foreach (XmlNode node in systemnode["Instruments"].ChildNodes)
 			{
 				if (node.Name == "Instrument")
 				{
@@ -224,7 +221,7 @@ namespace ElveZa
 								//if pumpComponent want it to be a core bsm or sm (not including a cm integration
 								if (pumpComponent == null || pumpComponent.Name.IndexOf("Core") >= 0)
 								{
-									pumpComponent = pComponent as APumpComponent;
+									pumpComponent = pComponent;
 									if (pumpComponent.Name.IndexOf("Core") < 0)
 									{
 										break;
@@ -245,7 +242,7 @@ namespace ElveZa
                                 if (autosamplerComponent == null || autosamplerComponent.Name.IndexOf("Core") >= 0)
 								{
 									//this is the primary for SM
-									autosamplerComponent = aComponent as AAutoSamplerComponent;
+									autosamplerComponent = aComponent;
 
 									if (autosamplerComponent.Name.IndexOf("Core") < 0)
 									{
@@ -263,7 +260,7 @@ namespace ElveZa
 							{
 								if (this.columnmanagerComponent == null || this.columnmanagerComponent.Name.IndexOf("Core") >= 0)
 								{
-									columnmanagerComponent = cmComponent as AColumnManagerComponent;
+									columnmanagerComponent = cmComponent;
 									if (this.columnmanagerComponent.Name.IndexOf("Core") < 0)
 									{
 										break;
