@@ -220,7 +220,7 @@ namespace ElveZa
 			compBDefaultLabel.FontStyle = FontStyleType.EditableValue;
 			compBDefaultLabel.ForeColor = System.Drawing.Color.Blue;
 			compBDefaultLabel.Location = new System.Drawing.Point(0, 0);
-			compBDefaultLabel.Name = "object_099a8287_3327_40e1_8b68_bb6854a84164";
+			compBDefaultLabel.Name = "compBDefaultLabel";
 			compBDefaultLabel.Size = new System.Drawing.Size(37, 22);
 			compBDefaultLabel.Text = "0.0";
 			compBDefaultLabel.UpdateText = true;
@@ -272,7 +272,7 @@ namespace ElveZa
 			compADefaultLabel.FontStyle = FontStyleType.EditableValue;
 			compADefaultLabel.ForeColor = System.Drawing.Color.Blue;
 			compADefaultLabel.Location = new System.Drawing.Point(0, 0);
-			compADefaultLabel.Name = "object_02bb82ec_00c6_4de1_8267_6e2ff19608d0";
+			compADefaultLabel.Name = "compADefaultLabel";
 			compADefaultLabel.Size = new System.Drawing.Size(37, 22);
 			compADefaultLabel.Text = "100.0";
 			compADefaultLabel.UpdateText = true;

@@ -32,7 +32,7 @@ namespace ElveZa
         /// <summary>
         /// ControllerReadbackLabel display that shows the read only value of the CM column temperature set point.
         /// </summary>
-        private ElveZa.ControllerReadbackLabel object_68792a81_bca0_45de_9aa1_16b96fe53b52;
+        private ElveZa.ControllerReadbackLabel columnTempDefaultLabel;
         
         /// <summary>
         /// ControllerReadbackLabel display that shows the value of the column temperature status.
@@ -83,7 +83,7 @@ namespace ElveZa
             this.cwl_ColumnTempSetPoint = new ControllerWritableLabel();
 
             // initialize support for CMSystemControl instance ControllerReadbackLabel component
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52 = new ControllerReadbackLabel(this.components);
+            this.columnTempDefaultLabel = new ControllerReadbackLabel(this.components);
             
             // initialize support for CMSystemControl instance ControllerReadbackLabel component
             this.crl_ColumnTempStatus = new ControllerReadbackLabel(this.components);
@@ -106,8 +106,8 @@ namespace ElveZa
             // set background style that the CMSystemControl instance ControllerWritableLabel component uses to render its bounding rectangle
             this.cwl_ColumnTempSetPoint.BackStyle = ((ElveZa.BackgroundStyleType)(1));
             
-            // add control object_68792a81_bca0_45de_9aa1_16b96fe53b52 to cwl_ColumnTempSetPoint instance
-            this.cwl_ColumnTempSetPoint.Controls.Add(this.object_68792a81_bca0_45de_9aa1_16b96fe53b52);
+            // add control columnTempDefaultLabel to cwl_ColumnTempSetPoint instance
+            this.cwl_ColumnTempSetPoint.Controls.Add(this.columnTempDefaultLabel);
 
             // value of tab index of the CMSystemControl instance ControllerWritableLabel component in its host control
             this.cwl_ColumnTempSetPoint.ControlTabIndex = new System.Drawing.Point(0, 2);
@@ -161,40 +161,40 @@ namespace ElveZa
             this.cwl_ColumnTempSetPoint.ValueChanged += new ElveZa.ControllerWritableLabel.ValueChangedEventHandler(lbl_ColumnTempStatus_ValueChanged);
             
             // set ARGB color that the  the CMSystemControl instance ControllerReadbackLabel component uses to render its bounding rectangle
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
+            this.columnTempDefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
             
             // set background style that the CMSystemControl instance ControllerReadbackLabel component uses to render its bounding rectangle
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.BackStyle = ((ElveZa.BackgroundStyleType)(1));
+            this.columnTempDefaultLabel.BackStyle = ((ElveZa.BackgroundStyleType)(1));
 
             // set docking of the CMSystemControl instance ControllerReadbackLabel component in its host control
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.columnTempDefaultLabel.Dock = System.Windows.Forms.DockStyle.Fill;
             
             // set font style text string CMSystemControl instance ControllerReadbackLabel component
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.Font = new System.Drawing.Font("Trebuchet MS", 10F, System.Drawing.FontStyle.Underline);
+            this.columnTempDefaultLabel.Font = new System.Drawing.Font("Trebuchet MS", 10F, System.Drawing.FontStyle.Underline);
             
             // set font style type of the CMSystemControl instance ControllerReadbackLabel component
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.FontStyle = ((ElveZa.FontStyleType)(8));
+            this.columnTempDefaultLabel.FontStyle = ((ElveZa.FontStyleType)(8));
             
             // set text color of CMSystemControl instance ControllerReadbackLabel component
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.ForeColor = System.Drawing.Color.Blue;
+            this.columnTempDefaultLabel.ForeColor = System.Drawing.Color.Blue;
             
             // offset of the CMSystemControl instance ControllerReadbackLabel component's origin from the origin of its host control in pixels
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.Location = new System.Drawing.Point(0, 0);
+            this.columnTempDefaultLabel.Location = new System.Drawing.Point(0, 0);
             
             // set value of instance name string of the CMSystemControl instance ControllerReadbackLabel component in its host control
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.Name = "object_68792a81_bca0_45de_9aa1_16b96fe53b52";
+            this.columnTempDefaultLabel.Name = "columnTempDefaultLabel";
             
             // set the size of the CMSystemControl instance ControllerReadbackLabel component
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.Size = new System.Drawing.Size(35, 22);
+            this.columnTempDefaultLabel.Size = new System.Drawing.Size(35, 22);
 
             // set the text to render string of the CMSystemControl instance ControllerReadbackLabel component
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.Text = "0.0";
+            this.columnTempDefaultLabel.Text = "0.0";
 
             // set alignment of the text within the CMSystemControl instance ControllerReadbackLabel component
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.TextAlign = System.Drawing.ContentAlignment.TopRight;
+            this.columnTempDefaultLabel.TextAlign = System.Drawing.ContentAlignment.TopRight;
             
             // allow text updates of the CMSystemControl instance ControllerReadbackLabel component
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.UpdateText = true;
+            this.columnTempDefaultLabel.UpdateText = true;
 
             // set ARGB color that the CMSystemControl instance ControllerReadbackLabel component uses to render its bounding rectangle
             this.crl_ColumnTempStatus.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));

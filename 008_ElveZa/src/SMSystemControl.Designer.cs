@@ -35,7 +35,7 @@ namespace ElveZa
             this.cwl_SampleTempSetPoint = new ControllerWritableLabel();
             this.DefaultLabel = new ControllerReadbackLabel(this.components);
             this.cwl_ColumnTempSetPoint = new ControllerWritableLabel();
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52 = new ControllerReadbackLabel(this.components);
+            this.columnTempDefaultLabel = new ControllerReadbackLabel(this.components);
             this.crl_SampleTempStatus = new ControllerReadbackLabel(this.components);
             this.crl_ColumnTempStatus = new ControllerReadbackLabel(this.components);
             this.cl_SampleTempUnits = new ControllerLabel(this.components);
@@ -88,7 +88,7 @@ namespace ElveZa
             // 
             this.cwl_ColumnTempSetPoint.BackColor = System.Drawing.Color.FromArgb(213, 223, 238);
             this.cwl_ColumnTempSetPoint.BackStyle = ElveZa.BackgroundStyleType.Solid;
-            this.cwl_ColumnTempSetPoint.Controls.Add(this.object_68792a81_bca0_45de_9aa1_16b96fe53b52);
+            this.cwl_ColumnTempSetPoint.Controls.Add(this.columnTempDefaultLabel);
             this.cwl_ColumnTempSetPoint.ControlTabIndex = new System.Drawing.Point(0, 2);
             this.cwl_ColumnTempSetPoint.Font = new System.Drawing.Font("Trebuchet MS", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.cwl_ColumnTempSetPoint.FontStyle = ElveZa.FontStyleType.Y68;
@@ -107,20 +107,20 @@ namespace ElveZa
             this.cwl_ColumnTempSetPoint.ZeroIsOff = true;
             this.cwl_ColumnTempSetPoint.ValueChanged += new ControllerWritableLabel.ValueChangedEventHandler(this.lbl_ColumnTempStatus_ValueChanged);
             // 
-            // object_68792a81_bca0_45de_9aa1_16b96fe53b52
+            // columnTempDefaultLabel
             // 
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.BackColor = System.Drawing.Color.FromArgb(213, 223, 238);
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.BackStyle = ElveZa.BackgroundStyleType.Solid;
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.Font = new System.Drawing.Font("Trebuchet MS", 10F, System.Drawing.FontStyle.Underline, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.FontStyle = ElveZa.FontStyleType.Y68;
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.ForeColor = System.Drawing.Color.Blue;
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.Location = new System.Drawing.Point(0, 0);
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.Name = "object_68792a81_bca0_45de_9aa1_16b96fe53b52";
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.Size = new System.Drawing.Size(35, 22);
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.Text = "0.0";
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.TextAlign = System.Drawing.ContentAlignment.TopRight;
-            this.object_68792a81_bca0_45de_9aa1_16b96fe53b52.UpdateText = true;
+            this.columnTempDefaultLabel.BackColor = System.Drawing.Color.FromArgb(213, 223, 238);
+            this.columnTempDefaultLabel.BackStyle = ElveZa.BackgroundStyleType.Solid;
+            this.columnTempDefaultLabel.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.columnTempDefaultLabel.Font = new System.Drawing.Font("Trebuchet MS", 10F, System.Drawing.FontStyle.Underline, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.columnTempDefaultLabel.FontStyle = ElveZa.FontStyleType.Y68;
+            this.columnTempDefaultLabel.ForeColor = System.Drawing.Color.Blue;
+            this.columnTempDefaultLabel.Location = new System.Drawing.Point(0, 0);
+            this.columnTempDefaultLabel.Name = "columnTempDefaultLabel";
+            this.columnTempDefaultLabel.Size = new System.Drawing.Size(35, 22);
+            this.columnTempDefaultLabel.Text = "0.0";
+            this.columnTempDefaultLabel.TextAlign = System.Drawing.ContentAlignment.TopRight;
+            this.columnTempDefaultLabel.UpdateText = true;
             // 
             // crl_SampleTempStatus
             // 
@@ -214,7 +214,7 @@ namespace ElveZa
         private ControllerWritableLabel cwl_SampleTempSetPoint;
         private ControllerReadbackLabel DefaultLabel;
         private ControllerWritableLabel cwl_ColumnTempSetPoint;
-        private ControllerReadbackLabel object_68792a81_bca0_45de_9aa1_16b96fe53b52;
+        private ControllerReadbackLabel columnTempDefaultLabel;
         private ControllerReadbackLabel crl_SampleTempStatus;
         private ControllerReadbackLabel crl_ColumnTempStatus;
         private ControllerLabel cl_SampleTempUnits;
