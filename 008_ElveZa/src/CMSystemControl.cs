@@ -101,10 +101,10 @@ namespace ElveZa
             this.SuspendLayout();
 
             // set ARGB color that the CMSystemControl instance ControllerWritableLabel component uses to render its bounding rectangle
-            this.cwl_ColumnTempSetPoint.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
+            this.cwl_ColumnTempSetPoint.BackColor = System.Drawing.Color.FromArgb(213, 223, 238);
             
             // set background style that the CMSystemControl instance ControllerWritableLabel component uses to render its bounding rectangle
-            this.cwl_ColumnTempSetPoint.BackStyle = ((ElveZa.BackgroundStyleType)(1));
+            this.cwl_ColumnTempSetPoint.BackStyle = ElveZa.BackgroundStyleType.Solid;
             
             // add control columnTempDefaultLabel to cwl_ColumnTempSetPoint instance
             this.cwl_ColumnTempSetPoint.Controls.Add(this.columnTempDefaultLabel);
@@ -116,7 +116,7 @@ namespace ElveZa
             this.cwl_ColumnTempSetPoint.Font = new System.Drawing.Font("Trebuchet MS", 8.25F, System.Drawing.FontStyle.Bold);
             
             // set font style type of the CMSystemControl instance ControllerWritableLabel component
-            this.cwl_ColumnTempSetPoint.FontStyle = ((ElveZa.FontStyleType)(8));
+            this.cwl_ColumnTempSetPoint.FontStyle = ElveZa.FontStyleType.Heading;
 
             // offset of the CMSystemControl instance ControllerWritableLabel component's origin from the origin of its host control in pixels
             this.cwl_ColumnTempSetPoint.Location = new System.Drawing.Point(223, 7);
@@ -161,10 +161,10 @@ namespace ElveZa
             this.cwl_ColumnTempSetPoint.ValueChanged += new ElveZa.ControllerWritableLabel.ValueChangedEventHandler(lbl_ColumnTempStatus_ValueChanged);
             
             // set ARGB color that the  the CMSystemControl instance ControllerReadbackLabel component uses to render its bounding rectangle
-            this.columnTempDefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
+            this.columnTempDefaultLabel.BackColor = System.Drawing.Color.FromArgb(213, 223, 238);
             
             // set background style that the CMSystemControl instance ControllerReadbackLabel component uses to render its bounding rectangle
-            this.columnTempDefaultLabel.BackStyle = ((ElveZa.BackgroundStyleType)(1));
+            this.columnTempDefaultLabel.BackStyle = ElveZa.BackgroundStyleType.Solid;
 
             // set docking of the CMSystemControl instance ControllerReadbackLabel component in its host control
             this.columnTempDefaultLabel.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -173,7 +173,7 @@ namespace ElveZa
             this.columnTempDefaultLabel.Font = new System.Drawing.Font("Trebuchet MS", 10F, System.Drawing.FontStyle.Underline);
             
             // set font style type of the CMSystemControl instance ControllerReadbackLabel component
-            this.columnTempDefaultLabel.FontStyle = ((ElveZa.FontStyleType)(8));
+            this.columnTempDefaultLabel.FontStyle = ElveZa.FontStyleType.Heading;
             
             // set text color of CMSystemControl instance ControllerReadbackLabel component
             this.columnTempDefaultLabel.ForeColor = System.Drawing.Color.Blue;
@@ -197,16 +197,16 @@ namespace ElveZa
             this.columnTempDefaultLabel.UpdateText = true;
 
             // set ARGB color that the CMSystemControl instance ControllerReadbackLabel component uses to render its bounding rectangle
-            this.crl_ColumnTempStatus.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
+            this.crl_ColumnTempStatus.BackColor = System.Drawing.Color.FromArgb(213, 223, 238);
 
             // set background style that the CMSystemControl instance ControllerReadbackLabel component uses to render its bounding rectangle
-            this.crl_ColumnTempStatus.BackStyle = ((ElveZa.BackgroundStyleType)(1));
+            this.crl_ColumnTempStatus.BackStyle = ElveZa.BackgroundStyleType.Solid;
 
             // set font style text string CMSystemControl instance ControllerReadbackLabel component
             this.crl_ColumnTempStatus.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold);
 
             // set font style type of the CMSystemControl instance ControllerReadbackLabel component
-            this.crl_ColumnTempStatus.FontStyle = ((ElveZa.FontStyleType)(6));
+            this.crl_ColumnTempStatus.FontStyle = ElveZa.FontStyleType.GrayedOut;
 
             // offset of the CMSystemControl instance ControllerReadbackLabel component's origin from the origin of its host control in pixels
             this.crl_ColumnTempStatus.Location = new System.Drawing.Point(173, 7);
@@ -224,16 +224,16 @@ namespace ElveZa
             this.crl_ColumnTempStatus.UpdateText = true;
 
             // set ARGB color that the CMSystemControl instance ControllerLabel component uses to render its bounding rectangle
-            this.cl_ColumnTempUnits.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
+            this.cl_ColumnTempUnits.BackColor = System.Drawing.Color.FromArgb(213, 223, 238);
 
             // set background style that the CMSystemControl instance ControllerLabel component uses to render its bounding rectangle
-            this.cl_ColumnTempUnits.BackStyle = ((ElveZa.BackgroundStyleType)(1));
+            this.cl_ColumnTempUnits.BackStyle = ElveZa.BackgroundStyleType.Solid;
 
             // set font style text string CMSystemControl instance ControllerLabel component
             this.cl_ColumnTempUnits.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold);
 
             // set font style type of the CMSystemControl instance ControllerLabel component
-            this.cl_ColumnTempUnits.FontStyle = ((ElveZa.FontStyleType)(2));
+            this.cl_ColumnTempUnits.FontStyle = ElveZa.FontStyleType.AckDisabledString;
             
             // offset of the CMSystemControl instance ControllerLabel component's origin from the origin of its host control in pixels
             this.cl_ColumnTempUnits.Location = new System.Drawing.Point(264, 7);
@@ -248,16 +248,16 @@ namespace ElveZa
             this.cl_ColumnTempUnits.Text = "° C";
 
             // set ARGB color that the CMSystemControl instance ControllerLabel component uses to render its bounding rectangle
-            this.cl_ColumnTempName.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
+            this.cl_ColumnTempName.BackColor = System.Drawing.Color.FromArgb(213, 223, 238);
 
             // set background style that the CMSystemControl instance ControllerLabel component uses to render its bounding rectangle
-            this.cl_ColumnTempName.BackStyle = ((ElveZa.BackgroundStyleType)(1));
+            this.cl_ColumnTempName.BackStyle = ElveZa.BackgroundStyleType.Solid;
 
             // set font style text string CMSystemControl instance ControllerLabel component
             this.cl_ColumnTempName.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold);
 
             // set font style type of the CMSystemControl instance ControllerLabel component
-            this.cl_ColumnTempName.FontStyle = ((ElveZa.FontStyleType)(1));
+            this.cl_ColumnTempName.FontStyle = ElveZa.FontStyleType.AckEnabledString;
 
             // offset of the CMSystemControl instance ControllerLabel component's origin from the origin of its host control in pixels
             this.cl_ColumnTempName.Location = new System.Drawing.Point(3, 7);
