@@ -158,7 +158,7 @@ namespace ElveZa
             this.cwl_ColumnTempSetPoint.ZeroIsOff = true;
             
             // add event handler to apply the change in value of CMSystemControl instance ControllerWritableLabel component
-            this.cwl_ColumnTempSetPoint.ValueChanged += new ElveZa.ControllerWritableLabel.ValueChangedEventHandler(lbl_ColumnTempStatus_ValueChanged);
+            this.cwl_ColumnTempSetPoint.ValueChanged += new ElveZa.ControllerWritableLabel.ValueChangedEventHandler(cwl_ColumnTempSetPoint_ValueChanged);
             
             // set ARGB color that the  the CMSystemControl instance ControllerReadbackLabel component uses to render its bounding rectangle
             this.columnTempDefaultLabel.BackColor = System.Drawing.Color.FromArgb(213, 223, 238);
@@ -588,7 +588,7 @@ namespace ElveZa
         /// <summary>
         /// Send the column temperature set point entered by the user to the instrument control.
         /// </summary>
-        private void lbl_ColumnTempStatus_ValueChanged(object sender, ElveZa.ControllerWritableLabel.ValueEventArgs e)
+        private void cwl_ColumnTempSetPoint_ValueChanged(object sender, ElveZa.ControllerWritableLabel.ValueEventArgs e)
         {
             //send the column temperature set point entered by the user to the instrument control
             SystemInterface.InstrumentControl.SetColumnTemp(UpdatingPageControl.SystemName, (float)e.Value);

@@ -67,7 +67,7 @@ namespace ElveZa
             this.cwl_SampleTempSetPoint.TextAlign = System.Drawing.ContentAlignment.TopRight;
             this.cwl_SampleTempSetPoint.UpdateText = true;
             this.cwl_SampleTempSetPoint.ZeroIsOff = true;
-            this.cwl_SampleTempSetPoint.ValueChanged += new ControllerWritableLabel.ValueChangedEventHandler(this.lbl_SampleTempStatus_ValueChanged);
+            this.cwl_SampleTempSetPoint.ValueChanged += new ControllerWritableLabel.ValueChangedEventHandler(this.cwl_SampleTempSetPoint_ValueChanged);
             // 
             // DefaultLabel
             // 
@@ -105,7 +105,7 @@ namespace ElveZa
             this.cwl_ColumnTempSetPoint.TextAlign = System.Drawing.ContentAlignment.TopRight;
             this.cwl_ColumnTempSetPoint.UpdateText = true;
             this.cwl_ColumnTempSetPoint.ZeroIsOff = true;
-            this.cwl_ColumnTempSetPoint.ValueChanged += new ControllerWritableLabel.ValueChangedEventHandler(this.lbl_ColumnTempStatus_ValueChanged);
+            this.cwl_ColumnTempSetPoint.ValueChanged += new ControllerWritableLabel.ValueChangedEventHandler(this.cwl_ColumnTempSetPoint_ValueChanged);
             // 
             // columnTempDefaultLabel
             // 

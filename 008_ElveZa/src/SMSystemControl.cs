@@ -256,7 +256,7 @@ namespace ElveZa
         /// Wired to cwl_SampleTempSetPoint; the edited value is cast to float and sent for this
         /// system.
         /// </summary>
-        private void lbl_SampleTempStatus_ValueChanged(object sender, ControllerWritableLabel.ValueEventArgs e)
+        private void cwl_SampleTempSetPoint_ValueChanged(object sender, ControllerWritableLabel.ValueEventArgs e)
         {
             // Just send any wanted update to the instrument control
             InstrumentControl.SetSampleTemp(UpdatingPageControl.SystemName, (float)e.Value);
@@ -266,7 +266,7 @@ namespace ElveZa
         /// <summary>
         /// Wired to cwl_ColumnTempSetPoint; it forwards the new column setpoint the same way.
         /// </summary>
-        private void lbl_ColumnTempStatus_ValueChanged(object sender, ControllerWritableLabel.ValueEventArgs e)
+        private void cwl_ColumnTempSetPoint_ValueChanged(object sender, ControllerWritableLabel.ValueEventArgs e)
         {
             // Just send any wanted update to the instrument control
             InstrumentControl.SetColumnTemp(UpdatingPageControl.SystemName, (float)e.Value);
