@@ -34,18 +34,18 @@ namespace ElveZa
             this.cwl_CompB = new ElveZa.ControllerWritableLabel();
             this.DefaultLabel = new ElveZa.ControllerReadbackLabel(this.components);
             this.cwl_CompA = new ElveZa.ControllerWritableLabel();
-            this.object_4c52af2e_770b_44d7_941a_796ce16734e7 = new ElveZa.ControllerReadbackLabel(this.components);
+            this.CompADefaultLabel = new ElveZa.ControllerReadbackLabel(this.components);
             this.csl_PumpBStatus = new ElveZa.ControllerSelectorLabel(this.components);
             this.csl_PumpAStatus = new ElveZa.ControllerSelectorLabel(this.components);
             this.cwl_FlowStatus = new ElveZa.ControllerWritableLabel();
-            this.object_fbc35fc3_9977_4e9c_b32b_f7ad28449ef7 = new ElveZa.ControllerReadbackLabel(this.components);
+            this.FlowStatusDefaultLabel = new ElveZa.ControllerReadbackLabel(this.components);
             this.cl_SymPercentB = new ElveZa.ControllerLabel(this.components);
             this.cl_SymPercentA = new ElveZa.ControllerLabel(this.components);
             this.cl_FlowUnits = new ElveZa.ControllerLabel(this.components);
             this.cwl_SampleTempSetPoint = new ElveZa.ControllerWritableLabel();
-            this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78 = new ElveZa.ControllerReadbackLabel(this.components);
+            this.SampleTempDefaultLabel = new ElveZa.ControllerReadbackLabel(this.components);
             this.cwl_ColumnTempSetPoint = new ElveZa.ControllerWritableLabel();
-            this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0 = new ElveZa.ControllerReadbackLabel(this.components);
+            this.ColumnTempDefaultLabel = new ElveZa.ControllerReadbackLabel(this.components);
             this.cl_ColumnTempUnits = new ElveZa.ControllerLabel(this.components);
             this.cl_SampleTempUnits = new ElveZa.ControllerLabel(this.components);
             this.cl_SampeTempName = new ElveZa.ControllerLabel(this.components);
@@ -100,7 +100,7 @@ namespace ElveZa
             // 
             this.cwl_CompA.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
             this.cwl_CompA.BackStyle = ElveZa.BackgroundStyleType.Color;
-            this.cwl_CompA.Controls.Add(this.object_4c52af2e_770b_44d7_941a_796ce16734e7);
+            this.cwl_CompA.Controls.Add(this.CompADefaultLabel);
             this.cwl_CompA.ControlTabIndex = new System.Drawing.Point(2, 0);
             resources.ApplyResources(this.cwl_CompA, "cwl_CompA");
             this.cwl_CompA.FontStyle = ElveZa.FontStyleType.Data;
@@ -115,15 +115,15 @@ namespace ElveZa
             this.cwl_CompA.ZeroIsOff = false;
             this.cwl_CompA.ValueChanged += new ElveZa.ControllerWritableLabel.ValueChangedEventHandler(this.cwl_CompA_ValueChanged);
             // 
-            // object_4c52af2e_770b_44d7_941a_796ce16734e7
+            // CompADefaultLabel
             // 
-            resources.ApplyResources(this.object_4c52af2e_770b_44d7_941a_796ce16734e7, "object_4c52af2e_770b_44d7_941a_796ce16734e7");
-            this.object_4c52af2e_770b_44d7_941a_796ce16734e7.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.object_4c52af2e_770b_44d7_941a_796ce16734e7.BackStyle = ElveZa.BackgroundStyleType.Color;
-            this.object_4c52af2e_770b_44d7_941a_796ce16734e7.FontStyle = ElveZa.FontStyleType.Data;
-            this.object_4c52af2e_770b_44d7_941a_796ce16734e7.ForeColor = System.Drawing.Color.Blue;
-            this.object_4c52af2e_770b_44d7_941a_796ce16734e7.Name = "object_4c52af2e_770b_44d7_941a_796ce16734e7";
-            this.object_4c52af2e_770b_44d7_941a_796ce16734e7.UpdateText = true;
+            resources.ApplyResources(this.CompADefaultLabel, "CompADefaultLabel");
+            this.CompADefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
+            this.CompADefaultLabel.BackStyle = ElveZa.BackgroundStyleType.Color;
+            this.CompADefaultLabel.FontStyle = ElveZa.FontStyleType.Data;
+            this.CompADefaultLabel.ForeColor = System.Drawing.Color.Blue;
+            this.CompADefaultLabel.Name = "CompADefaultLabel";
+            this.CompADefaultLabel.UpdateText = true;
             // 
             // csl_PumpBStatus
             // 
@@ -155,7 +155,7 @@ namespace ElveZa
             // 
             this.cwl_FlowStatus.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
             this.cwl_FlowStatus.BackStyle = ElveZa.BackgroundStyleType.Color;
-            this.cwl_FlowStatus.Controls.Add(this.object_fbc35fc3_9977_4e9c_b32b_f7ad28449ef7);
+            this.cwl_FlowStatus.Controls.Add(this.FlowStatusDefaultLabel);
             this.cwl_FlowStatus.ControlTabIndex = new System.Drawing.Point(0, 1);
             resources.ApplyResources(this.cwl_FlowStatus, "cwl_FlowStatus");
             this.cwl_FlowStatus.FontStyle = ElveZa.FontStyleType.Data;
@@ -169,15 +169,15 @@ namespace ElveZa
             this.cwl_FlowStatus.UpdateText = true;
             this.cwl_FlowStatus.ZeroIsOff = false;
             // 
-            // object_fbc35fc3_9977_4e9c_b32b_f7ad28449ef7
+            // FlowStatusDefaultLabel
             // 
-            resources.ApplyResources(this.object_fbc35fc3_9977_4e9c_b32b_f7ad28449ef7, "object_fbc35fc3_9977_4e9c_b32b_f7ad28449ef7");
-            this.object_fbc35fc3_9977_4e9c_b32b_f7ad28449ef7.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.object_fbc35fc3_9977_4e9c_b32b_f7ad28449ef7.BackStyle = ElveZa.BackgroundStyleType.Color;
-            this.object_fbc35fc3_9977_4e9c_b32b_f7ad28449ef7.FontStyle = ElveZa.FontStyleType.Data;
-            this.object_fbc35fc3_9977_4e9c_b32b_f7ad28449ef7.ForeColor = System.Drawing.Color.Blue;
-            this.object_fbc35fc3_9977_4e9c_b32b_f7ad28449ef7.Name = "object_fbc35fc3_9977_4e9c_b32b_f7ad28449ef7";
-            this.object_fbc35fc3_9977_4e9c_b32b_f7ad28449ef7.UpdateText = true;
+            resources.ApplyResources(this.FlowStatusDefaultLabel, "FlowStatusDefaultLabel");
+            this.FlowStatusDefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
+            this.FlowStatusDefaultLabel.BackStyle = ElveZa.BackgroundStyleType.Color;
+            this.FlowStatusDefaultLabel.FontStyle = ElveZa.FontStyleType.Data;
+            this.FlowStatusDefaultLabel.ForeColor = System.Drawing.Color.Blue;
+            this.FlowStatusDefaultLabel.Name = "FlowStatusDefaultLabel";
+            this.FlowStatusDefaultLabel.UpdateText = true;
             // 
             // cl_SymPercentB
             // 
@@ -207,7 +207,7 @@ namespace ElveZa
             // 
             this.cwl_SampleTempSetPoint.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
             this.cwl_SampleTempSetPoint.BackStyle = ElveZa.BackgroundStyleType.Color;
-            this.cwl_SampleTempSetPoint.Controls.Add(this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78);
+            this.cwl_SampleTempSetPoint.Controls.Add(this.SampleTempDefaultLabel);
             this.cwl_SampleTempSetPoint.ControlTabIndex = new System.Drawing.Point(2, 3);
             resources.ApplyResources(this.cwl_SampleTempSetPoint, "cwl_SampleTempSetPoint");
             this.cwl_SampleTempSetPoint.FontStyle = ElveZa.FontStyleType.Data;
@@ -221,21 +221,21 @@ namespace ElveZa
             this.cwl_SampleTempSetPoint.UpdateText = true;
             this.cwl_SampleTempSetPoint.ZeroIsOff = true;
             // 
-            // object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78
+            // SampleTempDefaultLabel
             // 
-            resources.ApplyResources(this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78, "object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78");
-            this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78.BackStyle = ElveZa.BackgroundStyleType.Color;
-            this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78.FontStyle = ElveZa.FontStyleType.Data;
-            this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78.ForeColor = System.Drawing.Color.Blue;
-            this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78.Name = "object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78";
-            this.object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78.UpdateText = true;
+            resources.ApplyResources(this.SampleTempDefaultLabel, "SampleTempDefaultLabel");
+            this.SampleTempDefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
+            this.SampleTempDefaultLabel.BackStyle = ElveZa.BackgroundStyleType.Color;
+            this.SampleTempDefaultLabel.FontStyle = ElveZa.FontStyleType.Data;
+            this.SampleTempDefaultLabel.ForeColor = System.Drawing.Color.Blue;
+            this.SampleTempDefaultLabel.Name = "SampleTempDefaultLabel";
+            this.SampleTempDefaultLabel.UpdateText = true;
             // 
             // cwl_ColumnTempSetPoint
             // 
             this.cwl_ColumnTempSetPoint.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
             this.cwl_ColumnTempSetPoint.BackStyle = ElveZa.BackgroundStyleType.Color;
-            this.cwl_ColumnTempSetPoint.Controls.Add(this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0);
+            this.cwl_ColumnTempSetPoint.Controls.Add(this.ColumnTempDefaultLabel);
             this.cwl_ColumnTempSetPoint.ControlTabIndex = new System.Drawing.Point(2, 2);
             resources.ApplyResources(this.cwl_ColumnTempSetPoint, "cwl_ColumnTempSetPoint");
             this.cwl_ColumnTempSetPoint.FontStyle = ElveZa.FontStyleType.Data;
@@ -249,15 +249,15 @@ namespace ElveZa
             this.cwl_ColumnTempSetPoint.UpdateText = true;
             this.cwl_ColumnTempSetPoint.ZeroIsOff = true;
             // 
-            // object_180b9ae8_f887_4960_9c42_5c88269f4ca0
+            // ColumnTempDefaultLabel
             // 
-            resources.ApplyResources(this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0, "object_180b9ae8_f887_4960_9c42_5c88269f4ca0");
-            this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0.BackStyle = ElveZa.BackgroundStyleType.Color;
-            this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0.FontStyle = ElveZa.FontStyleType.Data;
-            this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0.ForeColor = System.Drawing.Color.Blue;
-            this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0.Name = "object_180b9ae8_f887_4960_9c42_5c88269f4ca0";
-            this.object_180b9ae8_f887_4960_9c42_5c88269f4ca0.UpdateText = true;
+            resources.ApplyResources(this.ColumnTempDefaultLabel, "ColumnTempDefaultLabel");
+            this.ColumnTempDefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
+            this.ColumnTempDefaultLabel.BackStyle = ElveZa.BackgroundStyleType.Color;
+            this.ColumnTempDefaultLabel.FontStyle = ElveZa.FontStyleType.Data;
+            this.ColumnTempDefaultLabel.ForeColor = System.Drawing.Color.Blue;
+            this.ColumnTempDefaultLabel.Name = "ColumnTempDefaultLabel";
+            this.ColumnTempDefaultLabel.UpdateText = true;
             // 
             // cl_ColumnTempUnits
             // 
@@ -367,18 +367,18 @@ namespace ElveZa
 		private ControllerWritableLabel cwl_CompB;
 		private ControllerReadbackLabel DefaultLabel;
 		private ControllerWritableLabel cwl_CompA;
-		private ControllerReadbackLabel object_4c52af2e_770b_44d7_941a_796ce16734e7;
+		private ControllerReadbackLabel CompADefaultLabel;
 		private ControllerSelectorLabel csl_PumpBStatus;
 		private ControllerSelectorLabel csl_PumpAStatus;
 		private ControllerWritableLabel cwl_FlowStatus;
-		private ControllerReadbackLabel object_fbc35fc3_9977_4e9c_b32b_f7ad28449ef7;
+		private ControllerReadbackLabel FlowStatusDefaultLabel;
 		private ControllerLabel cl_SymPercentB;
 		private ControllerLabel cl_SymPercentA;
 		private ControllerLabel cl_FlowUnits;
 		private ControllerWritableLabel cwl_SampleTempSetPoint;
-		private ControllerReadbackLabel object_e079dc2b_c9dd_4af8_a3a3_61e8fe49ed78;
+		private ControllerReadbackLabel SampleTempDefaultLabel;
 		private ControllerWritableLabel cwl_ColumnTempSetPoint;
-		private ControllerReadbackLabel object_180b9ae8_f887_4960_9c42_5c88269f4ca0;
+		private ControllerReadbackLabel ColumnTempDefaultLabel;
 		private ControllerLabel cl_ColumnTempUnits;
 		private ControllerLabel cl_SampleTempUnits;
 		private ControllerLabel cl_SampeTempName;
