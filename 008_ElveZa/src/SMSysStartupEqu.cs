@@ -141,16 +141,16 @@ namespace ElveZa
                         XmlDocument xmlDoc = new XmlDocument();
                         xmlDoc.LoadXml(instrumentConfigXml);
 
-                        Boolean flag = false;
+                        Boolean hasColumnHeater = false;
                         // A missing ColumnHeater element throws into the empty catch. If the parse
                         // succeeds but a later line throws, the visibility has already changed
                         // while formInitialized stays false.
-                        flag = bool.Parse(xmlDoc.DocumentElement["ColumnHeater"].InnerText);
-                        cl_ColumnTempName.Visible = flag;
-                        cl_ColumnTempUnits.Visible = flag;
-                        cwl_ColumnTempSetPoint.Visible = flag;
+                        hasColumnHeater = bool.Parse(xmlDoc.DocumentElement["ColumnHeater"].InnerText);
+                        cl_ColumnTempName.Visible = hasColumnHeater;
+                        cl_ColumnTempUnits.Visible = hasColumnHeater;
+                        cwl_ColumnTempSetPoint.Visible = hasColumnHeater;
                         // Without a heater the hidden field keeps its designer range of 10 to 90.
-                        if (flag)
+                        if (hasColumnHeater)
                         {
                             // double.Parse uses the current culture, so the decimal separator in
                             // the configuration must match it.
