@@ -98,7 +98,7 @@ namespace ElveZa
                 string primeChannel = ccb.Name.Replace("ccb_", string.Empty);
                 // A hidden box always stores false. ToLower turns Boolean's "True" or "False" into
                 // the "true" or "false" that the setter parses.
-                SettingXml.SelectSingleNode(startupNodePath)[string.Format("{0}", primeChannel)].InnerText = (ccb.Checked && ccb.Visible).ToString().ToLower();
+                SettingXml.SelectSingleNode(startupNodePath)[primeChannel].InnerText = (ccb.Checked && ccb.Visible).ToString().ToLower();
             }
             catch { }
         }

@@ -223,7 +223,7 @@ namespace ElveZa
       this.cwl_Duration.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(213)), ((System.Byte)(223)), ((System.Byte)(238)));
       this.cwl_Duration.BackStyle = ElveZa.BackgroundStyleType.Transparent;
       this.cwl_Duration.ControlTabIndex = new System.Drawing.Point(0, 3);
-      this.cwl_Duration.CurrentValue = (System.Int32)1;
+      this.cwl_Duration.CurrentValue = 1;
       this.cwl_Duration.Editing = false;
       this.cwl_Duration.Exclusive = false;
       resources.ApplyResources(this.cwl_Duration, "cwl_Duration");
@@ -254,7 +254,7 @@ namespace ElveZa
       this.cwl_Cycles.BackStyle = ElveZa.BackgroundStyleType.Transparent;
       this.cwl_Cycles.Controls.Add(this.DefaultLabel);
       this.cwl_Cycles.ControlTabIndex = new System.Drawing.Point(2, 2);
-      this.cwl_Cycles.CurrentValue = (System.Int32)10;
+      this.cwl_Cycles.CurrentValue = 10;
       this.cwl_Cycles.Editing = false;
       this.cwl_Cycles.Exclusive = false;
       resources.ApplyResources(this.cwl_Cycles, "cwl_Cycles");
