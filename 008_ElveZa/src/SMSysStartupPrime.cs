@@ -37,7 +37,7 @@ namespace ElveZa
             base.InstrumentType = "ACQ-SM";
             // InstrumentType must be set first, so the path becomes
             // "StartupSettings/ACQ-SM/Startup".
-            startupNodePath = string.Format("StartupSettings/{0}/{1}", InstrumentType, "Startup");
+            startupNodePath = string.Format("StartupSettings/{0}/Startup", InstrumentType);
             InitializeComponent();
             Initialize();
         }
@@ -384,7 +384,7 @@ namespace ElveZa
                     // "SMSysStartupPrime" the match on "Prime" is at 12. Prime is tested before
                     // Equ and Char, so the first match wins, and a qualifying type matching none
                     // of them is skipped.
-                    if (typeName.IndexOf(string.Format("{0}{1}", prefix, "SysStartup")) >= 0 && type.IsSubclassOf(typeof(CompactUtilities.WizardPageControl)))
+                    if (typeName.IndexOf(prefix + "SysStartup") >= 0 && type.IsSubclassOf(typeof(CompactUtilities.WizardPageControl)))
                     {
                         if (typeName.IndexOf("Prime", 10, StringComparison.InvariantCultureIgnoreCase) >= 0)
                         {
