@@ -22,9 +22,9 @@ namespace ElveZa
         private IContainer components;
         private ControllerLabel cl_Title;
         private ControllerWritableLabel cwl_SampleTempSetPoint;
-        private ControllerReadbackLabel SampleTempDefaultLabel;
+        private ControllerReadbackLabel sampleTempDefaultLabel;
         private ControllerWritableLabel cwl_ColumnTempSetPoint;
-        private ControllerReadbackLabel ColumnTempDefaultLabel;
+        private ControllerReadbackLabel columnTempDefaultLabel;
         private ControllerLabel cl_ColumnTempUnits;
         private ControllerLabel cl_SampleTempUnits;
         private ControllerLabel cl_SampeTempName;
@@ -188,9 +188,9 @@ namespace ElveZa
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SMSysStartupEqu));
             this.cl_Title = new ElveZa.ControllerLabel(this.components);
             this.cwl_SampleTempSetPoint = new ElveZa.ControllerWritableLabel();
-            this.SampleTempDefaultLabel = new ElveZa.ControllerReadbackLabel(this.components);
+            this.sampleTempDefaultLabel = new ElveZa.ControllerReadbackLabel(this.components);
             this.cwl_ColumnTempSetPoint = new ElveZa.ControllerWritableLabel();
-            this.ColumnTempDefaultLabel = new ElveZa.ControllerReadbackLabel(this.components);
+            this.columnTempDefaultLabel = new ElveZa.ControllerReadbackLabel(this.components);
             this.cl_ColumnTempUnits = new ElveZa.ControllerLabel(this.components);
             this.cl_SampleTempUnits = new ElveZa.ControllerLabel(this.components);
             this.cl_SampeTempName = new ElveZa.ControllerLabel(this.components);
@@ -211,7 +211,7 @@ namespace ElveZa
             // 
             this.cwl_SampleTempSetPoint.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
             this.cwl_SampleTempSetPoint.BackStyle = ElveZa.BackgroundStyleType.Opaque;
-            this.cwl_SampleTempSetPoint.Controls.Add(this.SampleTempDefaultLabel);
+            this.cwl_SampleTempSetPoint.Controls.Add(this.sampleTempDefaultLabel);
             this.cwl_SampleTempSetPoint.ControlTabIndex = new System.Drawing.Point(0, 1);
             resources.ApplyResources(this.cwl_SampleTempSetPoint, "cwl_SampleTempSetPoint");
             this.cwl_SampleTempSetPoint.FontStyle = ElveZa.FontStyleType.ReadingPressure;
@@ -226,21 +226,21 @@ namespace ElveZa
             this.cwl_SampleTempSetPoint.ZeroIsOff = true;
             this.cwl_SampleTempSetPoint.ValueChanged += new ElveZa.ControllerWritableLabel.ValueChangedEventHandler(this.cwl_SampleTempSetPoint_ValueChanged);
             // 
-            // SampleTempDefaultLabel
+            // sampleTempDefaultLabel
             // 
-            resources.ApplyResources(this.SampleTempDefaultLabel, "SampleTempDefaultLabel");
-            this.SampleTempDefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.SampleTempDefaultLabel.BackStyle = ElveZa.BackgroundStyleType.Opaque;
-            this.SampleTempDefaultLabel.FontStyle = ElveZa.FontStyleType.ReadingPressure;
-            this.SampleTempDefaultLabel.ForeColor = System.Drawing.Color.Blue;
-            this.SampleTempDefaultLabel.Name = "SampleTempDefaultLabel";
-            this.SampleTempDefaultLabel.UpdateText = true;
+            resources.ApplyResources(this.sampleTempDefaultLabel, "sampleTempDefaultLabel");
+            this.sampleTempDefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
+            this.sampleTempDefaultLabel.BackStyle = ElveZa.BackgroundStyleType.Opaque;
+            this.sampleTempDefaultLabel.FontStyle = ElveZa.FontStyleType.ReadingPressure;
+            this.sampleTempDefaultLabel.ForeColor = System.Drawing.Color.Blue;
+            this.sampleTempDefaultLabel.Name = "sampleTempDefaultLabel";
+            this.sampleTempDefaultLabel.UpdateText = true;
             // 
             // cwl_ColumnTempSetPoint
             // 
             this.cwl_ColumnTempSetPoint.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
             this.cwl_ColumnTempSetPoint.BackStyle = ElveZa.BackgroundStyleType.Opaque;
-            this.cwl_ColumnTempSetPoint.Controls.Add(this.ColumnTempDefaultLabel);
+            this.cwl_ColumnTempSetPoint.Controls.Add(this.columnTempDefaultLabel);
             this.cwl_ColumnTempSetPoint.ControlTabIndex = new System.Drawing.Point(0, 0);
             resources.ApplyResources(this.cwl_ColumnTempSetPoint, "cwl_ColumnTempSetPoint");
             this.cwl_ColumnTempSetPoint.FontStyle = ElveZa.FontStyleType.ReadingPressure;
@@ -255,15 +255,15 @@ namespace ElveZa
             this.cwl_ColumnTempSetPoint.ZeroIsOff = true;
             this.cwl_ColumnTempSetPoint.ValueChanged += new ElveZa.ControllerWritableLabel.ValueChangedEventHandler(this.cwl_ColumnTempSetPoint_ValueChanged);
             // 
-            // ColumnTempDefaultLabel
+            // columnTempDefaultLabel
             // 
-            resources.ApplyResources(this.ColumnTempDefaultLabel, "ColumnTempDefaultLabel");
-            this.ColumnTempDefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.ColumnTempDefaultLabel.BackStyle = ElveZa.BackgroundStyleType.Opaque;
-            this.ColumnTempDefaultLabel.FontStyle = ElveZa.FontStyleType.ReadingPressure;
-            this.ColumnTempDefaultLabel.ForeColor = System.Drawing.Color.Blue;
-            this.ColumnTempDefaultLabel.Name = "ColumnTempDefaultLabel";
-            this.ColumnTempDefaultLabel.UpdateText = true;
+            resources.ApplyResources(this.columnTempDefaultLabel, "columnTempDefaultLabel");
+            this.columnTempDefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
+            this.columnTempDefaultLabel.BackStyle = ElveZa.BackgroundStyleType.Opaque;
+            this.columnTempDefaultLabel.FontStyle = ElveZa.FontStyleType.ReadingPressure;
+            this.columnTempDefaultLabel.ForeColor = System.Drawing.Color.Blue;
+            this.columnTempDefaultLabel.Name = "columnTempDefaultLabel";
+            this.columnTempDefaultLabel.UpdateText = true;
             // 
             // cl_ColumnTempUnits
             // 

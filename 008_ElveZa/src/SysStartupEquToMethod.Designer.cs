@@ -34,18 +34,18 @@ namespace ElveZa
             this.cwl_CompB = new ElveZa.ControllerWritableLabel();
             this.DefaultLabel = new ElveZa.ControllerReadbackLabel(this.components);
             this.cwl_CompA = new ElveZa.ControllerWritableLabel();
-            this.CompADefaultLabel = new ElveZa.ControllerReadbackLabel(this.components);
+            this.compADefaultLabel = new ElveZa.ControllerReadbackLabel(this.components);
             this.csl_PumpBStatus = new ElveZa.ControllerSelectorLabel(this.components);
             this.csl_PumpAStatus = new ElveZa.ControllerSelectorLabel(this.components);
             this.cwl_FlowStatus = new ElveZa.ControllerWritableLabel();
-            this.FlowStatusDefaultLabel = new ElveZa.ControllerReadbackLabel(this.components);
+            this.flowStatusDefaultLabel = new ElveZa.ControllerReadbackLabel(this.components);
             this.cl_SymPercentB = new ElveZa.ControllerLabel(this.components);
             this.cl_SymPercentA = new ElveZa.ControllerLabel(this.components);
             this.cl_FlowUnits = new ElveZa.ControllerLabel(this.components);
             this.cwl_SampleTempSetPoint = new ElveZa.ControllerWritableLabel();
-            this.SampleTempDefaultLabel = new ElveZa.ControllerReadbackLabel(this.components);
+            this.sampleTempDefaultLabel = new ElveZa.ControllerReadbackLabel(this.components);
             this.cwl_ColumnTempSetPoint = new ElveZa.ControllerWritableLabel();
-            this.ColumnTempDefaultLabel = new ElveZa.ControllerReadbackLabel(this.components);
+            this.columnTempDefaultLabel = new ElveZa.ControllerReadbackLabel(this.components);
             this.cl_ColumnTempUnits = new ElveZa.ControllerLabel(this.components);
             this.cl_SampleTempUnits = new ElveZa.ControllerLabel(this.components);
             this.cl_SampeTempName = new ElveZa.ControllerLabel(this.components);
@@ -100,7 +100,7 @@ namespace ElveZa
             // 
             this.cwl_CompA.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
             this.cwl_CompA.BackStyle = ElveZa.BackgroundStyleType.Color;
-            this.cwl_CompA.Controls.Add(this.CompADefaultLabel);
+            this.cwl_CompA.Controls.Add(this.compADefaultLabel);
             this.cwl_CompA.ControlTabIndex = new System.Drawing.Point(2, 0);
             resources.ApplyResources(this.cwl_CompA, "cwl_CompA");
             this.cwl_CompA.FontStyle = ElveZa.FontStyleType.Data;
@@ -115,15 +115,15 @@ namespace ElveZa
             this.cwl_CompA.ZeroIsOff = false;
             this.cwl_CompA.ValueChanged += new ElveZa.ControllerWritableLabel.ValueChangedEventHandler(this.cwl_CompA_ValueChanged);
             // 
-            // CompADefaultLabel
+            // compADefaultLabel
             // 
-            resources.ApplyResources(this.CompADefaultLabel, "CompADefaultLabel");
-            this.CompADefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.CompADefaultLabel.BackStyle = ElveZa.BackgroundStyleType.Color;
-            this.CompADefaultLabel.FontStyle = ElveZa.FontStyleType.Data;
-            this.CompADefaultLabel.ForeColor = System.Drawing.Color.Blue;
-            this.CompADefaultLabel.Name = "CompADefaultLabel";
-            this.CompADefaultLabel.UpdateText = true;
+            resources.ApplyResources(this.compADefaultLabel, "compADefaultLabel");
+            this.compADefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
+            this.compADefaultLabel.BackStyle = ElveZa.BackgroundStyleType.Color;
+            this.compADefaultLabel.FontStyle = ElveZa.FontStyleType.Data;
+            this.compADefaultLabel.ForeColor = System.Drawing.Color.Blue;
+            this.compADefaultLabel.Name = "compADefaultLabel";
+            this.compADefaultLabel.UpdateText = true;
             // 
             // csl_PumpBStatus
             // 
@@ -155,7 +155,7 @@ namespace ElveZa
             // 
             this.cwl_FlowStatus.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
             this.cwl_FlowStatus.BackStyle = ElveZa.BackgroundStyleType.Color;
-            this.cwl_FlowStatus.Controls.Add(this.FlowStatusDefaultLabel);
+            this.cwl_FlowStatus.Controls.Add(this.flowStatusDefaultLabel);
             this.cwl_FlowStatus.ControlTabIndex = new System.Drawing.Point(0, 1);
             resources.ApplyResources(this.cwl_FlowStatus, "cwl_FlowStatus");
             this.cwl_FlowStatus.FontStyle = ElveZa.FontStyleType.Data;
@@ -169,15 +169,15 @@ namespace ElveZa
             this.cwl_FlowStatus.UpdateText = true;
             this.cwl_FlowStatus.ZeroIsOff = false;
             // 
-            // FlowStatusDefaultLabel
+            // flowStatusDefaultLabel
             // 
-            resources.ApplyResources(this.FlowStatusDefaultLabel, "FlowStatusDefaultLabel");
-            this.FlowStatusDefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.FlowStatusDefaultLabel.BackStyle = ElveZa.BackgroundStyleType.Color;
-            this.FlowStatusDefaultLabel.FontStyle = ElveZa.FontStyleType.Data;
-            this.FlowStatusDefaultLabel.ForeColor = System.Drawing.Color.Blue;
-            this.FlowStatusDefaultLabel.Name = "FlowStatusDefaultLabel";
-            this.FlowStatusDefaultLabel.UpdateText = true;
+            resources.ApplyResources(this.flowStatusDefaultLabel, "flowStatusDefaultLabel");
+            this.flowStatusDefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
+            this.flowStatusDefaultLabel.BackStyle = ElveZa.BackgroundStyleType.Color;
+            this.flowStatusDefaultLabel.FontStyle = ElveZa.FontStyleType.Data;
+            this.flowStatusDefaultLabel.ForeColor = System.Drawing.Color.Blue;
+            this.flowStatusDefaultLabel.Name = "flowStatusDefaultLabel";
+            this.flowStatusDefaultLabel.UpdateText = true;
             // 
             // cl_SymPercentB
             // 
@@ -207,7 +207,7 @@ namespace ElveZa
             // 
             this.cwl_SampleTempSetPoint.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
             this.cwl_SampleTempSetPoint.BackStyle = ElveZa.BackgroundStyleType.Color;
-            this.cwl_SampleTempSetPoint.Controls.Add(this.SampleTempDefaultLabel);
+            this.cwl_SampleTempSetPoint.Controls.Add(this.sampleTempDefaultLabel);
             this.cwl_SampleTempSetPoint.ControlTabIndex = new System.Drawing.Point(2, 3);
             resources.ApplyResources(this.cwl_SampleTempSetPoint, "cwl_SampleTempSetPoint");
             this.cwl_SampleTempSetPoint.FontStyle = ElveZa.FontStyleType.Data;
@@ -221,21 +221,21 @@ namespace ElveZa
             this.cwl_SampleTempSetPoint.UpdateText = true;
             this.cwl_SampleTempSetPoint.ZeroIsOff = true;
             // 
-            // SampleTempDefaultLabel
+            // sampleTempDefaultLabel
             // 
-            resources.ApplyResources(this.SampleTempDefaultLabel, "SampleTempDefaultLabel");
-            this.SampleTempDefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.SampleTempDefaultLabel.BackStyle = ElveZa.BackgroundStyleType.Color;
-            this.SampleTempDefaultLabel.FontStyle = ElveZa.FontStyleType.Data;
-            this.SampleTempDefaultLabel.ForeColor = System.Drawing.Color.Blue;
-            this.SampleTempDefaultLabel.Name = "SampleTempDefaultLabel";
-            this.SampleTempDefaultLabel.UpdateText = true;
+            resources.ApplyResources(this.sampleTempDefaultLabel, "sampleTempDefaultLabel");
+            this.sampleTempDefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
+            this.sampleTempDefaultLabel.BackStyle = ElveZa.BackgroundStyleType.Color;
+            this.sampleTempDefaultLabel.FontStyle = ElveZa.FontStyleType.Data;
+            this.sampleTempDefaultLabel.ForeColor = System.Drawing.Color.Blue;
+            this.sampleTempDefaultLabel.Name = "sampleTempDefaultLabel";
+            this.sampleTempDefaultLabel.UpdateText = true;
             // 
             // cwl_ColumnTempSetPoint
             // 
             this.cwl_ColumnTempSetPoint.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
             this.cwl_ColumnTempSetPoint.BackStyle = ElveZa.BackgroundStyleType.Color;
-            this.cwl_ColumnTempSetPoint.Controls.Add(this.ColumnTempDefaultLabel);
+            this.cwl_ColumnTempSetPoint.Controls.Add(this.columnTempDefaultLabel);
             this.cwl_ColumnTempSetPoint.ControlTabIndex = new System.Drawing.Point(2, 2);
             resources.ApplyResources(this.cwl_ColumnTempSetPoint, "cwl_ColumnTempSetPoint");
             this.cwl_ColumnTempSetPoint.FontStyle = ElveZa.FontStyleType.Data;
@@ -249,15 +249,15 @@ namespace ElveZa
             this.cwl_ColumnTempSetPoint.UpdateText = true;
             this.cwl_ColumnTempSetPoint.ZeroIsOff = true;
             // 
-            // ColumnTempDefaultLabel
+            // columnTempDefaultLabel
             // 
-            resources.ApplyResources(this.ColumnTempDefaultLabel, "ColumnTempDefaultLabel");
-            this.ColumnTempDefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
-            this.ColumnTempDefaultLabel.BackStyle = ElveZa.BackgroundStyleType.Color;
-            this.ColumnTempDefaultLabel.FontStyle = ElveZa.FontStyleType.Data;
-            this.ColumnTempDefaultLabel.ForeColor = System.Drawing.Color.Blue;
-            this.ColumnTempDefaultLabel.Name = "ColumnTempDefaultLabel";
-            this.ColumnTempDefaultLabel.UpdateText = true;
+            resources.ApplyResources(this.columnTempDefaultLabel, "columnTempDefaultLabel");
+            this.columnTempDefaultLabel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(213)))), ((int)(((byte)(223)))), ((int)(((byte)(238)))));
+            this.columnTempDefaultLabel.BackStyle = ElveZa.BackgroundStyleType.Color;
+            this.columnTempDefaultLabel.FontStyle = ElveZa.FontStyleType.Data;
+            this.columnTempDefaultLabel.ForeColor = System.Drawing.Color.Blue;
+            this.columnTempDefaultLabel.Name = "columnTempDefaultLabel";
+            this.columnTempDefaultLabel.UpdateText = true;
             // 
             // cl_ColumnTempUnits
             // 
@@ -367,18 +367,18 @@ namespace ElveZa
 		private ControllerWritableLabel cwl_CompB;
 		private ControllerReadbackLabel DefaultLabel;
 		private ControllerWritableLabel cwl_CompA;
-		private ControllerReadbackLabel CompADefaultLabel;
+		private ControllerReadbackLabel compADefaultLabel;
 		private ControllerSelectorLabel csl_PumpBStatus;
 		private ControllerSelectorLabel csl_PumpAStatus;
 		private ControllerWritableLabel cwl_FlowStatus;
-		private ControllerReadbackLabel FlowStatusDefaultLabel;
+		private ControllerReadbackLabel flowStatusDefaultLabel;
 		private ControllerLabel cl_SymPercentB;
 		private ControllerLabel cl_SymPercentA;
 		private ControllerLabel cl_FlowUnits;
 		private ControllerWritableLabel cwl_SampleTempSetPoint;
-		private ControllerReadbackLabel SampleTempDefaultLabel;
+		private ControllerReadbackLabel sampleTempDefaultLabel;
 		private ControllerWritableLabel cwl_ColumnTempSetPoint;
-		private ControllerReadbackLabel ColumnTempDefaultLabel;
+		private ControllerReadbackLabel columnTempDefaultLabel;
 		private ControllerLabel cl_ColumnTempUnits;
 		private ControllerLabel cl_SampleTempUnits;
 		private ControllerLabel cl_SampeTempName;
