@@ -207,7 +207,7 @@ namespace ElveZa
                     // comparison below also requires the same order.
                     if (!this.InstrumentIDs.Contains(id)) return false;
                 }
-                return this.Args == ((ConsoleArgs)obj).Args;
+                return this.Args == other.Args;
             }
             return base.Equals(obj);
         }

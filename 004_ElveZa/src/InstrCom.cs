@@ -297,8 +297,8 @@ namespace ElveZa
 
         private void Initialize()
         {
-            Assembly agb = Assembly.GetAssembly(this.GetType());
-            _Identity = new IdentityInfo(agb);
+            Assembly deviceAssembly = Assembly.GetAssembly(this.GetType());
+            _Identity = new IdentityInfo(deviceAssembly);
             if (this.IdentityExists)
             {
                 // LCC Identity
