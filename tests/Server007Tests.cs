@@ -55,8 +55,9 @@ namespace ElveZa.Tests
             TestInstall install = new TestInstall();
             Directory.CreateDirectory(Path.Combine(install.Root, "assembly"));
             Directory.CreateDirectory(Path.Combine(install.Root, "Web Services", "bin"));
-            foreach (string file in new[] { "LCCServer.exe", "ElveZa.LCCCommon.dll" })
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(install.Root, "Web Services", "bin", file));
+            // The web services the server hosts load the device objects' assemblies from here.
+            foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll").Concat(new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LCCServer.exe") }))
+                File.Copy(file, Path.Combine(install.Root, "Web Services", "bin", Path.GetFileName(file)));
             IPAddress other = NetworkInterface.GetAllNetworkInterfaces().SelectMany(n => n.GetIPProperties().UnicastAddresses).Select(u => u.Address)
                 .FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(a))
                 ?? IPAddress.Parse("127.0.0.2"); // a machine with no network address still has this one, not the served one

@@ -22,7 +22,10 @@ namespace ElveZa.Tests
             foreach (string service in webServices)
                 File.WriteAllText(Path.Combine(Root, "Web Services", service + ".asmx"), "");
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Talrelor\Instruments"))
+            {
                 key.SetValue("HTMLDirectory", Path.Combine(Root, "HTML"));
+                key.Flush(); // Mono writes the registry to disk a few seconds later; a server the test starts reads it at once
+            }
         }
 
         /// <summary>Writes a file of the page configuration folder (HTML/ACQ-LCC).</summary>
