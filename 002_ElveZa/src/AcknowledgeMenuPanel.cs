@@ -301,7 +301,7 @@ namespace ElveZa
                 // Right-aligns the cancel text 40 pixels in from the 320-pixel edge. For a
                 // measured width of 50.4, (int)(50.4 + 1) is 51, so x is 320 - 51 - 40 = 229, and
                 // the text ends near 280, just left of the red square at x 285.
-                e.Graphics.DrawString(_CancelString, LocalFont, _BrushSelected, 320- ((int) (x + 1)) - 40, 13);
+                e.Graphics.DrawString(_CancelString, LocalFont, _BrushSelected, CompactUtilities.Constants.SCREEN_SIZE.Width - ((int) (x + 1)) - 40, 13);
                 // Cancel (red) state light drawing.
                 using (Brush b = new SolidBrush(Color.FromArgb(217, 33, 33)))
                 {

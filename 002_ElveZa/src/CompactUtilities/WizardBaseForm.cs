@@ -943,7 +943,7 @@ namespace ElveZa.CompactUtilities
 						// Right-aligns the text against the key marker. For example, a width of 50
 						// gives 320 - 51 - 40 = 229, so the text ends just before the square at x
 						// 285.
-						e.Graphics.DrawString(this.CancelString, selectedfont, this._BrushSelected, 320 - (int)(fntLength + 1) - WizardBaseForm.BOTTOM_BORDER_HEIGHT, 13);
+						e.Graphics.DrawString(this.CancelString, selectedfont, this._BrushSelected, Constants.SCREEN_SIZE.Width - (int)(fntLength + 1) - WizardBaseForm.BOTTOM_BORDER_HEIGHT, 13);
 						using (SolidBrush keyBrush = new SolidBrush(Color.FromArgb(217, 33, 33)))
 							e.Graphics.FillRectangle(keyBrush, 285, 17, 12, 12);
 					}
@@ -956,7 +956,7 @@ namespace ElveZa.CompactUtilities
 						Font notselectedfont = this._FontNotSelected;
 						float fntLength = e.Graphics.MeasureString(CancelString, notselectedfont).Width;
 
-						e.Graphics.DrawString(this.CancelString, notselectedfont, this._BrushNotSelected, 320 - (int)(fntLength + 1) - WizardBaseForm.BOTTOM_BORDER_HEIGHT, 13);
+						e.Graphics.DrawString(this.CancelString, notselectedfont, this._BrushNotSelected, Constants.SCREEN_SIZE.Width - (int)(fntLength + 1) - WizardBaseForm.BOTTOM_BORDER_HEIGHT, 13);
 					}
 				}
 			}
@@ -970,7 +970,7 @@ namespace ElveZa.CompactUtilities
 						Font selectedfont = this._FontSelected;
 						float fntLength = e.Graphics.MeasureString(PreviousString, selectedfont).Width;
 
-						e.Graphics.DrawString(this.PreviousString, selectedfont, this._BrushSelected, 320 - (int)(fntLength + 1) - WizardBaseForm.BOTTOM_BORDER_HEIGHT, 13);
+						e.Graphics.DrawString(this.PreviousString, selectedfont, this._BrushSelected, Constants.SCREEN_SIZE.Width - (int)(fntLength + 1) - WizardBaseForm.BOTTOM_BORDER_HEIGHT, 13);
 				   
 						using (SolidBrush keyBrush = new SolidBrush(Color.FromArgb(217, 33, 33)))
 							e.Graphics.FillRectangle(keyBrush, 285, 17, 12, 12);
@@ -981,7 +981,7 @@ namespace ElveZa.CompactUtilities
 					{
 						Font notselectedfont = this._FontNotSelected;
 						float fntLength = e.Graphics.MeasureString(PreviousString, notselectedfont).Width;
-						e.Graphics.DrawString(this.PreviousString, notselectedfont, this._BrushNotSelected, 320 - (int)(fntLength + 1) - WizardBaseForm.BOTTOM_BORDER_HEIGHT, 13);
+						e.Graphics.DrawString(this.PreviousString, notselectedfont, this._BrushNotSelected, Constants.SCREEN_SIZE.Width - (int)(fntLength + 1) - WizardBaseForm.BOTTOM_BORDER_HEIGHT, 13);
 					}
 			}
 
